@@ -1,0 +1,11 @@
+namespace Sollano.WBM.Controls
+{
+    /// <summary>
+    /// Animation figure gender.
+    /// </summary>
+    public enum AnimationType
+    {
+        Man,
+        Woman
+    }
+}

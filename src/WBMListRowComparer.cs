@@ -1,0 +1,57 @@
+namespace Sollano.WBM.Controls
+{
+    using System.Collections;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Sorts rows by the HiddenText of one column; ColumnIndex must be set first, as -1 makes the
+    /// indexer return null.
+    /// </summary>
+    public class WBMListRowComparer : IComparer<WBMListRow>
+    {
+        public int ColumnIndex = -1;
+        public SortOrder Order = SortOrder.Descending;
+
+        public int Compare(WBMListRow x, WBMListRow y)
+        {
+            WBMListRow a;
+            WBMListRow b;
+            // Descending order swaps the arguments rather than negating the result.
+            if (Order == SortOrder.Descending)
+            {
+                a = y; b = x;
+            }
+            else
+            {
+                a = x; b = y;
+            }
+
+            // Only the same cell object counts as equal; equal numeric values still return -1.
+            if ((object)a[ColumnIndex] == (object)b[ColumnIndex])
+            {
+                return 0;
+            }
+
+            if (a[ColumnIndex].IsNumeric &&
+                b[ColumnIndex].IsNumeric)
+            {
+                float gt = System.Convert.ToSingle(a[ColumnIndex].HiddenText);
+                float lt = System.Convert.ToSingle(b[ColumnIndex].HiddenText);
+                if (gt > lt)
+                {
+                    return 1;
+                }
+                else
+                {
+                    return -1;
+                }
+            }
+            else
+            {
+                // Used when either side is not numeric; the strings are compared by culture-aware
+                // ordinal rules.
+                return a[ColumnIndex].HiddenText.CompareTo(b[ColumnIndex].HiddenText);
+            }
+        }
+    }
+}
