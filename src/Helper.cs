@@ -249,10 +249,10 @@ namespace Sollano.WBM.Controls {
 
         public static bool IsHyperlink(string hyperlinkText)
         {
-            // Checks only the "$~" prefix and "~$" suffix. A three-character text such as "$~$"
+            // Checks only the "<#" prefix and "#>" suffix. A three-character text such as "<#>"
             // matches both, and its inner-text length would then be negative in GetParam and
             // GetForm.
-            if ((string.IsNullOrEmpty(hyperlinkText) || !hyperlinkText.StartsWith("$~")) || !hyperlinkText.EndsWith("~$"))
+            if ((string.IsNullOrEmpty(hyperlinkText) || !hyperlinkText.StartsWith("<#")) || !hyperlinkText.EndsWith("#>"))
             {
                 return false;
             }
@@ -261,19 +261,19 @@ namespace Sollano.WBM.Controls {
 
         public static int GetParam(string hyperlinkText)
         {
-            if ((string.IsNullOrEmpty(hyperlinkText) || !hyperlinkText.StartsWith("$~")) || !hyperlinkText.EndsWith("~$"))
+            if ((string.IsNullOrEmpty(hyperlinkText) || !hyperlinkText.StartsWith("<#")) || !hyperlinkText.EndsWith("#>"))
             {
                 return 0;
             }
             int param = 0;
-            // Strips the two-character "$~" prefix and "~$" suffix; for "$~a,7,3~$" the inner text
+            // Strips the two-character "<#" prefix and "#>" suffix; for "<#a,7,3#>" the inner text
             // is "a,7,3". The guard above ensures the length is at least 4 for a well-formed
             // marker.
             var tmp = hyperlinkText.Substring(2, hyperlinkText.Length - 4);
             // At most four fields are produced, so any commas after the third separator stay
             // inside the last field.
             var strs = tmp.Split(new char[] { ',' }, 4, StringSplitOptions.None);
-            // The parameter is the second comma field; for "$~a,7,3~$" this yields 7. A
+            // The parameter is the second comma field; for "<#a,7,3#>" this yields 7. A
             // non-numeric field leaves param at 0, but a marker with no comma has only one field
             // and indexing strs[1] throws.
             int.TryParse(strs[1], out param);
@@ -282,14 +282,14 @@ namespace Sollano.WBM.Controls {
 
         public static int GetForm(string hyperlinkText)
         {
-            if ((string.IsNullOrEmpty(hyperlinkText) || !hyperlinkText.StartsWith("$~")) || !hyperlinkText.EndsWith("~$"))
+            if ((string.IsNullOrEmpty(hyperlinkText) || !hyperlinkText.StartsWith("<#")) || !hyperlinkText.EndsWith("#>"))
             {
                 return 0;
             }
 
             //反回form参数
             var tmp = hyperlinkText.Substring(2, hyperlinkText.Length - 4);
-            // Same split as GetParam; the form value is the third field, so "$~a,7,3~$" yields 3.
+            // Same split as GetParam; the form value is the third field, so "<#a,7,3#>" yields 3.
             var strs = tmp.Split(new char[] { ',' }, 4, StringSplitOptions.None);
             // int.Parse throws on a non-numeric third field, unlike GetParam, which falls back to
             // 0.

@@ -22,7 +22,7 @@ namespace Sollano.WBM.Controls
         /// <summary>
         /// Leitet zu TabPage
         /// </summary>
-        internal TabButton GetTabButtonByName(string pane)
+        internal TabButton FindTabButtonByName(string pane)
         {
             // Throws UnknownObjectException when no child of the content pane has the given name,
             // instead of returning null.

@@ -79,7 +79,7 @@ namespace Sollano.WBM.Controls
         public void ResetAnimation()
         {
             // Skipped until a direction is known, since the image name needs it.
-            if (imageSet != null && currentDirection != Direction.UNKNOWN)
+            if (imageSet != null && currentDirection != Direction.None)
             {
                 elapsedTime = 0;
                 image = imageSet.GetImage(String.Format("{0}{1}", ImageName, currentDirection.ToString().ToLowerInvariant()));

@@ -1310,7 +1310,7 @@ namespace Sollano.WBM.Controls {
             try {
                 DataTable barGraphs = WBMMainDbGateway.GetGraphs(formID);
                 foreach (DataRow row in barGraphs.Rows) {
-                    WBMBarGraph bar = new WBMBarGraph(string.Format(ICEConstants.BarHyperLinkNameFormat, row[ICEConstants.ToID]));
+                    WBMGraph bar = new WBMGraph(string.Format(ICEConstants.BarHyperLinkNameFormat, row[ICEConstants.ToID]));
                     bar.Initialize();
                     bar.MetricsMode = MetricsMode.Absolute;
                     bar.Position = new PointF(Convert.ToSingle(row[ICEConstants.ToX]), Convert.ToSingle(row[ICEConstants.ToY]));
@@ -1755,7 +1755,7 @@ namespace Sollano.WBM.Controls {
             int which = (int)direction * 2 - 1;
 
             foreach (Window item in children) {
-                if (item.ID == anchorID && direction == AnchorDirection.Right) {
+                if (item.ID == anchorID && direction == AnchorDirection.AnchorRight) {
                     if (which * (item.X - window.X) >= 0 && Math.Abs(item.Y - window.Y) < 3) {
                         return item;
                     }

@@ -33,6 +33,16 @@ namespace Sollano.WBM.Controls
 
         private static Hashtable positionNames;
 
+        private static string imageset;
+
+        private static string nameInputId;
+
+        private static string passwordInputId;
+
+        private static string confirmPasswordInputId;
+
+        private static string matchAttendanceIncome;
+
         #endregion
 
         /// <summary>
@@ -100,6 +110,36 @@ namespace Sollano.WBM.Controls
         {
             get { return menuLabelsSettings; }
             set { menuLabelsSettings = value; }
+        }
+
+        public static string Imageset
+        {
+            get { return imageset; }
+            set { imageset = value; }
+        }
+
+        public static string NameInputId
+        {
+            get { return nameInputId; }
+            set { nameInputId = value; }
+        }
+
+        public static string PasswordInputId
+        {
+            get { return passwordInputId; }
+            set { passwordInputId = value; }
+        }
+
+        public static string ConfirmPasswordInputId
+        {
+            get { return confirmPasswordInputId; }
+            set { confirmPasswordInputId = value; }
+        }
+
+        public static string MatchAttendanceIncome
+        {
+            get { return matchAttendanceIncome; }
+            set { matchAttendanceIncome = value; }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using Sollano.Framework.Core;
 using Sollano.Framework.UI;
 using Sollano.Framework.UI.Widgets;
 using Image = Sollano.Framework.UI.Image;
@@ -164,6 +165,20 @@ namespace Sollano.WBM.Controls
 				
 				this.AddChild(caption);
 			}
+
+			// OK sits at the centre, or at a quarter of the width with Cancel at three quarters.
+			bool withCancel = msgBoxButton == MessageBoxButtons.OKCancel;
+			PushButton okButton = CreateButton("btnOK", ResourceStrings.GetString("MenuOK"));
+			okButton.Position = new PointF(GuiHelper.PixelAligned(ideal_width / (withCancel ? 4 : 2) - okButton.AbsoluteWidth / 2), GuiHelper.PixelAligned(Height - okButton.AbsoluteHeight));
+			okButton.Clicked += new GuiEventHandler(handleOkClick);
+			this.AddChild(okButton);
+			if (withCancel)
+			{
+				PushButton cancelButton = CreateButton("btnCancel", ResourceStrings.GetString("MenuCancel"));
+				cancelButton.Position = new PointF(GuiHelper.PixelAligned(ideal_width * 3 / 4 - cancelButton.AbsoluteWidth / 2), GuiHelper.PixelAligned(Height - cancelButton.AbsoluteHeight));
+				cancelButton.Clicked += new GuiEventHandler(handleCancelClick);
+				this.AddChild(cancelButton);
+			}
 		}
 
 		/// <summary>
@@ -214,9 +229,8 @@ namespace Sollano.WBM.Controls
 		{
 			WBMHyperLink hl = new WBMHyperLink(name);
 			hl.MetricsMode = MetricsMode.Absolute;
-			// The caption text is wrapped in the markup string given here before it is set as the
-			// link text.
-			hl.HyperLinkText = string.Format("[d][v=C]({0})[/d][v][/u]", text);
+			// The caption text is wrapped in link markup, so a click raises Clicked.
+			hl.HyperLinkText = string.Format("<#0,0,0,{0}#>", text);
 			return hl;
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Drawing;
 using Sollano.Framework.UI;
 using Image = Sollano.Framework.UI.Image;
@@ -88,6 +89,24 @@ namespace Sollano.WBM.Controls
 		{
 			get { return values; }
 			set { values = value; }
+		}
+
+		/// <summary>
+		/// Reads the first row: the year of the first bar in field xAxisField and the four bar
+		/// values in the four fields after yAxisField. A reader with no rows changes nothing.
+		/// </summary>
+		public void LoadData(IDataReader reader, int xAxisField, int yAxisField)
+		{
+			if (reader.Read())
+			{
+				year = Convert.ToInt32(reader[xAxisField]);
+				for (int counter = 0; counter < 4; counter++)
+				{
+					values[counter] = Convert.ToInt32(reader[yAxisField + 1 + counter]);
+				}
+			}
+			reader.Close();
+			RequestRedraw();
 		}
 
 		protected override void DrawSelf(float z)

@@ -205,7 +205,7 @@ namespace Sollano.WBM.Controls
 		}
 
 		/// <summary>
-		/// Gets or sets the hyperlink text. Text enclosed in [i ... [/i] is parsed as a hyperlink.
+		/// Gets or sets the hyperlink text. Text enclosed in &lt;# ... #&gt; is parsed as a hyperlink.
 		/// </summary>
 		public string HyperLinkText
 		{
@@ -213,15 +213,14 @@ namespace Sollano.WBM.Controls
 			set
 			{
 				m_hyperLinkText = value;
-				// Markup is "[i" + type,param,id,label + "[/i]". Example: "[i3,7,12,Team[/i]"
+				// Markup is "<#" + type,param,id,label + "#>". Example: "<#3,7,12,Team#>"
 				// gives type 3, param 7, id 12 and text "Team".
-				if (m_hyperLinkText.StartsWith("[i"))
+				if (m_hyperLinkText.StartsWith("<#"))
 				{
-                    if (m_hyperLinkText.EndsWith("[/i]"))
+                    if (m_hyperLinkText.EndsWith("#>"))
                     {
                         int param = 0;
-                        // The substring keeps everything after "[i" but ends two characters early,
-                        // so it still holds "[/".
+                        // The substring keeps everything between "<#" and "#>".
                         String isQueryType = m_hyperLinkText.Substring(2, m_hyperLinkText.Length - 4);
                         // At most four parts, so commas inside the label stay in the label.
                         String[] substr = isQueryType.Split(new char[] { ',' }, 4);
@@ -231,8 +230,7 @@ namespace Sollano.WBM.Controls
                         int.TryParse(substr[1],out param);
                         m_hyperLinkParam = param;
                         m_hyperLinkFormID = int.Parse(substr[2]);
-                        // Trim drops spaces around the label, though the "[/" left at the end
-                        // stays in the text.
+                        // Trim drops spaces around the label.
                         base.Text = substr[3].Trim();
                         IsHyperLink = true;
                     }
@@ -472,7 +470,7 @@ namespace Sollano.WBM.Controls
 			}
 			else
 			{
-				if (newCaption.StartsWith("[i")) // changing the whole thing
+				if (newCaption.StartsWith("<#")) // changing the whole thing
 				{
 					this.HyperLinkText = newCaption;
 				}
@@ -481,7 +479,7 @@ namespace Sollano.WBM.Controls
 					// Everything after the last comma is replaced by the new label, keeping type,
 					// param and id.
 					int index = this.HyperLinkText.LastIndexOf(',');
-                    this.HyperLinkText = string.Concat(this.HyperLinkText.Substring(0, index), "[v]", newCaption, "[/i]");
+                    this.HyperLinkText = string.Concat(this.HyperLinkText.Substring(0, index), ",", newCaption, "#>");
 				}
 			}
 			// Width is set from the text, then the link moves left so its right edge stays where
@@ -497,14 +495,14 @@ namespace Sollano.WBM.Controls
 		public virtual void ChangeCaption(Window sender)
 		{
 			// A sender that is not a WBMHyperLink makes the cast null and throws here.
-			if (!(sender as WBMHyperLink).HyperLinkText.StartsWith("[i"))
+			if (!(sender as WBMHyperLink).HyperLinkText.StartsWith("<#"))
 			{
 				throw (new Exception("Can not change hyperlink title between normal text and hyperlinks."));
 			}
 			else
 			{
 				int index = this.HyperLinkText.LastIndexOf(',');
-                this.HyperLinkText = string.Concat(this.HyperLinkText.Substring(0, index), "[v]", sender.Text, "[/i]");
+                this.HyperLinkText = string.Concat(this.HyperLinkText.Substring(0, index), ",", sender.Text, "#>");
 			}
 			this.Size = new SizeF(this.font.GetTextExtent(text), this.Height);
 			this.Position = new PointF(this.Rect.Right - this.Width, this.Position.Y);

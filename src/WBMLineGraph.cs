@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using Sollano.Framework.UI;
+using Font = System.Drawing.Font;
 
 namespace Sollano.WBM.Controls
 {

@@ -219,11 +219,11 @@ namespace Sollano.WBM.Controls
 
             if (AdjustedPosition != null)
             {
-                this.HyperLinkText = this.HyperLinkText.Substring(0, idx) + ", 'listLeft()', " + AdjustedPosition + "</#>";
+                this.HyperLinkText = this.HyperLinkText.Substring(0, idx) + ", 'listLeft()', " + AdjustedPosition + "#>";
             }
             else
             {
-                this.HyperLinkText = this.HyperLinkText.Substring(0, idx) + ", 'listLeft()', " + sender.Text + "</#>";
+                this.HyperLinkText = this.HyperLinkText.Substring(0, idx) + ", 'listLeft()', " + sender.Text + "#>";
             }
             this.HorizontalPosition = this.Owner.Owner.TemplateRow[this.Index].HorizontalPosition;
             this.VerticalPosition = this.Owner.Owner.TemplateRow[this.Index].VerticalPosition;

@@ -4,6 +4,7 @@ namespace Sollano.WBM.Controls
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using Image = Sollano.Framework.UI.Image;
 
     /// <summary>
     /// One row of a WBMList: a header, a simple row of cells or a news row made of token pieces,
@@ -246,7 +247,7 @@ namespace Sollano.WBM.Controls
             button.MetricsMode = MetricsMode.Pixels;
             button.CellType = Owner.TemplateRow[columnIndex].CellType == CellType.ImageCell ?
                 CellType.ImageCell :
-                CellType.Text;
+                CellType.Normal;
             if (button.CellType == CellType.ImageCell)
             {
                 button.ImagesetName = Owner.TemplateRow[columnIndex].ImagesetName;
@@ -425,7 +426,7 @@ namespace Sollano.WBM.Controls
 
         /// <summary>
         /// Builds plain text from the tokens: links contribute their fourth comma-separated field
-        /// without "&lt;/#&gt;", and 'newsRead()' links are skipped.
+        /// without "#&gt;", and 'newsRead()' links are skipped.
         /// </summary>
         public string GetText()
         {
@@ -440,7 +441,7 @@ namespace Sollano.WBM.Controls
                         continue;
                     }
 
-                    builder.Append(sections[3].Replace("</#>", string.Empty));
+                    builder.Append(sections[3].Replace("#>", string.Empty));
                 }
                 else
                 {

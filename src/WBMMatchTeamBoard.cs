@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using Sollano.Framework.UI;
 using Sollano.WBM.Match;
+using Font = Sollano.Framework.UI.Font;
+using Image = Sollano.Framework.UI.Image;
 
 namespace Sollano.WBM.Controls
 {

@@ -472,14 +472,14 @@ namespace Sollano.WBM.Controls
         }
 
         /// <summary>
-        /// Buttons are hyperlinks whose markup shows the text as an image name in a fixed colour.
+        /// Buttons are hyperlinks whose label is the text, so a click raises Clicked.
         /// Subclasses can override this to change the button style.
         /// </summary>
         protected virtual PushButton CreateButton(string name, string text)
         {
             WBMHyperLink button = new WBMHyperLink(name);
             button.MetricsMode = MetricsMode.Pixels;
-            button.HyperLinkText = string.Format("[colour='FF5D87B3'][image='{0}']", text);
+            button.HyperLinkText = string.Format("<#0,0,0,{0}#>", text);
             return button;
         }
 

@@ -181,11 +181,11 @@ namespace Sollano.WBM.Controls
 			string[] parts;
 			foreach ( DataRow row in rows )
 			{
-				// References starting with "<&" lose their first two and last two characters and
+				// References starting with "<#" lose their first two and last two characters and
 				// are split on commas into at most four parts. The fourth part is the visible
 				// label, so it may itself contain commas. Fewer than four parts would make
 				// parts[3] throw.
-				if ( ( ( string )row["Reference"] ).StartsWith ( "<&" ) )
+				if ( ( ( string )row["Reference"] ).StartsWith ( "<#" ) )
 				{
 					string clearString = ( ( string )row["Reference"] ).Substring ( 2, ( ( string )row["Reference"] ).Length - 4 );
 					parts = clearString.Split ( new []{ ',' }, 4 );
