@@ -92,7 +92,7 @@ namespace Sollano.WBM.Controls
                         foreach ( String str in Tokens )
                         {
                             hyperLink = new WBMHyperLink( String.Format( "Link{0}", index ) );
-                            hyperLink.MetricsMode = MetricsMode.Relative;
+                            hyperLink.MetricsMode = MetricsMode.Absolute;
                             hyperLink.Font = this.Font;
                             hyperLink.HyperLinkText = str;
                             // Only tokens that the hyperlink reports as links get distinct hover
@@ -146,7 +146,7 @@ namespace Sollano.WBM.Controls
                         int checkposition;
 
                         hyperLink = new WBMHyperLink( String.Format( "Link{0}", index ) );
-                        hyperLink.MetricsMode = MetricsMode.Relative;
+                        hyperLink.MetricsMode = MetricsMode.Absolute;
                         hyperLink.Font = this.Font;
                         hyperLink.Text = "< #dot#> ";
                         hyperLink.NormalTextColor = NormalColor;
@@ -196,7 +196,7 @@ namespace Sollano.WBM.Controls
                 foreach ( String line in lines )
                 {
                     WBMHyperLink hyperLink = new WBMHyperLink( String.Format( "Link{0}", linenumber ) );
-                    hyperLink.MetricsMode = MetricsMode.Relative;
+                    hyperLink.MetricsMode = MetricsMode.Absolute;
                     hyperLink.Font = this.Font;
                     hyperLink.HorizontalAlignment = alignment;
                     hyperLink.NormalTextColor = NormalColor;

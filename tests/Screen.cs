@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Sollano.Framework.UI;
+using Sollano.WBM.Controls.Example;
+using Xunit;
+
+// Every test drives the one GUI system and the one database, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Sollano.WBM.Controls.Tests
+{
+	/// <summary>
+	/// Starts the host as the example does, on a database made from the test's own SQL, and reads
+	/// back what was drawn.
+	/// </summary>
+	static class Screen
+	{
+		public static void Start(string sql = "")
+		{
+			Host.Start(Path.Combine(Path.GetTempPath(), "wbm-tests.db"), sql);
+		}
+
+		/// <summary>
+		/// Draws the screen and gives the texts drawn, in drawing order.
+		/// </summary>
+		public static List<string> Texts()
+		{
+			GuiSystem.Instance.RenderGui();
+			return GuiSystem.Instance.Renderer.Drawn.Where(d => d.Kind == RenderedKind.Text).Select(d => d.Name).ToList();
+		}
+
+		/// <summary>
+		/// Draws the screen and gives the images drawn, in drawing order.
+		/// </summary>
+		public static List<RenderedItem> Images()
+		{
+			GuiSystem.Instance.RenderGui();
+			return GuiSystem.Instance.Renderer.Drawn.Where(d => d.Kind == RenderedKind.Image).ToList();
+		}
+	}
+}
