@@ -634,7 +634,7 @@ namespace Sollano.WBM.Controls
             continueLabel.MetricsMode = MetricsMode.Absolute;
             continueLabel.Font = this.Font;
             continueLabel.Size = new SizeF(labelWidth, Font.LineSpacing);
-            continueLabel.HyperLinkText = string.Format("<{0}>", "create DWS");
+            continueLabel.HyperLinkText = string.Format("<#0,0,0,<{0}>#>", "create DWS");
             continueLabel.HorizontalPosition = Width - gap;
             continueLabel.VerticalPosition = Height - gap - Font.LineSpacing;
             continueLabel.HorizontalAlignment = HorizontalAlignment.Right;
@@ -646,7 +646,7 @@ namespace Sollano.WBM.Controls
             backLabel.MetricsMode = MetricsMode.Absolute;
             backLabel.Font = this.Font;
             backLabel.Size = new SizeF(labelWidth, Font.LineSpacing);
-            backLabel.HyperLinkText = string.Format("<{0}>", "back");
+            backLabel.HyperLinkText = string.Format("<#0,0,0,<{0}>#>", "back");
             backLabel.VerticalPosition = continueLabel.VerticalPosition;
             // Back is placed by anchoring it to the right of continue, so it follows continue's
             // final position.

@@ -130,7 +130,7 @@ namespace Sollano.WBM.Controls
             // Create the Facilities Upgrade window
             WBMFacilitiesUpgradePopup messageBoxWindow = new WBMFacilitiesUpgradePopup(facilityType);
             
-            messageBoxWindow.MetricsMode = MetricsMode.Relative;
+            messageBoxWindow.MetricsMode = MetricsMode.Absolute;
 
             messageBoxWindow.Font = GuiSystem.Instance.DefaultFont;
             messageBoxWindow.Initialize();
@@ -185,7 +185,7 @@ namespace Sollano.WBM.Controls
         {
             WBMFacilityUpgrade itemWindow = new WBMFacilityUpgrade(string.Format("{0}_Level_{1}", name, level));
             
-            itemWindow.MetricsMode = MetricsMode.Relative;
+            itemWindow.MetricsMode = MetricsMode.Absolute;
             
             itemWindow.InitializeUpgrade(name, level, cost, daysToUpgrade, allowUpgrade, alreadyBought);
             

@@ -212,9 +212,7 @@ namespace Sollano.WBM.Controls
                         noButton.Clicked += new GuiEventHandler(NoButton_Clicked);
                         AddChild(noButton);
 
-                        // This label is passed as the literal key text rather than looked up
-                        // through ResourceStrings.
-                        PushButton cancelButton = CreateButton("btnCancel", "MenuCancel");
+                        PushButton cancelButton = CreateButton("btnCancel", ResourceStrings.GetString("MenuCancel"));
                         cancelButton.Position = new System.Drawing.PointF(
                             GuiHelper.PixelAligned(3f * (AbsoluteWidth / 4f) - (cancelButton.AbsoluteWidth - 60.0f) / 2f),
                             GuiHelper.PixelAligned(Height - cancelButton.Height)
@@ -247,9 +245,7 @@ namespace Sollano.WBM.Controls
                         retryButton.Clicked += new GuiEventHandler(retryButton_Clicked);
                         AddChild(retryButton);
 
-                        // This label is passed as the literal text rather than looked up through
-                        // ResourceStrings.
-                        PushButton ignoreButton = CreateButton("btnIgnore", "Ignore");
+                        PushButton ignoreButton = CreateButton("btnIgnore", ResourceStrings.GetString("Ignore"));
                         ignoreButton.Position = new System.Drawing.PointF(
                             GuiHelper.PixelAligned(3f * (AbsoluteWidth / 4f) - (ignoreButton.AbsoluteWidth - 60.0f) / 2f),
                             GuiHelper.PixelAligned(Height - ignoreButton.Height)

@@ -825,8 +825,8 @@ namespace Sollano.WBM.Controls
 				labelIndex++;
 				
 				// These captions are placeholders. RefreshLinkCaptions replaces them straight
-				// after this call.
-				link = AddLink ( labelIndex, "TestLabel" );
+				// after this call; being links, they take each row's reference as a link.
+				link = AddLink ( labelIndex, "<#0,0,0,TestLabel#>" );
 				AddChild ( link );
 				
 				menuItems.Add ( link );
