@@ -81,7 +81,10 @@ namespace Sollano.WBM.Controls.Example
 			File.Delete(databasePath);
 			WBMDbGateway.Open(databasePath);
 			WBMDbGateway.RunScript(File.ReadAllText(Path.Combine(ScriptFolder, "schema.sql")));
-			WBMDbGateway.RunScript(dataScript);
+			if (dataScript.Trim().Length > 0)
+			{
+				WBMDbGateway.RunScript(dataScript);
+			}
 		}
 
 		/// <summary>
