@@ -229,18 +229,13 @@ namespace Sollano.WBM.Controls {
         public static bool IsNumeric(string text)
         {
             int intMessageCode;
-            // TryParse sets the output to 0 on failure, so a failed parse and the text "0" are
-            // indistinguishable here.
-            int.TryParse(text, out intMessageCode);
-            if (intMessageCode != 0)
+            if (int.TryParse(text, out intMessageCode))
             {
                 return true;
             }
             decimal decOut;
-            decimal.TryParse(text, out decOut);
-            // Only a non-zero result counts as numeric, so "0", "0.0", null and empty text all
-            // return false.
-            if (decOut != 0)
+            // Null and empty text do not parse, so they return false.
+            if (decimal.TryParse(text, out decOut))
             {
                 return true;
             }

@@ -334,8 +334,8 @@ namespace Sollano.WBM.Controls
 						this.Position = new PointF(mAnchorWindow.X + mAnchorWindow.Width + mAnchorGap, mAnchorWindow.Y);
 						break;
 					case AnchorDirection.AnchorRight:
-						// AnchorRight subtracts the anchor's own width, not this link's width.
-						this.Position = new PointF(mAnchorWindow.X - mAnchorWindow.Width - mAnchorGap, mAnchorWindow.Y);
+						// AnchorRight puts the link's right edge one gap left of the anchor.
+						this.Position = new PointF(mAnchorWindow.X - this.Width - mAnchorGap, mAnchorWindow.Y);
 						break;
 				}
 			}
@@ -482,10 +482,9 @@ namespace Sollano.WBM.Controls
                     this.HyperLinkText = string.Concat(this.HyperLinkText.Substring(0, index), ",", newCaption, "#>");
 				}
 			}
-			// Width is set from the text, then the link moves left so its right edge stays where
-			// it was.
+			// The link moves so its right edge stays where it was, then takes the text's width.
+			this.Position = new PointF(this.Rect.Right - this.font.GetTextExtent(text), this.Position.Y);
 			this.Size = new SizeF(this.font.GetTextExtent(text), this.Height);
-			this.Position = new PointF(this.Rect.Right - this.Width, this.Position.Y);
 		}
 
 		/// <summary>

@@ -108,7 +108,7 @@ namespace Sollano.WBM.Controls
         {
             Imageset imageset = ImagesetManager.Instance.GetImageset("WBMBase");
 
-            previousScreenButton.MetricsMode = MetricsMode.Relative;
+            previousScreenButton.MetricsMode = MetricsMode.Absolute;
             previousScreenButton.NormalImage = imageset.GetImage("WBMPreviousScreenButtonNormal");
             previousScreenButton.HoverImage = imageset.GetImage("WBMPreviousScreenButtonHover");
             previousScreenButton.PushedImage = imageset.GetImage("WBMPreviousScreenButtonPushed");
@@ -123,7 +123,7 @@ namespace Sollano.WBM.Controls
             this.previousScreenButton.Clicked += new GuiEventHandler(DoOnScreenBackwardClicked);
             this.AddChild(previousScreenButton);
 
-            nextScreenButton.MetricsMode = MetricsMode.Relative;
+            nextScreenButton.MetricsMode = MetricsMode.Absolute;
             nextScreenButton.NormalImage = imageset.GetImage("WBMNextScreenButtonNormal");
             nextScreenButton.HoverImage = imageset.GetImage("WBMNextScreenButtonHover");
             nextScreenButton.PushedImage = imageset.GetImage("WBMNextScreenButtonPushed");
@@ -142,7 +142,7 @@ namespace Sollano.WBM.Controls
             };
             this.AddChild(nextScreenButton);
 
-            infoHref.MetricsMode = MetricsMode.Relative;
+            infoHref.MetricsMode = MetricsMode.Absolute;
             infoHref.Font = this.Font;
             infoHref.HyperLinkText = string.Empty;
             infoHref.Clicked += new GuiEventHandler(DoTopBarHyperLinkClicked);
@@ -159,7 +159,7 @@ namespace Sollano.WBM.Controls
             };
             this.AddChild(infoHref);
 
-            optionsHref.MetricsMode = MetricsMode.Relative;
+            optionsHref.MetricsMode = MetricsMode.Absolute;
             optionsHref.Font = this.Font;
             optionsHref.HyperLinkText = string.Empty;
             optionsHref.Clicked += new GuiEventHandler(DoTopBarHyperLinkClicked);

@@ -36,10 +36,15 @@ namespace Sollano.WBM.Data.DB
 		}
 
 		/// <summary>
-		/// Runs a SQL script (e.g. schema.sql, then the host's data) on the open database.
+		/// Runs a SQL script (e.g. schema.sql, then the host's data) on the open database; an empty
+		/// script does nothing.
 		/// </summary>
 		public static void RunScript(string sql)
 		{
+			if (string.IsNullOrWhiteSpace(sql))
+			{
+				return;
+			}
 			using (SqliteCommand command = new SqliteCommand(sql, DbHelper.Connection))
 			{
 				command.ExecuteNonQuery();
