@@ -177,10 +177,10 @@ namespace Sollano.WBM.Controls
             destRectRight.Position = new PointF(destRectLeft.Right + destRectMiddle.Width, destRectMiddle.Top);
 
             // The right cap grows only by how far the filled width passes destRect.Width minus the
-            // inverted left cap's width. With Width 200, progress 1 and an inverted left cap of
-            // 10, it is 200 - 190 = 10.
-            if (GetProgressWidth() > (destRect.Width - progressImageLeftInverted.Width))
-                destRectRight.Width = GetProgressWidth() - (destRect.Width - progressImageLeftInverted.Width);
+            // right cap's width. With Width 200, progress 1 and a right cap of 10, it is
+            // 200 - 190 = 10.
+            if (GetProgressWidth() > (destRect.Width - progressImageRight.Width))
+                destRectRight.Width = GetProgressWidth() - (destRect.Width - progressImageRight.Width);
             else
                 destRectRight.Width = 0;
 

@@ -42,7 +42,7 @@ namespace Sollano.WBM.Controls
         public override void Initialize()
         {
             base.Initialize();
-            caption.MetricsMode = MetricsMode.Relative;
+            caption.MetricsMode = MetricsMode.Absolute;
             caption.Font = this.Font;
             AddChild(caption);
         }

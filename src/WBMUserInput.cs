@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using Sollano.Framework.UI;
 using Sollano.Framework.UI.Widgets;
@@ -188,9 +189,14 @@ namespace Sollano.WBM.Controls
             // example, (1*2)-1 = 1.
             var direction = ((int) dir*2) - 1;
 
-            foreach (Window ch in children)
+            // The input is bound before it joins its screen, so the label is looked for among
+            // the windows under the GUI sheet, nearest levels first.
+            var windows = new List<Window>(GuiSystem.Instance.GuiSheet.children);
+            for (int i = 0; i < windows.Count; i++)
             {
-                // Only AnchorLeft can match. A child matches when its ID fits, it lies on the
+                Window ch = windows[i];
+                windows.AddRange(ch.children);
+                // Only AnchorLeft can match. A window matches when its ID fits, it lies on the
                 // signed side of lbl, and its Y is within 3 pixels of lbl's Y.
                 if (ch.ID == anchorToWindowId
                     && dir == AnchorDirection.AnchorLeft
@@ -202,7 +208,7 @@ namespace Sollano.WBM.Controls
                 }
             }
 
-            // Falls back to the label passed in when no child matches, so the result is never null
+            // Falls back to the label passed in when no window matches, so the result is never null
             // unless lbl is.
             return lbl;
         }
@@ -403,18 +409,20 @@ namespace Sollano.WBM.Controls
             string xtrxt = string.Empty;
 
             var selColour = new ColourRect(selectTextColor);
+            // A masked text stays masked while selected.
+            string toDraw = TextMasked ? string.Empty.PadLeft(text.Length, maskCodePoint) : text;
 
             // Draws three runs: text before the selection, the selection in selectTextColor, then
             // the rest. Each run is shifted left by 1 pixel after the previous extent.
             if (selectionStart > 0)
             {
-                xtrxt = text.Substring(0, selectionStart);
+                xtrxt = toDraw.Substring(0, selectionStart);
                 Font.DrawTextLine(xtrxt, cursor, absArea, modColour);
             }
             string selText =
-                text.Substring(selectionStart,
+                toDraw.Substring(selectionStart,
                                SelectionLength);
-            string trxt = text.Substring(selectionEnd);
+            string trxt = toDraw.Substring(selectionEnd);
             cursor.x += Font.GetTextExtent(xtrxt) - 1;
 
             Font.DrawTextLine(selText, cursor, absArea, selColour);

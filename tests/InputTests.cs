@@ -1,0 +1,326 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Sollano.Framework.UI;
+using Sollano.WBM.Controls.Example;
+using Sollano.WBM.Data.DB;
+using Xunit;
+
+namespace Sollano.WBM.Controls.Tests
+{
+	public class InputTests
+	{
+		/// <summary>
+		/// A team screen with two labels, a money input anchored to the first label, a name input
+		/// and an age input (which may not stay empty).
+		/// </summary>
+		const string InputForm = @"
+INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (10, 1, 5, 20, 90, 'Price:'), (10, 2, 6, 20, 200, 'Age:');
+INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_TYPE, MAX_INPUT, CAPTION_ID, ANCHOR_GAP)
+	VALUES (10, 'TicketPrice', 300, 90, '20', 3, 100, 5, 10);
+INSERT INTO InputControls (FormID, Description, PosX, PosY, INPUT_TYPE, MaxTxtLength) VALUES (10, 'Name', 300, 300, 1, 5);
+INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_TYPE, EmptyValue)
+	VALUES (10, 'CoachAge', 500, 200, '40', 4, 0);";
+
+		/// <summary>
+		/// The host runs the script as it is, and SQLite refuses an empty one.
+		/// </summary>
+		const string NoData = "SELECT 1;";
+
+		static WBMBrowse Show(string sql)
+		{
+			Screen.Start(sql);
+			return ShowForm();
+		}
+
+		static WBMBrowse ShowForm()
+		{
+			WBMBrowse browse = new WBMBrowse("Browse");
+			browse.MetricsMode = MetricsMode.Absolute;
+			browse.Size = new SizeF(1024, 768);
+			Host.Root.AddChild(browse);
+			browse.Initialize();
+			browse.ShowForm(10, 1, WBMMainDbGateway.FormQueries(10));
+			return browse;
+		}
+
+		static void Type(string text)
+		{
+			foreach (char c in text)
+			{
+				GuiSystem.Instance.InjectChar(c);
+			}
+		}
+
+		static void Press(params Keys[] keys)
+		{
+			foreach (Keys key in keys)
+			{
+				GuiSystem.Instance.InjectKeyDown(key);
+				GuiSystem.Instance.InjectKeyUp(key);
+			}
+		}
+
+		/// <summary>
+		/// Clicks the window and moves the caret to the end of its text.
+		/// </summary>
+		static void TypeAtEnd(Window input, string text)
+		{
+			Host.Click(input);
+			Press(Keys.End);
+			Type(text);
+		}
+
+		static RenderedItem Drawn(string name)
+		{
+			GuiSystem.Instance.RenderGui();
+			return GuiSystem.Instance.Renderer.Drawn.Single(d => d.Name == name);
+		}
+
+		[Fact]
+		public void AFormInputSitsBesideItsLabelAndCapsTypedMoneyAtItsMaximum()
+		{
+			WBMBrowse browse = Show(InputForm);
+			Assert.Equal(new Rect(66, 90, 78, 105), Drawn("20").Rect);
+
+			TypeAtEnd(browse.GetChild("TicketPrice"), "5x");
+
+			Assert.Equal("100", browse.GetChild("TicketPrice").Text);
+			Assert.Equal(new Rect(66, 90, 84, 105), Drawn("100").Rect);
+		}
+
+		[Fact]
+		public void TypedCharactersFollowTheInputTypeAndAreUpperCasedWithinTheMaximumLength()
+		{
+			WBMBrowse browse = Show(InputForm);
+
+			TypeAtEnd(browse.GetChild("Name"), "ab1c de");
+			TypeAtEnd(browse.GetChild("TicketPrice"), "x");
+			Press(Keys.Back, Keys.Back);
+			Type("9a");
+			TypeAtEnd(browse.GetChild("CoachAge"), "");
+			Press(Keys.Back);
+			Type("5a0");
+
+			List<string> texts = Screen.Texts();
+			Assert.Contains("ABC D", texts);
+			Assert.Contains("9", texts);
+			Assert.Contains("45", texts);
+		}
+
+		[Fact]
+		public void LosingFocusPutsBackTheDefaultForAnEmptyOrOutOfRangeAgeUnlessEmptyIsAllowed()
+		{
+			WBMBrowse browse = Show(InputForm);
+			Window age = browse.GetChild("CoachAge");
+			Window price = browse.GetChild("TicketPrice");
+
+			TypeAtEnd(age, "");
+			Press(Keys.Back);
+			Host.Click(browse);
+			Assert.Equal("40", age.Text);
+
+			TypeAtEnd(age, "");
+			Press(Keys.Back, Keys.Back);
+			Host.Click(price);
+			Assert.Equal("40", age.Text);
+
+			Press(Keys.End, Keys.Back, Keys.Back);
+			Host.Click(age);
+			Assert.Equal(string.Empty, price.Text);
+			Assert.Contains("40", Screen.Texts());
+		}
+
+		[Fact]
+		public void APasswordStaysMaskedWhileTypedAndWhileSelected()
+		{
+			Screen.Start(NoData);
+			WBMRegister dialog = WBMRegister.ShowRegisterDialog(null, null);
+			Type("bob");
+			Host.Click(dialog.GetChild("PasswordInput"));
+			Type("se1");
+
+			List<string> typed = Screen.Texts();
+			GuiSystem.Instance.InjectKeyDown(Keys.ShiftKey);
+			Press(Keys.Home);
+			GuiSystem.Instance.InjectKeyUp(Keys.ShiftKey);
+			List<string> selected = Screen.Texts();
+
+			Assert.Equal("SE1", dialog.GetChild("PasswordInput").Text);
+			Assert.Contains("BOB", typed);
+			Assert.Contains("***", typed);
+			Assert.Contains("***", selected);
+			Assert.DoesNotContain("SE1", typed.Concat(selected));
+		}
+
+		[Fact]
+		public void APushButtonDrawsItsImageForEachStateAndClicksOnlyWhenEnabled()
+		{
+			Screen.Start(NoData);
+			Imageset set = ImagesetManager.Instance.GetImageset("WBM");
+			WBMPushButton button = new WBMPushButton("Next");
+			button.MetricsMode = MetricsMode.Absolute;
+			button.Position = new PointF(100, 100);
+			button.Size = new SizeF(40, 20);
+			button.NormalImage = set.GetImage("NextNormal");
+			button.HoverImage = set.GetImage("NextHover");
+			button.PushedImage = set.GetImage("NextPushed");
+			button.DisabledImage = set.GetImage("NextDisabled");
+			int clicks = 0;
+			button.Clicked += delegate { clicks++; };
+			WBMPushButton plain = new WBMPushButton("Plain");
+			plain.MetricsMode = MetricsMode.Absolute;
+			plain.Position = new PointF(200, 100);
+			plain.Size = new SizeF(40, 20);
+			plain.Text = "Go";
+			Host.Root.AddChild(button);
+			Host.Root.AddChild(plain);
+
+			List<string> states = new List<string>();
+			states.Add(Screen.Images().Last().Name);
+			GuiSystem.Instance.InjectMousePosition(110, 110);
+			states.Add(Screen.Images().Last().Name);
+			GuiSystem.Instance.InjectMouseButtonDown(MouseButtons.Left);
+			states.Add(Screen.Images().Last().Name);
+			GuiSystem.Instance.InjectMouseButtonUp(MouseButtons.Left);
+			button.Disable();
+			Host.Click(button);
+			states.Add(Screen.Images().Last().Name);
+
+			Assert.Equal(new[] { "NextNormal", "NextHover", "NextPushed", "NextDisabled" }, states);
+			Assert.Equal(new Rect(100, 100, 140, 120), Screen.Images().Last().Rect);
+			Assert.Equal(1, clicks);
+			Assert.DoesNotContain("Go", Screen.Texts());
+			GuiSystem.Instance.InjectMousePosition(210, 110);
+			Assert.Contains("Go", Screen.Texts());
+		}
+
+		static WBMProgressBar ProgressBar()
+		{
+			Screen.Start(NoData);
+			ImagesetManager.Instance.GetImageset("WBM").DefineImage("ProgressBarLeftInverted", PointF.Empty, new SizeF(12, 8), PointF.Empty);
+			WBMProgressBar bar = new WBMProgressBar("Bar");
+			bar.MetricsMode = MetricsMode.Absolute;
+			bar.Font = FontManager.Instance.GetFont("Arial12");
+			bar.Position = new PointF(100, 100);
+			bar.Size = new SizeF(200, 80);
+			Host.Root.AddChild(bar);
+			bar.Initialize();
+			return bar;
+		}
+
+		[Fact]
+		public void AProgressBarFillsItsPiecesShowsItsCaptionsAndGoesWhenDone()
+		{
+			WBMProgressBar bar = ProgressBar();
+			bar.DisposeOnProgressDone = true;
+			bar.Text = "Loading";
+			bar.Caption = "Half";
+			bar.Progress = 0.5f;
+
+			Assert.Equal(new Rect(112, 115, 292, 123), Drawn("ProgressBarMiddleInverted").Rect);
+			Assert.Equal(new Rect(100, 115, 108, 123), Drawn("ProgressBarLeft").Rect);
+			Assert.Equal(new Rect(108, 115, 200, 123), Drawn("ProgressBarMiddle").Rect);
+			Assert.Equal(0, Drawn("ProgressBarRight").Rect.Width);
+			Assert.Equal(100, Drawn("Half").Rect.Top);
+			Assert.Equal(130, Drawn("Loading").Rect.Top);
+
+			bar.Progress = 1f;
+			Assert.False(Host.Root.IsChild("Bar"));
+		}
+
+		[Fact]
+		public void TheFillCutsTheLeftCapWhenSmallAndGrowsTheRightCapLastClearEmptiesItAndItStaysUnlessTold()
+		{
+			WBMProgressBar bar = ProgressBar();
+			bar.Text = "Loading";
+			bar.Progress = 0.02f;
+			Assert.Equal(4, Drawn("ProgressBarLeft").Rect.Width);
+			Assert.Equal(0, Drawn("ProgressBarMiddle").Rect.Width);
+
+			bar.Progress = 0.98f;
+			Assert.Equal(new Rect(108, 115, 292, 123), Drawn("ProgressBarMiddle").Rect);
+			Assert.Equal(new Rect(292, 115, 296, 123), Drawn("ProgressBarRight").Rect);
+
+			bar.Clear();
+			Assert.Empty(Screen.Texts());
+			Assert.Equal(0, Drawn("ProgressBarLeft").Rect.Width);
+			bar.Progress = 1f;
+			Assert.True(Host.Root.IsChild("Bar"));
+		}
+
+		[Fact]
+		public void AnImageIsDrawnStretchedOverItsWindowInItsTint()
+		{
+			Screen.Start(NoData);
+			Imageset set = ImagesetManager.Instance.GetImageset("WBM");
+			string[] names = { "Logo", "Flag", "None" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				WBMImage image = new WBMImage(names[i]);
+				image.MetricsMode = MetricsMode.Absolute;
+				image.Position = new PointF(50 + 100 * i, 60);
+				image.Size = new SizeF(30, 40);
+				image.Image = i < 2 ? set.GetImage(names[i]) : null;
+				if (i == 0)
+				{
+					image.BackgroundColor = ColourRect.Red;
+				}
+				Host.Root.AddChild(image);
+			}
+
+			List<RenderedItem> drawn = Screen.Images().Where(d => d.Imageset == "WBM").ToList();
+			Assert.Equal(new[] { "Logo", "Flag" }, drawn.Select(d => d.Name));
+			Assert.Equal(new Rect(50, 60, 80, 100), drawn[0].Rect);
+			Assert.Equal(ColourRect.Red, drawn[0].Colours);
+			Assert.Equal(new Rect(150, 60, 180, 100), drawn[1].Rect);
+			Assert.Equal(ColourRect.White, drawn[1].Colours);
+		}
+
+		[Fact]
+		public void FormStarsShowTheirLevelInHalfStarsAfterTheirCaption()
+		{
+			Screen.Start("INSERT INTO Stars (FormID, ControlID, PosX, PosY, Width, Level) VALUES (10, 7, 100, 100, 200, 2.5), (10, 8, 100, 130, 200, 5);");
+			Imageset set = ImagesetManager.Instance.GetImageset("WBMBase");
+			set.DefineImage("WBMStars", PointF.Empty, new SizeF(80, 16), PointF.Empty);
+			set.DefineImage("WBMWideStars", PointF.Empty, new SizeF(80, 16), PointF.Empty);
+			WBMBrowse browse = ShowForm();
+			((WBMStars)browse.GetChild("Star7")).Caption.Text = "Form";
+
+			GuiSystem.Instance.RenderGui();
+			List<RenderedItem> drawn = GuiSystem.Instance.Renderer.Drawn.Where(d => d.Imageset == "WBMBase" || d.Name == "Form").ToList();
+
+			Assert.Equal(new[] { "WBMStars", "WBMWideStars", "Form", "WBMStars", "WBMWideStars" }, drawn.Select(d => d.Name));
+			Assert.Equal(new Rect(100, 100, 124, 115), drawn[2].Rect);
+			Assert.Equal(new Rect(130, 100, 210, 116), drawn[0].Rect);
+			Assert.Equal(new Rect(130, 100, 170, 116), drawn[1].Clip);
+			Assert.Equal(new Rect(106, 130, 186, 146), drawn[3].Rect);
+			Assert.Equal(new Rect(106, 130, 186, 146), drawn[4].Clip);
+		}
+
+		[Fact]
+		public void ACommentLineDrawsItsTintedLayerUnderItsSkinAndCentresItsText()
+		{
+			Screen.Start(NoData);
+			WBMMatchCommentLine line = new WBMMatchCommentLine();
+			line.MetricsMode = MetricsMode.Absolute;
+			line.Position = new PointF(0, 700);
+			line.Size = new SizeF(1024, 40);
+			line.Font = FontManager.Instance.GetFont("Arial12");
+			line.BackgroundColor = Colour.RedColour;
+			line.TextColor = Colour.WhiteColour;
+			line.Text = "Goal!";
+			Host.Root.AddChild(line);
+
+			GuiSystem.Instance.RenderGui();
+			List<RenderedItem> drawn = GuiSystem.Instance.Renderer.Drawn.Skip(1).ToList();
+
+			Assert.Equal(new[] { "CommentLineBR", "CommentLineTL", "Goal!" }, drawn.Select(d => d.Name));
+			Assert.Equal(ColourRect.Red, drawn[0].Colours);
+			Assert.Equal(ColourRect.White, drawn[1].Colours);
+			Assert.Equal(new Rect(0, 700, 1024, 740), drawn[1].Rect);
+			Assert.Equal(new Rect(497, 712, 527, 727), drawn[2].Rect);
+		}
+	}
+}
