@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Sollano.Framework.UI;
@@ -18,7 +19,7 @@ namespace Sollano.WBM.Controls.Tests
 	{
 		public static void Start(string sql = "")
 		{
-			Host.Start(Path.Combine(Path.GetTempPath(), "wbm-tests.db"), sql);
+			Host.Start(Path.Combine(Path.GetTempPath(), "wbm-tests-" + Process.GetCurrentProcess().Id + ".db"), sql);
 		}
 
 		/// <summary>
