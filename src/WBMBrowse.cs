@@ -196,14 +196,15 @@ namespace Sollano.WBM.Controls {
         }
 
         /// <summary>
-        /// All file images share one name in one imageset. The texture is reloaded and the image
-        /// redefined on each call, at the origin with the given size.
+        /// Each file has an imageset of its own. Its texture is reloaded and its image redefined on
+        /// each call, at the origin with the given size.
         /// </summary>
         public void LoadImage(string filename, SizeF size, Rect rect) {
-            if (!ImagesetManager.Instance.IsImagesetPresent(ICEConstants.BrowseImageset)) {
-                ImagesetManager.Instance.CreateImageset(ICEConstants.BrowseImageset, GuiSystem.Instance.Renderer.CreateTexture());
+            string imagesetName = ICEConstants.BrowseImageset + filename;
+            if (!ImagesetManager.Instance.IsImagesetPresent(imagesetName)) {
+                ImagesetManager.Instance.CreateImageset(imagesetName, GuiSystem.Instance.Renderer.CreateTexture());
             }
-            Imageset imageset = ImagesetManager.Instance.GetImageset(ICEConstants.BrowseImageset);
+            Imageset imageset = ImagesetManager.Instance.GetImageset(imagesetName);
             imageset.Texture.LoadFromFile(filename);
             imageset.UndefineImage(ICEConstants.BrowseImage);
             imageset.DefineImage(ICEConstants.BrowseImage, new PointF(0f, 0f), size, PointF.Empty);
@@ -809,10 +810,9 @@ namespace Sollano.WBM.Controls {
                 scoutingLabels[0].HyperLinkText = ScoutMessage;
             } else {
                 if (ScoutValues.Count > 0) {
-                    // Value n is written to scoutingLabels[n - 1], so value 1 goes into the title
-                    // label.
+                    // Value n is written to scout line n, scoutingLabels[n].
                     for (int i = 0; i <= 12; i++) {
-                        scoutingLabels[i].HyperLinkText = Convert.ToString(ScoutValues[string.Format(ICEConstants.CPlayer, i + 1)]);
+                        scoutingLabels[i + 1].HyperLinkText = Convert.ToString(ScoutValues[string.Format(ICEConstants.CPlayer, i + 1)]);
 
                     }
                 }
@@ -1320,7 +1320,7 @@ namespace Sollano.WBM.Controls {
                     bar.Font = Helper.GetFont(ICEConstants.Arial, Convert.ToInt32(row[ICEConstants.ToFontSize]), (bool)row[ICEConstants.ToBold],
                         (bool)row[ICEConstants.ToItalic]);
                     bar.Reverse = Convert.ToBoolean(row[ICEConstants.ToReverseBars]);
-                    if (row[ICEConstants.ToBarsQuery] != null) {
+                    if (row[ICEConstants.ToBarsQuery] != DBNull.Value) {
                         string queryName = WBMMainDbGateway.GetQueryName(Convert.ToInt32(row[ICEConstants.ToBarsQuery]));
                         IDataReader data = DbHelper.ExecuteReader(queryName, CommandType.StoredProcedure,
                             param);
@@ -1346,7 +1346,7 @@ namespace Sollano.WBM.Controls {
                     lineGraph.NoDataLabel = Convert.ToString(row[ICEConstants.ToNoDataLabel]);
                     lineGraph.Font = Helper.GetFont((string)row[ICEConstants.ToFontName], Convert.ToInt32(row[ICEConstants.ToFontSize]), (bool)row[ICEConstants.ToBold],
                         (bool)row[ICEConstants.ToItalic]);
-                    if (row[ICEConstants.ToBarsQuery] != null) {
+                    if (row[ICEConstants.ToBarsQuery] != DBNull.Value) {
                         string queryName = WBMMainDbGateway.GetQueryName(Convert.ToInt32(row[ICEConstants.ToBarsQuery]));
                         IDataReader data = DbHelper.ExecuteReader(queryName, CommandType.StoredProcedure,
                             param);
@@ -1531,9 +1531,9 @@ namespace Sollano.WBM.Controls {
                 simpleRow.HyperlinkClicked += new GuiEventHandler(OnHyperlinkClicked);
                 list.AddRow(simpleRow);
 
-                // Column numbering starts at 1 when the list auto-numbers its rows, leaving column
-                // 0 for the number.
-                int count = list.AutoNumber ? 1 : 0;
+                // The first data column shifts right by one for an auto-number column and by one
+                // more for a multiselect column, as in RefreshList.
+                int count = list.AutoNumber ? list.MultiselectList ? 2 : 1 : list.MultiselectList ? 1 : 0;
                 foreach (string column in columnNames) {
                     string columnData = Convert.ToString(row[column]);
                     // A hyperlink in the query-name column loses its two leading and two trailing
@@ -1676,9 +1676,9 @@ namespace Sollano.WBM.Controls {
             DataTable queryInputControlData = WBMMainDbGateway.GetInputControls(formID);
             int i = 0;
             foreach (DataRow queryRow in queryInputControlData.Rows) {
-                string name = queryRow["Description"] == null ? string.Format(ICEConstants.InputControl + "{0}", i) : Convert.ToString(queryRow["Description"]);
+                string name = queryRow["Description"] == DBNull.Value ? string.Format(ICEConstants.InputControl + "{0}", i) : Convert.ToString(queryRow["Description"]);
                 WBMUserInput input = wbmWidgetFactory.CreateFromRow(typeof(WBMUserInput), name, queryRow) as WBMUserInput;
-                if (queryRow[ICEConstants.ToQueryID] != null && controllersData.ContainsKey(Convert.ToInt32(queryRow[ICEConstants.ToQueryID]))) {
+                if (queryRow[ICEConstants.ToQueryID] != DBNull.Value && controllersData.ContainsKey(Convert.ToInt32(queryRow[ICEConstants.ToQueryID]))) {
                     string inputText = ((QueryData)controllersData[queryRow[ICEConstants.ToQueryID]]).fieldData[Convert.ToInt32(queryRow[ICEConstants.Column]) - 1];
                     if (input != null) {
                         input.Text = (inputText == string.Empty) ? Convert.ToString(queryRow[ICEConstants.ToDefaultText]) : inputText;
@@ -1844,7 +1844,7 @@ namespace Sollano.WBM.Controls {
 
                     // For a default image, the alternate file is used without checking whether it
                     // exists.
-                    if (!exists && Convert.ToBoolean(queryImagesData["DefaultImage"]) && Convert.ToString(queryImagesData["AlternateDefaultImage"]) != null) {
+                    if (!exists && Convert.ToBoolean(queryImagesData["DefaultImage"]) && queryImagesData["AlternateDefaultImage"] != DBNull.Value) {
                         rtaPath = resourcePath + ICEConstants.ImageSetSeparater + Convert.ToString(queryImagesData["AlternateDefaultImage"]);
                         exists = true;
                     }
@@ -1898,9 +1898,9 @@ namespace Sollano.WBM.Controls {
                 WBMNews news = wbmWidgetFactory.CreateFromRow(typeof(WBMNews), string.Format(ICEConstants.WbmNews + "{0}", i), row) as WBMNews;
                 AddContent(news, false);
                 if (news != null) {
+                    news.HyperlinkClicked += new GuiEventHandler(OnHyperlinkClicked);
                     if (news.QueryID != 0) {
                         news.AddNews(WBMMainDbGateway.GetData(controllersData, news.QueryID, param, Convert.ToInt32(row[ICEConstants.Column]), currentTeamID));
-                        news.HyperlinkClicked += new GuiEventHandler(OnHyperlinkClicked);
                     } else {
                         List<string> newsList = new List<string>();
                         newsList.Add(news.Caption);
@@ -2053,7 +2053,7 @@ namespace Sollano.WBM.Controls {
 
             // The third player is optional: only a positive ID opens a third reader. Otherwise
             // every third-player label is blanked below.
-            if (CompareData[ICEConstants.PlayerID3] != null && Convert.ToInt32(CompareData[ICEConstants.PlayerID3]) > 0) {
+            if (CompareData[ICEConstants.PlayerID3] != DBNull.Value && Convert.ToInt32(CompareData[ICEConstants.PlayerID3]) > 0) {
                 dataAttributesP3 = WBMMainDbGateway.GetPlayerAttributes(Convert.ToInt32(CompareData[ICEConstants.PlayerID3]));
                 dataAttributesP3.Read();
                 qNewDataP3 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP3);
@@ -2190,14 +2190,13 @@ namespace Sollano.WBM.Controls {
             }
 
             // From here p2 is at least p1. Because the all-equal case has already returned, p2 >
-            // p3 makes p2 the leader. This includes p1 == p2 with both above p3, which reports
-            // kind 2 with difference 0.
+            // p3 makes p2 the leader, or ties it with p1 for the top when p1 == p2.
             if (p2 > p3) {
                 // The runner-up is whichever of p1 and p3 is larger. Example: 6, 9, 2 gives kind 2
-                // with difference 3.
+                // with difference 3, and 9, 9, 2 gives kind 0 with difference 0.
                 if (p1 > p3) {
                     result = new ComparisonResult();
-                    result.SetKind(2);
+                    result.SetKind(p1 == p2 ? 0 : 2);
                     result.SetDifference(p2 - p1);
 
                     return result;
