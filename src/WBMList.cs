@@ -565,7 +565,7 @@ namespace Sollano.WBM.Controls
                 }
                 // Data cells go after the auto-number cell and the checkbox cell, when those are
                 // on.
-                int cellIndex = AutoNumber ? MultiselectList ? 2 : 1 : 0;
+                int cellIndex = AutoNumber ? MultiselectList ? 2 : 1 : MultiselectList ? 1 : 0;
                 for (int i = 0; i < returnedRows.Count; i++)
                 {
                     if (returnedAttributes.Count > 0 && i < returnedAttributes.Count) // is this row one without attributes?

@@ -135,10 +135,11 @@ namespace Sollano.WBM.Controls
                     // image band starts one column further along.
                     int offset = this.Owner.Owner.MultiselectList ? 1 : 0;
 
-                    Rect dest = this.Owner.Owner.TemplateRow[offset].PixelRect;
+                    Rect dest = this.Owner.PixelRect;
+                    dest.Left = dest.Left + this.Owner.Owner.TemplateRow[offset].Rect.Left;
                     // The band spans from its template column up to the left edge of the next
                     // template column, at this cell's own height.
-                    dest.Right = this.Owner.Owner.TemplateRow[offset + 1].PixelRect.Left;
+                    dest.Right = this.Owner.PixelRect.Left + this.Owner.Owner.TemplateRow[offset + 1].Rect.Left;
                     dest.Top = this.PixelRect.Top;
                     dest.Bottom = dest.Top + this.Height;
                     m_buttonBackground.Draw(dest, z, dest, new ColourRect());
@@ -150,7 +151,7 @@ namespace Sollano.WBM.Controls
                 if (this.CellType == CellType.CheckBox &&
                     this.Owner.RowType != RowType.Header)
                 {
-                    Rect dest = this.Owner.Owner.TemplateRow[0].PixelRect;
+                    Rect dest = this.Owner.Owner.TemplateRow[m_index].PixelRect;
                     dest.Right = dest.Left + this.Width;
                     dest.Top = this.PixelRect.Top;
                     dest.Bottom = dest.Top + this.Height;

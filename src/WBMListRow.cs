@@ -344,7 +344,7 @@ namespace Sollano.WBM.Controls
                     }
                     else
                     {
-                        i = c1;
+                        i--;
                     }
                 }
 

@@ -97,7 +97,7 @@ namespace Sollano.WBM.Controls
 
             if (autoScroll)
             {
-                float result = (thumb.AbsoluteY + buttonHeight)/(availableHeight/maxRange);
+                float result = (buttonHeight + availableHeight - thumb.AbsoluteY)/(availableHeight/maxRange);
                 return result;
             }
             return (thumb.AbsoluteY - buttonHeight)/(availableHeight/maxRange);

@@ -57,7 +57,7 @@ namespace Sollano.WBM.Controls
             topImgRect.Bottom = topImgRect.Top + topImage.Height;
 
             var botImgRect = winRect;
-            botImgRect.Top = botImgRect.Bottom - verticalBackgroundImage.Height;
+            botImgRect.Top = botImgRect.Bottom - bottomImage.Height;
 
             var verImgRect = winRect;
             verImgRect.Top = topImgRect.Bottom;
@@ -69,8 +69,8 @@ namespace Sollano.WBM.Controls
 
 
             topImage.Draw(topImgRect, z, winRect, ImgColour);
-            bottomImage.Draw(verImgRect, z, winRect, ImgColour);
-            verticalBackgroundImage.Draw(botImgRect, z, winRect, ImgColour);
+            verticalBackgroundImage.Draw(verImgRect, z, winRect, ImgColour);
+            bottomImage.Draw(botImgRect, z, winRect, ImgColour);
         }
         #endregion
     }
