@@ -96,10 +96,10 @@ namespace Sollano.WBM.Controls
                 this.elapsedTime += elapsedTime;
                 if (this.elapsedTime > delay)
                 {
-                    // Post-increment shows the current number, then moves on: with 3 images the
-                    // frames run 1, 2, 3, 1.
+                    // Post-increment shows the current number, then moves on: with 4 images (the
+                    // reset frame 0 and three more) the frames run 1, 2, 3, 1.
                     image = GetFirstImage(string.Format("{0}{1}", imageName, imageNumber++));
-                    if (imageNumber > GetNumImages()) 
+                    if (imageNumber >= GetNumImages()) 
                     { 
                         imageNumber = 1;
                     }

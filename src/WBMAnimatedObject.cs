@@ -232,11 +232,9 @@ namespace Sollano.WBM.Controls
             nextPoint = path.Points[step];
             pathStep = 0;
 
-            // Only the first segment sets its direction here; later ones get it from GetPoint.
-            if (step == 1)
-            {
-                GetCurrentDirection(prevPoint, nextPoint);
-            }
+            // Each segment sets its direction as it starts, so the corner check that follows in
+            // GetPoint reads the new segment's heading.
+            GetCurrentDirection(prevPoint, nextPoint);
         }
 
         private void GetCurrentDirection(PointF prev, PointF next)

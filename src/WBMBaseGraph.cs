@@ -28,7 +28,8 @@ namespace Sollano.WBM.Controls
 		{
 			TextFont = new Font(FontFamily.GenericSansSerif, 11f, GraphicsUnit.Pixel);
 			SmallFont = new Font(FontFamily.GenericSansSerif, 9f, GraphicsUnit.Pixel);
-			LargeFont = new Font(FontFamily.GenericSansSerif, 15f, FontStyle.Bold, GraphicsUnit.Pixel);
+			// the no-data text is drawn in one line of the window's font, so the large font fits there
+			LargeFont = new Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold, GraphicsUnit.Pixel);
 			TextPen = new Pen(Color.White);
 			GraphPen = new Pen(Color.Orange, 2f);
 			TitleBrush = Brushes.White;

@@ -132,7 +132,7 @@ namespace Sollano.WBM.Controls
 
             this.animatedImage = new WBMAnimatedImage(string.Format("{0}_{1}_AnimatedImage", this.FacilityType.ToString().ToLowerInvariant(), this.Level));
             
-            this.animatedImage.MetricsMode = MetricsMode.Relative;
+            this.animatedImage.MetricsMode = MetricsMode.Absolute;
             
             this.animatedImage.Position = this.Position;
             this.animatedImage.ImageName = string.Format("{0}_Level_{1}", FacilityType.ToString().ToLowerInvariant(), this.Level);

@@ -127,7 +127,7 @@ namespace Sollano.WBM.Controls
 				if (roundMax > 0)
 				{
 					// Rounds the largest value up to the next step of 10^roundMax. Example: 34567
-					// gives roundMax 3, so 34 + 1 = 35 steps, 35000. Values under 1000 give
+					// gives roundMax 3, so 34 + 1 = 35 steps, 35000. Values under 100 give
 					// roundMax of 0 or less and stay as they are.
 					maxValue = ((int)(maxValue / Math.Pow(10, roundMax)) + 1) * (int)Math.Pow(10, roundMax);
 				}

@@ -71,11 +71,11 @@ namespace Sollano.WBM.Controls
 	        // label.
 	        float computedYTickSpacing = YAxisHeight/numberOfYAxisValues;
 
+            _points.Clear();
             // The loop runs numberOfYAxisValues + 1 times, so both the top and bottom labels are
             // drawn.
             for (int i = 0; i <= numberOfYAxisValues; i++)
 	        {
-	            // Add throws on a duplicate key, so a second call without clearing _points fails.
 	            _points.Add(startingYValue + i * scale.TickSpacing, Y0 - i * computedYTickSpacing);
 	        }
 	    }
@@ -174,6 +174,9 @@ namespace Sollano.WBM.Controls
 				float yAxisMultiplier;
 				float yAxisCalculatedHeight;
 				int newYPosition;
+				_resultPositions.Clear();
+				_tooltipPositions.Clear();
+				_distinctXData.Clear();
 				foreach (InternalPoint val in _dataSetDebug)
 				{
 					// get midway x axis if only 1 serie present

@@ -145,7 +145,7 @@ namespace Sollano.WBM.Controls
             child.Font = this.Font;
             if (this.teamData.IsHuman)
             {
-                child.HyperLinkText = string.Format(":7:1:{0}:{1}", (object)this.teamData.Index, (object)this.teamData.ManagerDisplayName);
+                child.HyperLinkText = string.Format("<#{0},1,0,{1}#>", (object)this.teamData.Index, (object)this.teamData.ManagerDisplayName);
                 // Each call to SetData with a human team adds one more subscription. RemoveEvents
                 // removes one of them: delegates built from the same instance method on the same
                 // object compare equal, so it unsubscribes the handler added here.
@@ -234,7 +234,7 @@ namespace Sollano.WBM.Controls
                     // and injured players show the plain name.
                     if (this.teamData.IsHuman && !player.Injured)
                     {
-                        child.HyperLinkText = string.Format(":7:9:{0}:{1}:{2}", (object)this.teamData.Index, (object)index, (object)player.DisplayName);
+                        child.HyperLinkText = string.Format("<#{0},9,{1},{2}#>", (object)this.teamData.Index, (object)index, (object)player.DisplayName);
                     }
 
                     else
@@ -373,7 +373,7 @@ namespace Sollano.WBM.Controls
                 // Empty position names are skipped, so the menu shows only the real positions
                 // while each entry keeps its original index.
                 if (!(playPositionString[index] == string.Empty))
-                    hyperlinkTexts.Add(string.Format(":7:9:{0}:{1}:{2}", (object)index, (object)whl.FormID, (object)playPositionString[index].ToUpper()));
+                    hyperlinkTexts.Add(string.Format("<#{0},9,{1},{2}#>", (object)index, (object)whl.FormID, (object)playPositionString[index].ToUpper()));
             }
             PointF pointF = new PointF(whl.X + whl.Parent.X, whl.Y + whl.Parent.Y);
             menu.Populate(hyperlinkTexts, (Window)this, (Window)whl);

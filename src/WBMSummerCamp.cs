@@ -98,7 +98,7 @@ namespace Sollano.WBM.Controls
             this.TeamID = teamID;
 
             WBMHyperLink caption = new WBMHyperLink("WBMSummerCamp.Caption." + this.name);
-            caption.MetricsMode = MetricsMode.Relative;
+            caption.MetricsMode = MetricsMode.Absolute;
             caption.HorizontalPosition = 220;
             caption.VerticalPosition = 10;
             caption.HorizontalAlignment = HorizontalAlignment.Left;
@@ -107,7 +107,7 @@ namespace Sollano.WBM.Controls
             caption.HyperLinkText = centerName;
 
             WBMHyperLink caption2 = new WBMHyperLink("WBMSummerCamp.CaptionCost." + this.name);
-            caption2.MetricsMode = MetricsMode.Relative;
+            caption2.MetricsMode = MetricsMode.Absolute;
             caption2.Font = FontManager.Instance.GetFont("CFQCircular-13");
             caption2.HorizontalPosition = 220;
             // The cost line sits one line spacing below the name caption.
@@ -156,7 +156,7 @@ namespace Sollano.WBM.Controls
                 }
 
                 WBMHyperLink caption = new WBMHyperLink("WBMSC.Title." + imageNameSubStr);
-                caption.MetricsMode = MetricsMode.Relative;
+                caption.MetricsMode = MetricsMode.Absolute;
                 caption.HorizontalPosition = 220;
                 caption.VerticalPosition = y;
                 caption.HorizontalAlignment = HorizontalAlignment.Left;

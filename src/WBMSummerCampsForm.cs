@@ -49,7 +49,7 @@ namespace Sollano.WBM.Controls
             foreach (DataRow dr in dt.Rows)
             {
                 WBMSummerCamp campControl = new WBMSummerCamp(string.Format("WBMSummerCamp.{0}", dr["idNom"]));
-                campControl.MetricsMode = MetricsMode.Relative;
+                campControl.MetricsMode = MetricsMode.Absolute;
                 // Column 1 sits at x 45 and column 2 at x 529; rows advance by 147 plus a 13-pixel
                 // gap, so row 3 starts at y 84 + 320 = 404.
                 campControl.Position = new PointF((float)(col == 1 ? posX : 529), (float)(posY + (row - 1) * 147 + (row - 1) * 13));
@@ -88,7 +88,7 @@ namespace Sollano.WBM.Controls
         {
             newsControl = new WBMNews("WBMSummerCamp.News");
             newsControl.Initialize();
-            newsControl.MetricsMode = MetricsMode.Relative;
+            newsControl.MetricsMode = MetricsMode.Absolute;
             newsControl.Font = FontManager.Instance.GetFont("CFQCircular-12-Bold"); ;
             newsControl.Size = new Size(925, 61);
             newsControl.Position = new PointF(48, 27);
@@ -102,8 +102,7 @@ namespace Sollano.WBM.Controls
         }
 
         /// <summary>
-        /// Choosing the current card again clears its selection and keeps it as selectedCamp, so
-        /// clicking once more leaves it unselected.
+        /// Choosing the current card again clears its selection, so no camp is selected.
         /// </summary>
         public void SetActiveCamp(WBMSummerCamp camp)
         {
@@ -117,6 +116,10 @@ namespace Sollano.WBM.Controls
             {
                 camp.IsSelected = true;
                 selectedCamp = camp;
+            }
+            else
+            {
+                selectedCamp = null;
             }
         }
     }

@@ -97,8 +97,8 @@ namespace Sollano.WBM.Controls
             {
                 this.videoFiles.Add(x);
             }
-            // currentVideoFile is not reset, so a second call starts at the previous index. An
-            // empty list throws here.
+            // A new list starts at its first file. An empty list throws here.
+            currentVideoFile = 0;
             OpenVideoFile(this.videoFiles[currentVideoFile]);
         }
 
