@@ -26,14 +26,6 @@ namespace Sollano.WBM.Controls.Tests
 			Screen.Start(Upgrades);
 		}
 
-		static void Type(string text)
-		{
-			foreach (char c in text)
-			{
-				GuiSystem.Instance.InjectChar(c);
-			}
-		}
-
 		static T Shown<T>() where T : Window
 		{
 			return Host.Root.children.OfType<T>().SingleOrDefault();
@@ -193,11 +185,11 @@ namespace Sollano.WBM.Controls.Tests
 		static void Fill(WBMRegister dialog, string name, string password, string confirm)
 		{
 			Host.Click(dialog.GetChild("NameInput"));
-			Type(name);
+			Screen.Type(name);
 			Host.Click(dialog.GetChild("PasswordInput"));
-			Type(password);
+			Screen.Type(password);
 			Host.Click(dialog.GetChild("ConfirmPasswordInput"));
-			Type(confirm);
+			Screen.Type(confirm);
 			Host.Click(dialog.GetChild("Continue"));
 		}
 

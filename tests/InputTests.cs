@@ -45,14 +45,6 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 			return browse;
 		}
 
-		static void Type(string text)
-		{
-			foreach (char c in text)
-			{
-				GuiSystem.Instance.InjectChar(c);
-			}
-		}
-
 		static void Press(params Keys[] keys)
 		{
 			foreach (Keys key in keys)
@@ -69,7 +61,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		{
 			Host.Click(input);
 			Press(Keys.End);
-			Type(text);
+			Screen.Type(text);
 		}
 
 		static RenderedItem Drawn(string name)
@@ -98,10 +90,10 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 			TypeAtEnd(browse.GetChild("Name"), "ab1c de");
 			TypeAtEnd(browse.GetChild("TicketPrice"), "x");
 			Press(Keys.Back, Keys.Back);
-			Type("9a");
+			Screen.Type("9a");
 			TypeAtEnd(browse.GetChild("CoachAge"), "");
 			Press(Keys.Back);
-			Type("5a0");
+			Screen.Type("5a0");
 
 			List<string> texts = Screen.Texts();
 			Assert.Contains("ABC D", texts);
@@ -137,9 +129,9 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		{
 			Screen.Start(NoData);
 			WBMRegister dialog = WBMRegister.ShowRegisterDialog(null, null);
-			Type("bob");
+			Screen.Type("bob");
 			Host.Click(dialog.GetChild("PasswordInput"));
-			Type("se1");
+			Screen.Type("se1");
 
 			List<string> typed = Screen.Texts();
 			GuiSystem.Instance.InjectKeyDown(Keys.ShiftKey);

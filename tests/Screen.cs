@@ -23,6 +23,17 @@ namespace Sollano.WBM.Controls.Tests
 		}
 
 		/// <summary>
+		/// Types the text into the window with the input focus, a character at a time.
+		/// </summary>
+		public static void Type(string text)
+		{
+			foreach (char c in text)
+			{
+				GuiSystem.Instance.InjectChar(c);
+			}
+		}
+
+		/// <summary>
 		/// Draws the screen and gives the texts drawn, in drawing order.
 		/// </summary>
 		public static List<string> Texts()
