@@ -81,10 +81,7 @@ namespace Sollano.WBM.Controls.Example
 			File.Delete(databasePath);
 			WBMDbGateway.Open(databasePath);
 			WBMDbGateway.RunScript(File.ReadAllText(Path.Combine(ScriptFolder, "schema.sql")));
-			if (dataScript.Trim().Length > 0)
-			{
-				WBMDbGateway.RunScript(dataScript);
-			}
+			WBMDbGateway.RunScript(dataScript);
 		}
 
 		/// <summary>
