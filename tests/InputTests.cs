@@ -45,22 +45,13 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 			return browse;
 		}
 
-		static void Press(params Keys[] keys)
-		{
-			foreach (Keys key in keys)
-			{
-				GuiSystem.Instance.InjectKeyDown(key);
-				GuiSystem.Instance.InjectKeyUp(key);
-			}
-		}
-
 		/// <summary>
 		/// Clicks the window and moves the caret to the end of its text.
 		/// </summary>
 		static void TypeAtEnd(Window input, string text)
 		{
 			Host.Click(input);
-			Press(Keys.End);
+			Screen.Press(Keys.End);
 			Screen.Type(text);
 		}
 
@@ -89,10 +80,10 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 
 			TypeAtEnd(browse.GetChild("Name"), "ab1c de");
 			TypeAtEnd(browse.GetChild("TicketPrice"), "x");
-			Press(Keys.Back, Keys.Back);
+			Screen.Press(Keys.Back, Keys.Back);
 			Screen.Type("9a");
 			TypeAtEnd(browse.GetChild("CoachAge"), "");
-			Press(Keys.Back);
+			Screen.Press(Keys.Back);
 			Screen.Type("5a0");
 
 			List<string> texts = Screen.Texts();
@@ -109,16 +100,16 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 			Window price = browse.GetChild("TicketPrice");
 
 			TypeAtEnd(age, "");
-			Press(Keys.Back);
+			Screen.Press(Keys.Back);
 			Host.Click(browse);
 			Assert.Equal("40", age.Text);
 
 			TypeAtEnd(age, "");
-			Press(Keys.Back, Keys.Back);
+			Screen.Press(Keys.Back, Keys.Back);
 			Host.Click(price);
 			Assert.Equal("40", age.Text);
 
-			Press(Keys.End, Keys.Back, Keys.Back);
+			Screen.Press(Keys.End, Keys.Back, Keys.Back);
 			Host.Click(age);
 			Assert.Equal(string.Empty, price.Text);
 			Assert.Contains("40", Screen.Texts());
@@ -135,7 +126,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 
 			List<string> typed = Screen.Texts();
 			GuiSystem.Instance.InjectKeyDown(Keys.ShiftKey);
-			Press(Keys.Home);
+			Screen.Press(Keys.Home);
 			GuiSystem.Instance.InjectKeyUp(Keys.ShiftKey);
 			List<string> selected = Screen.Texts();
 

@@ -74,12 +74,6 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, '
 			GuiSystem.Instance.InjectMouseButtonUp(MouseButtons.Left);
 		}
 
-		static void Press(Keys key)
-		{
-			GuiSystem.Instance.InjectKeyDown(key);
-			GuiSystem.Instance.InjectKeyUp(key);
-		}
-
 		[Fact]
 		public void TheTeamListShowsItsHeaderAndItsPlayersInTheirColumns()
 		{
@@ -151,18 +145,18 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 
 			// A click on a row gives the list the keys; Up at the top stays there.
 			Host.Click(list[1][1]);
-			Press(Keys.Up);
+			Screen.Press(Keys.Up);
 			Assert.Equal("Ann,Bo,Cy,Di,Ed,Fay,Gus", Shown(list));
-			Press(Keys.Down);
-			Press(Keys.Down);
+			Screen.Press(Keys.Down);
+			Screen.Press(Keys.Down);
 			Assert.Equal("Cy,Di,Ed,Fay,Gus,Hal,Ivy", Shown(list));
-			Press(Keys.PageUp);
+			Screen.Press(Keys.PageUp);
 			Assert.Equal("Ann", Shown(list).Split(',')[0]);
-			Press(Keys.PageDown);
+			Screen.Press(Keys.PageDown);
 			Assert.EndsWith("Jo", Shown(list));
-			Press(Keys.Home);
+			Screen.Press(Keys.Home);
 			Assert.Equal("Ann", Shown(list).Split(',')[0]);
-			Press(Keys.End);
+			Screen.Press(Keys.End);
 			Assert.EndsWith("Jo", Shown(list));
 		}
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Sollano.Framework.UI;
 using Sollano.WBM.Controls.Example;
 using Xunit;
@@ -30,6 +31,18 @@ namespace Sollano.WBM.Controls.Tests
 			foreach (char c in text)
 			{
 				GuiSystem.Instance.InjectChar(c);
+			}
+		}
+
+		/// <summary>
+		/// Presses and releases each key in turn, on the window with the input focus.
+		/// </summary>
+		public static void Press(params Keys[] keys)
+		{
+			foreach (Keys key in keys)
+			{
+				GuiSystem.Instance.InjectKeyDown(key);
+				GuiSystem.Instance.InjectKeyUp(key);
 			}
 		}
 
