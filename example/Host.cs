@@ -58,9 +58,6 @@ namespace Sollano.WBM.Controls.Example
 			WBMConstants.ActionBarSettings = settings;
 			WBMConstants.MenuLabelsSettings = settings;
 			WBMConstants.Imageset = "WBM";
-			WBMConstants.NameInputId = "NameInput";
-			WBMConstants.PasswordInputId = "PasswordInput";
-			WBMConstants.ConfirmPasswordInputId = "ConfirmPasswordInput";
 			WBMConstants.MatchAttendanceIncome = "{0} $";
 			Helper.PopupAlpha = 0.8f;
 			Helper.MessageBoxAlpha = 0.9f;

@@ -35,11 +35,11 @@ namespace Sollano.WBM.Controls
 
         private static string imageset;
 
-        private static string nameInputId;
+        private static string nameInputId = "NameInput";
 
-        private static string passwordInputId;
+        private static string passwordInputId = "PasswordInput";
 
-        private static string confirmPasswordInputId;
+        private static string confirmPasswordInputId = "ConfirmPasswordInput";
 
         private static string matchAttendanceIncome;
 
