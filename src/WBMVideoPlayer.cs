@@ -49,7 +49,18 @@ namespace Sollano.WBM.Controls
                                                    }
                                                };
 
-            player.VideoCompleted += onVideoCompleted;
+            // A file's end moves on to the next file of the list; only the last one's end is the
+            // player's VideoCompleted.
+            player.VideoCompleted += (s, e) =>
+                                         {
+                                             if (HasMoreVideos)
+                                             {
+                                                 SkipToNextVideo();
+                                                 Play();
+                                             }
+                                             else
+                                                 onVideoCompleted(s, e);
+                                         };
         }
         #endregion
 
@@ -131,6 +142,8 @@ namespace Sollano.WBM.Controls
         {
             if (player != null)
             {
+                // The list ends with this file, so the player's end is raised for it.
+                videoFiles = null;
                 player.Abort();
             }
         }

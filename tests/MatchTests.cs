@@ -161,21 +161,11 @@ namespace Sollano.WBM.Controls.Tests
 		}
 
 		[Fact]
-		public void VideoPlayerPlaysThePlaylistIntoItsWindowAndSignalsEachEnd()
+		public void VideoPlayerPlaysThePlaylistIntoItsWindowAndSignalsItsEnd()
 		{
 			List<string> events = new List<string>();
 			WBMVideoPlayer player = Player(events);
-			// the caller goes on to the next video while there is one
-			player.VideoCompleted += delegate
-			{
-				if (player.HasMoreVideos)
-				{
-					player.SkipToNextVideo();
-					player.Play();
-				}
-			};
-
-			player.OpenVideoFiles(new[] { Video("Tipoff", "T1", "T2"), Video("Dunk", "D1", "D2", "D3") });
+			player.OpenVideoFiles(new[] { Video("Tipoff", "T1", "T2"), Video("Dunk", "D1"), Video("Buzzer", "B1") });
 			player.Play();
 			for (int i = 0; i < 7; i++)
 			{
@@ -183,8 +173,8 @@ namespace Sollano.WBM.Controls.Tests
 				events.Add(Frame());
 			}
 			// the next video stands at a blank frame until its first update
-			Assert.Equal(new[] { "T1 (100,100,300,200)", "T2 (100,100,300,200)", "completed, more True", " (100,100,300,200)",
-				"D1 (100,100,300,200)", "D2 (100,100,300,200)", "D3 (100,100,300,200)", "completed, more False", "" }, events);
+			Assert.Equal(new[] { "T1 (100,100,300,200)", "T2 (100,100,300,200)", " (100,100,300,200)", "D1 (100,100,300,200)",
+				" (100,100,300,200)", "B1 (100,100,300,200)", "completed, more False", "" }, events);
 		}
 
 		[Fact]
@@ -209,6 +199,10 @@ namespace Sollano.WBM.Controls.Tests
 			player.Play();
 			player.Update();
 			Assert.Equal("O1 (168,126,232,174)", Frame());
+			player.Abort();
+			player.Update();
+			Assert.Equal(new[] { "completed, more False", "completed, more False" }, events);
+			Assert.Equal("", Frame());
 		}
 	}
 }
