@@ -820,9 +820,8 @@ namespace Sollano.WBM.Controls {
                 scoutingLabels[4].NormalTextColor = WBMConstants.LinkColor;
                 scoutingLabels[10].NormalTextColor = WBMConstants.LinkColor;
                 scoutingLabels[12].NormalTextColor = WBMConstants.LinkColor;
-                // The label at index 11 is placed 8 pixels to the right of the child whose ID is
-                // 10, on the same line.
-                scoutingLabels[11].Position = new PointF(GetChild(10).Position.X + GetChild(10).Width + 8f, GetChild(10).Position.Y);
+                // Scout line 11 is placed 8 pixels to the right of scout line 10, on the same line.
+                scoutingLabels[11].Position = new PointF(scoutingLabels[10].Position.X + scoutingLabels[10].Width + 8f, scoutingLabels[10].Position.Y);
             }
         }
 
@@ -1746,23 +1745,23 @@ namespace Sollano.WBM.Controls {
         }
 
         /// <summary>
-        /// The sign factor is 1 when the direction's numeric value is 1, and -1 when it is 0. Only
-        /// Right anchors are matched. The anchor must have the same ID, lie on that side, and be
-        /// within 3 pixels vertically. When nothing matches, the window itself is returned as its
-        /// own anchor.
+        /// The sign factor is 1 when the direction's numeric value is 1, and -1 when it is 0. The
+        /// anchor must have the same ID, lie on the side the direction names, and be within 3
+        /// pixels vertically. When nothing matches, null is returned and the window keeps its own
+        /// place.
         /// </summary>
         private Window ResolveAnchor(int anchorID, Window window, AnchorDirection direction) {
             int which = (int)direction * 2 - 1;
 
             foreach (Window item in children) {
-                if (item.ID == anchorID && direction == AnchorDirection.AnchorRight) {
+                if (item.ID == anchorID) {
                     if (which * (item.X - window.X) >= 0 && Math.Abs(item.Y - window.Y) < 3) {
                         return item;
                     }
                 }
             }
 
-            return window;
+            return null;
         }
 
         /// <summary>

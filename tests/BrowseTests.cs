@@ -40,7 +40,8 @@ INSERT INTO Images (FormID, PosX, PosY, Width, Height, DefaultImagePath) VALUES 
 INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (20, 1, 1, 20, 90, 'Team:');
 INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, QUERY_ID, FIELD_NUMBER) VALUES (20, 2, 2, 80, 60, 1, 1);
 INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (20, 3, 3, 20, 120, '<#2,1,30,History#>');
-INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption, Anchor, AnchorOption, Gap) VALUES (20, 4, 4, 0, 60, 'Coach', 2, 1, 10);
+INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption, Anchor, AnchorOption, Gap) VALUES (20, 4, 4, 0, 60, 'Coach', 2, 1, 10),
+	(20, 5, 5, 600, 60, 'Wage', 2, 0, 10), (20, 6, 6, 300, 90, 'Stays', 1, 1, 10);
 INSERT INTO InputControls (FormID, Description, PosX, PosY, QUERY_ID, FIELD_NUMBER) VALUES (20, 'Price', 300, 90, 1, 5);
 INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText) VALUES (20, 'Seats', 300, 120, '500');
 INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation, FilterBySearchColumn, FilterBySearchProcedure,
@@ -137,7 +138,9 @@ INSERT INTO Stars (FormID, ControlID, PosX, PosY, Level, Anchor, AnchorOption, G
 				"Facilities", "75", "500", "Name", "Height", "Bears", "Owls", " win", "Read", "more", "Income", "100$", "400$" });
 			Assert.True(Drawn("Finances").Rect.Left > Drawn("Training").Rect.Left);
 			Assert.Equal(7, browse.ActiveManagerID);
-			Assert.Equal(new PointF(40, 60), Drawn("Coach").Rect.Position);
+			// anchored left of Lions, right of Lions, and to a label on the wrong side: kept in place
+			Assert.Equal(new[] { new PointF(40, 60), new PointF(120, 60), new PointF(300, 90) },
+				new[] { "Coach", "Wage", "Stays" }.Select(t => Drawn(t).Rect.Position).ToArray());
 			// the preselected row (height 2.2) is scrolled into the three rows the list shows
 			WBMList list = (WBMList)browse.GetChild("List1");
 			Assert.Equal(new[] { "Di", "Ed", "Flo" }, list.ListRows.Where(r => r.Visible && r.RowIndex > 0).Select(r => r[0].Text).ToArray());
@@ -304,8 +307,10 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (60, 'Name', 40), (60, 'A
 		[Fact]
 		public void TheScoutingReportPutsEachValueOnItsLineOrShowsTheMessageInstead()
 		{
+			// the form's own label with ControlID 10 is not scout line 10
 			WBMBrowse browse = Show(@"INSERT INTO Captions (CaptionID, Section, Text) VALUES (1003, 'ScoutingActionBar', 'Scout'),
-				(1004, 'ScoutingActionBar', 'Add'), (21387, '', 'Clear');");
+				(1004, 'ScoutingActionBar', 'Add'), (21387, '', 'Clear');
+				INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (30, 1, 10, 600, 600, 'Report');", 30);
 			browse.ScoutValues = Enumerable.Range(1, 13).ToDictionary(i => "Player" + i, i => (object)("value " + i));
 
 			browse.LoadScoutingForm();
@@ -322,7 +327,7 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (60, 'Name', 40), (60, 'A
 
 			browse.ScoutMessage = "No scout is free";
 			browse.LoadScoutingLabels();
-			Assert.Equal(new[] { "Clear", "Add", "Scout", "No scout is free" }, Screen.Texts().ToArray());
+			Assert.Equal(new[] { "Clear", "Add", "Scout", "Report", "No scout is free" }, Screen.Texts().ToArray());
 		}
 
 		[Fact]
@@ -539,10 +544,10 @@ INSERT INTO Captions (CaptionID, Section, Text) VALUES (21393, 'ActionBar', 'Dra
 		{
 			WBMBrowse browse = Show(@"INSERT INTO Queries VALUES (6, 'Income', 'SELECT 2020, 100, 200, 300, 400', NULL),
 				(7, 'Wins', 'SELECT ''2019'', 10 UNION ALL SELECT ''2020'', 14', NULL);
-				INSERT INTO BarGraphs (FormID, ID, PosX, PosY, Title, QUERY_ID) VALUES (20, 1, 20, 400, 'Empty', NULL),
-				(20, 2, 400, 400, 'Income', 6);
-				INSERT INTO LineGraphs (FormID, ID, PosX, PosY, Title, QUERY_ID) VALUES (20, 1, 20, 100, 'None', NULL),
-				(20, 2, 400, 100, 'Wins', 7);
+				INSERT INTO BarGraphs (FormID, ID, PosX, PosY, Title) VALUES (20, 1, 20, 400, 'Empty');
+				INSERT INTO BarGraphs (FormID, ID, PosX, PosY, Title, QUERY_ID) VALUES (20, 2, 400, 400, 'Income', 6);
+				INSERT INTO LineGraphs (FormID, ID, PosX, PosY, Title) VALUES (20, 1, 20, 100, 'None');
+				INSERT INTO LineGraphs (FormID, ID, PosX, PosY, Title, QUERY_ID) VALUES (20, 2, 400, 100, 'Wins', 7);
 				INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, QUERY_ID) VALUES (20, NULL, 300, 90, '5', NULL),
 				(20, NULL, 300, 120, '6', NULL);", 20);
 

@@ -1,7 +1,8 @@
 -- Stand-in schema for the game's database (Sollano.WBM.Data.DB over SQLite): the form-definition tables WBMBrowse reads,
 -- the named queries, strings, and the few game tables the gateway reads. Columns the code unboxes with (int)/(bool)
 -- are declared INT/BOOLEAN so they come back as Int32/Boolean. Query IDs with FIELD_NUMBER (1-based) pick a value from
--- the first row of a form query; a QUERY_ID of 0 means none. Colours are OLE colours (0x00BBGGRR).
+-- the first row of a form query; a QUERY_ID of 0 means none (NULL in BarGraphs and LineGraphs). Colours are OLE
+-- colours (0x00BBGGRR).
 
 -- Named queries ("stored procedures"): Sql is run with the caller's arguments bound as @p0, @p1, ...
 -- PrmList names the input controls feeding a filter procedure: "Control TYPE,Control TYPE".
@@ -48,11 +49,11 @@ CREATE TABLE Images (FormID INT NOT NULL, PosX INT DEFAULT 0, PosY INT DEFAULT 0
 CREATE TABLE ActionBarQueries (FormID INT NOT NULL, QueryCaption TEXT NOT NULL);
 CREATE TABLE BarGraphs (FormID INT NOT NULL, ID INT NOT NULL, PosX INT DEFAULT 0, PosY INT DEFAULT 0, Width INT DEFAULT 300,
 	Height INT DEFAULT 200, Title TEXT DEFAULT '', CurrencySymbol TEXT DEFAULT '', FontSize INT DEFAULT 10,
-	FontBold BOOLEAN DEFAULT 0, FontItalic BOOLEAN DEFAULT 0, ReverseBars BOOLEAN DEFAULT 0, QUERY_ID INT DEFAULT 0);
+	FontBold BOOLEAN DEFAULT 0, FontItalic BOOLEAN DEFAULT 0, ReverseBars BOOLEAN DEFAULT 0, QUERY_ID INT);
 -- DataColumn and LineColor are the X and Y field ordinals of the query's rows.
 CREATE TABLE LineGraphs (FormID INT NOT NULL, ID INT NOT NULL, PosX INT DEFAULT 0, PosY INT DEFAULT 0, Width INT DEFAULT 300,
 	Height INT DEFAULT 200, Title TEXT DEFAULT '', NoDataLabel TEXT DEFAULT '', FontFace TEXT DEFAULT 'Arial',
-	FontSize INT DEFAULT 10, FontBold BOOLEAN DEFAULT 0, FontItalic BOOLEAN DEFAULT 0, QUERY_ID INT DEFAULT 0,
+	FontSize INT DEFAULT 10, FontBold BOOLEAN DEFAULT 0, FontItalic BOOLEAN DEFAULT 0, QUERY_ID INT,
 	DataColumn INT DEFAULT 0, LineColor INT DEFAULT 1);
 CREATE TABLE Stars (FormID INT NOT NULL, ControlID INT NOT NULL, PosX INT DEFAULT 0, PosY INT DEFAULT 0, Width INT DEFAULT 80,
 	Height INT DEFAULT 16, QUERY_ID INT DEFAULT 0, FIELD_NUMBER INT DEFAULT 1, Level REAL DEFAULT 0, Anchor INT DEFAULT 0,
