@@ -102,9 +102,8 @@ namespace Sollano.WBM.Controls
         protected override void OnMouseButtonUp(MouseEventArgs e)
         {
             base.OnMouseButtonUp(e);
-            // The second Owner.Owner test repeats the first, so this only guards a missing row or
-            // a missing list.
-            if (this.Owner != null && this.Owner.Owner != null && this.Owner.Owner != null)
+            // A header cell sorts its list; its row is never selected.
+            if (this.Owner != null && this.Owner.Owner != null && this.Owner.RowType != RowType.Header)
             {
                 WBMList list = this.Owner.Owner;
                 if (list.IsRowSelected(this.Owner))

@@ -117,7 +117,9 @@ namespace Sollano.WBM.Controls
         {
             float buttonHeight = decreaseButton.AbsoluteHeight;
 
-            float maxRange = documentSize - pageSize;
+            // A document that fits has nothing to scroll; its range counts as 1 so that the thumb's
+            // place stays a number when the document is exactly one page.
+            float maxRange = documentSize > pageSize ? documentSize - pageSize : 1;
 
             float availableHeight = Math.Max(0, (absArea.Height - (2*buttonHeight)));
 

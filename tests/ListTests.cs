@@ -200,6 +200,12 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 
 			ClickAt(squares[2].Rect);
 			Assert.Equal(new[] { list[2] }, list.SelectedRows);
+
+			// A header click sorts the list but does not join the selection.
+			WBMListRow first = list[1], selected = list[2];
+			Host.Click(list[0].children.Single(c => c.Text == "Seasons"));
+			Assert.NotSame(first, list[1]);
+			Assert.Equal(new[] { selected }, list.SelectedRows);
 		}
 
 		[Fact]
@@ -277,13 +283,17 @@ INSERT INTO Queries VALUES (7, 'Selected', 'SELECT ''{0}''', NULL);";
 			scrollbar.AutoScroll = true;
 			scrollbar.Initialize();
 			Host.Root.AddChild(scrollbar);
+			Window thumb = scrollbar.GetChildAtIndex(2);
+			// A document of exactly one page gives a thumb that fills the track.
+			scrollbar.DocumentSize = 200;
+			scrollbar.PageSize = 200;
+			Assert.Equal(new RectangleF(100, 110, 21, 180), (RectangleF)thumb.PixelRect);
 			scrollbar.DocumentSize = 400;
 			scrollbar.PageSize = 200;
 			scrollbar.StepSize = 20;
 			scrollbar.ScrollPosition = 0;
 			List<float> positions = new List<float>();
 			scrollbar.ScrollPositionChanged += delegate { positions.Add(scrollbar.ScrollPosition); };
-			Window thumb = scrollbar.GetChildAtIndex(2);
 
 			// Position 0 puts the 90 pixel thumb at the bottom of the 180 pixel track.
 			Assert.Equal(new RectangleF(100, 200, 21, 90), (RectangleF)thumb.PixelRect);
