@@ -209,7 +209,9 @@ namespace Sollano.WBM.Controls
                     }
                 default:
                     {
+                        // Before the walk starts: it starts at the path's first point.
                         this.SetPrevandNextPoint();
+                        this.Position = prevPoint;
                         return true;
                     }
             }

@@ -171,7 +171,7 @@ namespace Sollano.WBM.Controls
 					barRect.Offset(119, 0);
 					// draw the value above the bars
 					amountRect.Position = new PointF(amountRect.Left, barRect.Top - 20);
-					string barAmount = string.Format("{0}{1}", (float)values[counter], currencySymbol);
+					string barAmount = string.Format("{0}{1}", values[counter], currencySymbol);
 					this.Font.DrawText(barAmount, amountRect, z, HorizontalTextFormat.Centred, ColourRect.White);
 					amountRect.Offset(amountRect.Width, 0);
 					// draw the text under the bars
@@ -198,7 +198,7 @@ namespace Sollano.WBM.Controls
 					barRect.Offset(119, 0);
 					// draw the value above the bars
 					amountRect.Position = new PointF(amountRect.Left, barRect.Top - 20);
-					string barAmount = string.Format("{0}{1}", (float)values[counter], currencySymbol);
+					string barAmount = string.Format("{0}{1}", values[counter], currencySymbol);
 					this.Font.DrawText(barAmount, amountRect, z, HorizontalTextFormat.Centred, ColourRect.White);
 					amountRect.Offset(amountRect.Width, 0);
 					// draw the text under the bars

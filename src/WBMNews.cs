@@ -203,7 +203,12 @@ namespace Sollano.WBM.Controls
                     hyperLink.HoverTextColor = NormalColor;
                     hyperLink.PushedTextColor = NormalColor;
 
-                    // Other alignments rely on this vertical position alone.
+                    // Left lines start at 0 and right ones end at the panel's right edge, each a
+                    // line under the last; centred lines are placed below.
+                    if ( alignment == HorizontalAlignment.Right )
+                    {
+                        hyperLink.HorizontalPosition = Width;
+                    }
                     hyperLink.VerticalPosition = Font.LineSpacing * linenumber;
                     hyperLink.TextFormat = textFormat;
                     hyperLink.HyperLinkText = line;

@@ -296,7 +296,7 @@ namespace Sollano.WBM.Controls
                 return;
 
             Rect renderRect = UnclippedPixelRect;
-            var modColour = new ColourRect();
+            var modColour = new ColourRect(NormalTextColor);
             var cursor = new Vector3(renderRect.Left, renderRect.Top, z);
 
             if (SelectionLength > 0)

@@ -18,7 +18,7 @@ namespace Sollano.WBM.Controls.Tests
 		// query with the screen's parameter as @p0.
 		const string Sql = @"
 			INSERT INTO Queries VALUES
-				(1, 'Income', 'SELECT 10, 100, 2500, 34567, 800 WHERE @p0 = 1', NULL),
+				(1, 'Income', 'SELECT 10, 100000, 2500000, 34567000, 800000 WHERE @p0 = 1', NULL),
 				(2, 'Transfers', 'SELECT 10, 120, -300, 40, 5 WHERE @p0 = 1', NULL),
 				(3, 'NoHistory', 'SELECT 10, 1, 2, 3, 4 WHERE @p0 = 0', NULL),
 				(4, 'Weeks', 'WITH RECURSIVE w(n) AS (SELECT 0 UNION ALL SELECT n + 1 FROM w WHERE n < 11)
@@ -105,9 +105,9 @@ namespace Sollano.WBM.Controls.Tests
 			WBMBrowse browse = Show(20);
 
 			List<RenderedItem> income = DrawnIn(browse.GetChild("BarGraph1"));
-			Assert.Equal(new[] { "Income", "Amount ($)", "35000", "100 $", "2500 $", "Season 11-12", "34567 $", "Season 12-13", "800 $", "Season 13-14" },
+			Assert.Equal(new[] { "Income", "Amount ($)", "35000000", "100000 $", "2500000 $", "Season 11-12", "34567000 $", "Season 12-13", "800000 $", "Season 13-14" },
 				income.Where(d => d.Kind == RenderedKind.Text).Select(d => d.Name));
-			// the largest value rounds up to 35000, drawn 145 pixels tall
+			// the largest value rounds up to 35000000, drawn 145 pixels tall
 			Assert.Equal(new[] { 0f, 10f, 143f, 3f }, income.Where(d => d.Name == "barwhite").Select(d => d.Rect.Height));
 			List<RenderedItem> transfers = DrawnIn(browse.GetChild("BarGraph2"));
 			Assert.Equal(new[] { "Transfers", "Amount ($)", "310", "5 $", "Season 6-7", "40 $", "Season 7-8", "-300 $", "Season 8-9", "120 $" },

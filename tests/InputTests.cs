@@ -17,8 +17,8 @@ namespace Sollano.WBM.Controls.Tests
 		/// </summary>
 		const string InputForm = @"
 INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (10, 1, 5, 20, 90, 'Price:'), (10, 2, 6, 20, 200, 'Age:');
-INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_TYPE, MAX_INPUT, CAPTION_ID, ANCHOR_GAP)
-	VALUES (10, 'TicketPrice', 300, 90, '20', 3, 100, 5, 10);
+INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_TYPE, MAX_INPUT, CAPTION_ID, ANCHOR_GAP, NormalColor)
+	VALUES (10, 'TicketPrice', 300, 90, '20', 3, 100, 5, 10, 65535);
 INSERT INTO InputControls (FormID, Description, PosX, PosY, INPUT_TYPE, MaxTxtLength) VALUES (10, 'Name', 300, 300, 1, 5);
 INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_TYPE, EmptyValue)
 	VALUES (10, 'CoachAge', 500, 200, '40', 4, 0);";
@@ -66,6 +66,8 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		{
 			WBMBrowse browse = Show(InputForm);
 			Assert.Equal(new Rect(66, 90, 78, 105), Drawn("20").Rect);
+			// in its row's colour, yellow
+			Assert.Equal("FFFFFF00", Drawn("20").Colours.TopLeft.ToString());
 
 			TypeAtEnd(browse.GetChild("TicketPrice"), "5x");
 

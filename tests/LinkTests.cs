@@ -272,7 +272,7 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 		}
 
 		[Fact]
-		public void ACaptionIsSplitIntoLinesCentredOnThePanel()
+		public void ACaptionIsSplitIntoLinesCentredOnThePanelOrEndingAtItsRightEdge()
 		{
 			Screen.Start();
 			WBMNews news = new WBMNews("Caption");
@@ -288,6 +288,18 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 			Assert.Equal(new[] { "National team news 146,415", "The coach picked twelve players 107,430", "for the summer games 140,445" },
 				GuiSystem.Instance.Renderer.Drawn.Where(d => d.Kind == RenderedKind.Text).Select(d => d.Name + " " + d.Rect.Left + "," + d.Rect.Top));
 			Assert.Equal(60, news.Height);
+
+			// right-aligned lines end at the panel's right edge
+			WBMNews right = new WBMNews("Right");
+			right.MetricsMode = MetricsMode.Absolute;
+			right.Font = news.Font;
+			right.Position = new PointF(400, 100);
+			right.Size = new SizeF(200, 20);
+			Host.Root.AddChild(right);
+			right.AddCaption("Transfer news\nAll done", HorizontalTextFormat.WordWrapLeftAligned, HorizontalAlignment.Right);
+			GuiSystem.Instance.RenderGui();
+			Assert.Equal(new[] { "Transfer news 600,115", "All done 600,130" }, GuiSystem.Instance.Renderer.Drawn
+				.Where(d => d.Kind == RenderedKind.Text && d.Rect.Top < 400).Select(d => d.Name + " " + d.Rect.Right + "," + d.Rect.Top));
 		}
 	}
 }

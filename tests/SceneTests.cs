@@ -141,6 +141,16 @@ namespace Sollano.WBM.Controls.Tests
 			walker.Update(0.1f);
 			Assert.Equal(1, completed);
 
+			// a first leg up to the west is walked from the path's first point
+			WBMAnimatedObject climber = visitor(new List<Point> { new Point(400, 500), new Point(370, 480), new Point(390, 470) });
+			List<PointF> walked = new List<PointF>();
+			for (int i = 0; i < 4; i++)
+			{
+				climber.Update(0.5f);
+				walked.Add(climber.Position);
+			}
+			Assert.Equal(new[] { new PointF(392, 494), new PointF(383, 489), new PointF(375, 483), new PointF(370, 480) }, walked);
+
 			// a path of one point goes nowhere and never ends
 			WBMAnimatedObject idle = visitor(new List<Point> { new Point(50, 50) });
 			idle.Update(0.1f);
