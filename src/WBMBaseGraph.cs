@@ -41,14 +41,6 @@ namespace Sollano.WBM.Controls
 
 		public int MaxY { get; set; }
 
-		/// <summary>
-		/// The last picture built, as shown by the window.
-		/// </summary>
-		public Bitmap Bitmap
-		{
-			get { return bitmap; }
-		}
-
 		protected Font TextFont { get; private set; }
 
 		protected Font SmallFont { get; private set; }

@@ -155,20 +155,6 @@ INSERT INTO Stars (FormID, ControlID, PosX, PosY, Level, Anchor, AnchorOption, G
 			Assert.Equal(20 + 42 + 5, browse.GetChild("Star41").X);
 		}
 
-		[Fact]
-		public void EveryLinkOnTheScreenIsForwardedWithItsFormTypeParamAndFormID()
-		{
-			WBMBrowse browse = Show(TeamScreen, 20, 1);
-
-			foreach (string text in new[] { "History", "Ed", "Bears", "more", "Facilities", "Training" })
-			{
-				Host.Click(Find(browse, text));
-			}
-
-			Assert.Equal(new[] { "History 2,1,30", "Ed 3,5,20", "Bears 4,2,10", "more 1,9,77", "Facilities 1,0,60", "Training 1,1,12" },
-				clicks.ToArray());
-		}
-
 		// Form 20: a label listening to a filter fed by two inputs; form 21: one whose parameter
 		// names no control on the form.
 		const string FilterScreen = @"

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using Sollano.Framework.Core;
 using Sollano.Framework.UI;
@@ -61,15 +60,13 @@ namespace Sollano.WBM.Controls.Tests
 		}
 
 		/// <summary>
-		/// Draws the screen and reads the graph's picture back from a PNG in the test's own folder.
+		/// Draws the screen and reads the graph's picture back from the file of the texture it was
+		/// drawn from.
 		/// </summary>
 		static Bitmap Picture(WBMLineGraph graph)
 		{
 			GuiSystem.Instance.RenderGui();
-			string folder = Path.Combine(Path.GetTempPath(), "GraphTests");
-			Directory.CreateDirectory(folder);
-			string file = Path.Combine(folder, graph.Name + ".png");
-			graph.Bitmap.Save(file);
+			string file = GuiSystem.Instance.Renderer.Drawn.Last(d => d.Imageset == "WBMBaseGraph_" + graph.Name).Texture.Name;
 			using (Bitmap saved = new Bitmap(file))
 			{
 				return new Bitmap(saved);

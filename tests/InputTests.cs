@@ -23,11 +23,6 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, INPUT_TYPE, MaxTxtLe
 INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_TYPE, EmptyValue)
 	VALUES (10, 'CoachAge', 500, 200, '40', 4, 0);";
 
-		/// <summary>
-		/// The host runs the script as it is, and SQLite refuses an empty one.
-		/// </summary>
-		const string NoData = "SELECT 1;";
-
 		static WBMBrowse Show(string sql)
 		{
 			Screen.Start(sql);
@@ -120,7 +115,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		[Fact]
 		public void APasswordStaysMaskedWhileTypedAndWhileSelected()
 		{
-			Screen.Start(NoData);
+			Screen.Start();
 			WBMRegister dialog = WBMRegister.ShowRegisterDialog(null, null);
 			Screen.Type("bob");
 			Host.Click(dialog.GetChild("PasswordInput"));
@@ -142,7 +137,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		[Fact]
 		public void APushButtonDrawsItsImageForEachStateAndClicksOnlyWhenEnabled()
 		{
-			Screen.Start(NoData);
+			Screen.Start();
 			Imageset set = ImagesetManager.Instance.GetImageset("WBM");
 			WBMPushButton button = new WBMPushButton("Next");
 			button.MetricsMode = MetricsMode.Absolute;
@@ -183,7 +178,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 
 		static WBMProgressBar ProgressBar()
 		{
-			Screen.Start(NoData);
+			Screen.Start();
 			ImagesetManager.Instance.GetImageset("WBM").DefineImage("ProgressBarLeftInverted", PointF.Empty, new SizeF(12, 8), PointF.Empty);
 			WBMProgressBar bar = new WBMProgressBar("Bar");
 			bar.MetricsMode = MetricsMode.Absolute;
@@ -238,7 +233,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		[Fact]
 		public void AnImageIsDrawnStretchedOverItsWindowInItsTint()
 		{
-			Screen.Start(NoData);
+			Screen.Start();
 			Imageset set = ImagesetManager.Instance.GetImageset("WBM");
 			string[] names = { "Logo", "Flag", "None" };
 			for (int i = 0; i < names.Length; i++)
@@ -287,7 +282,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		[Fact]
 		public void ACommentLineDrawsItsTintedLayerUnderItsSkinAndCentresItsText()
 		{
-			Screen.Start(NoData);
+			Screen.Start();
 			WBMMatchCommentLine line = new WBMMatchCommentLine();
 			line.MetricsMode = MetricsMode.Absolute;
 			line.Position = new PointF(0, 700);

@@ -13,7 +13,7 @@ namespace Sollano.WBM.Controls.Tests
 {
 	public class LinkTests
 	{
-		// A screen with a label link, a manager bar, an action bar and news holding links.
+		// A screen with a label link, a manager bar, an action bar and news (from a query and static) holding links.
 		const string LinkScreen = @"
 INSERT INTO Queries VALUES
 	(1, 'Headlines', 'SELECT ''Lions <#3,4,21,beat Bears#> today'' UNION ALL SELECT ''<#5,2,22,Draft news#>''', NULL),
@@ -22,6 +22,7 @@ INSERT INTO Queries VALUES
 	(3, 'Actions', 'SELECT ''<#1,'' || @p0 || '',12,Training#>'' AS A, ''<#1,'' || @p0 || '',13,Finances#>'' AS B', NULL);
 INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (10, 1, 1, 20, 60, 'Team:'), (10, 2, 2, 20, 90, '<#2,1,30,Club history#>');
 INSERT INTO News (FormID, PosX, PosY, Width, Height, QUERY_ID, FIELD_NUMBER) VALUES (10, 560, 130, 400, 200, 1, 1);
+INSERT INTO News (FormID, PosX, PosY, Width, Height, CAPTION) VALUES (10, 560, 400, 400, 100, 'Read <#1,9,77,more#>');
 INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 
 		static int count;
@@ -80,7 +81,7 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 			top.UpdateDate("<#7,0,61,Mon 1 Oct#>");
 			top.HyperlinkClicked += record;
 
-			string[] labels = { "Club history", "Next match", "Facilities", "Training", "Finances", "beat Bears", "Draft news", "Mon 1 Oct" };
+			string[] labels = { "Club history", "Next match", "Facilities", "Training", "Finances", "beat Bears", "Draft news", "more", "Mon 1 Oct" };
 			List<string> texts = Screen.Texts();
 			Assert.Empty(labels.Except(texts));
 			Assert.DoesNotContain(texts, t => t.Contains("<#"));
@@ -91,7 +92,7 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 			Host.Click(Find(Host.Root, "Team:"));
 			Host.Click(Find(Host.Root, "1 October"));
 			Assert.Equal(new[] { "Club history 2,1,30", "Next match 6,3,23", "Facilities 1,0,60", "Training 1,7,12", "Finances 1,7,13",
-				"beat Bears 3,4,21", "Draft news 5,2,22", "Mon 1 Oct 7,0,61" }, clicks);
+				"beat Bears 3,4,21", "Draft news 5,2,22", "more 1,9,77", "Mon 1 Oct 7,0,61" }, clicks);
 		}
 
 		[Fact]

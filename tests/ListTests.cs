@@ -17,7 +17,7 @@ namespace Sollano.WBM.Controls.Tests
 	{
 		const string Players = @"INSERT INTO Players (PlayerID, FullName, Height, Experience) VALUES
 	(1, 'Ann', 1.98, 3), (2, 'Bo', 2.05, 11), (3, 'Cy', 1.91, 7), (4, 'Di', 2.11, 5), (5, 'Ed', 2.01, 9),
-	(6, 'Fay', 1.88, 2), (7, 'Gus', 2.15, 10), (8, 'Hal', 1.95, 1), (9, 'Ivy', 1.85, 4), (10, 'Jo', 2.07, 6);
+	(6, 'Fay', 1.88, 2), (7, 'Gus', 2.15, 10), (8, 'Hal', 1.95, 0), (9, 'Ivy', 1.85, -1), (10, 'Jo', 2.07, 6);
 INSERT INTO Queries VALUES (2, 'PlayerRows', 'SELECT ''#<#3,'' || PlayerID || '',20,'' || FullName || ''#>|'' || Height || ''|''
 	|| CAST(Experience AS INT) || ''^#'' || FullName || ''|'' || Height || ''|'' || CAST(Experience AS INT) FROM Players ORDER BY PlayerID', NULL);
 INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, 'Height', 250), (50, 'Seasons', 380);
@@ -47,10 +47,13 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, '
 			return (WBMList)browse.GetChild("List1");
 		}
 
-		static WBMList ShowPlayers(string columns, string values)
+		/// <summary>
+		/// Shows the players in a list of form 10; settings is SQL that changes the list's row.
+		/// </summary>
+		static WBMList ShowPlayers(string settings = "")
 		{
-			return ShowList(Players + "INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation" + columns
-				+ ") VALUES (10, 50, 20, 130, 500, 200, 2" + values + ");");
+			return ShowList(Players + "INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation) VALUES (10, 50, 20, 130, 500, 200, 2);"
+				+ settings);
 		}
 
 		/// <summary>
@@ -115,12 +118,13 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 		[Fact]
 		public void ClickingAHeaderSortsNumbersAsNumbersTextAsTextAndASecondClickReverses()
 		{
-			WBMList list = ShowPlayers("", "");
+			WBMList list = ShowPlayers();
 
+			// Seasons hold a 0 (Hal's) and a -1 (Ivy's), which sort as numbers too.
 			Host.Click(list[0][2]);
-			Assert.Equal("Bo,Gus,Ed,Cy,Jo,Di,Ivy", Shown(list));
+			Assert.Equal("Bo,Gus,Ed,Cy,Jo,Di,Ann", Shown(list));
 			Host.Click(list[0][2]);
-			Assert.Equal("Hal,Fay,Ann,Ivy,Di,Jo,Cy", Shown(list));
+			Assert.Equal("Ivy,Hal,Fay,Ann,Di,Jo,Cy", Shown(list));
 			Assert.Equal(Enumerable.Range(1, 10), list.ListRows.Skip(1).Select(r => r.RowIndex));
 			// A new column keeps the order of the last click.
 			Host.Click(list[0][0]);
@@ -131,7 +135,7 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 		[Fact]
 		public void OnlyTheRowsThatFitAreShownAndTheScrollbarWheelAndKeysScrollThem()
 		{
-			WBMList list = ShowPlayers("", "");
+			WBMList list = ShowPlayers();
 			WBMVerticalScrollbar scrollbar = list.VerticalScrollbar;
 			Assert.Equal("Ann,Bo,Cy,Di,Ed,Fay,Gus", Shown(list));
 
@@ -164,7 +168,7 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 		public void ClickingARowHighlightsItAndGivesThePreviousRowItsColoursBack()
 		{
 			// Links blue, data red (OLE colours).
-			WBMList list = ShowPlayers(", R_NORMAL_COLOR, R_DATA_COLOR", ", 16711680, 255");
+			WBMList list = ShowPlayers("UPDATE Lists SET R_NORMAL_COLOR = 16711680, R_DATA_COLOR = 255;");
 			list.HighlightSelectedRow = true;
 			uint yellow = new Colour(Color.Yellow.ToArgb()).ToArgb();
 
@@ -187,7 +191,7 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 		[Fact]
 		public void CheckboxSquaresSelectRowsUpToTheMaximumDroppingTheOldest()
 		{
-			WBMList list = ShowPlayers(", MULTISELECT_LIST, MAX_SELECTED_ROWS, AUTO_NUMBER", ", 1, 2, 1");
+			WBMList list = ShowPlayers("UPDATE Lists SET MULTISELECT_LIST = 1, MAX_SELECTED_ROWS = 2, AUTO_NUMBER = 1;");
 			List<RenderedItem> squares = Screen.Images().Where(d => d.Name == "WhiteBackground").ToList();
 			Assert.Equal(7, squares.Count);
 
@@ -238,7 +242,7 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX, IMAGESET_NAME, FilterCellByIndex
 		[Fact]
 		public void AutoNumberedRowsShowTheirNumberBesideTheImageBand()
 		{
-			WBMList list = ShowPlayers(", AUTO_NUMBER, IMAGE_VISIBLE", ", 1, 1");
+			WBMList list = ShowPlayers("UPDATE Lists SET AUTO_NUMBER = 1, IMAGE_VISIBLE = 1;");
 
 			Screen.Texts();
 			Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7" }, list.ListRows.Skip(1).Take(7).Select(r => r[0].Text));
@@ -268,7 +272,7 @@ INSERT INTO Queries VALUES (7, 'Selected', 'SELECT ''{0}''', NULL);";
 		[Fact]
 		public void TheReversedScrollbarCountsFromTheBottomAndItsThumbHasItsCapsAtItsEnds()
 		{
-			Screen.Start("SELECT 1;");
+			Screen.Start();
 			Imageset images = ImagesetManager.Instance.GetImageset(Consts.WBM_CONTROL_NAME);
 			images.DefineImage(Consts.IMG_SCROLLBAR_TOP, PointF.Empty, new SizeF(21, 10), PointF.Empty);
 			images.DefineImage(Consts.IMG_SCROLLBAR_BOTTOM, PointF.Empty, new SizeF(21, 10), PointF.Empty);

@@ -18,7 +18,7 @@ namespace Sollano.WBM.Controls.Tests
 		/// </summary>
 		static MatchData Match()
 		{
-			Screen.Start("SELECT 1");
+			Screen.Start();
 			MatchData.PlayPositionString.Clear();
 			MatchData.PlayPositionString.AddRange(new[] { "", "PG", "SG", "SF", "PF", "C" });
 			MatchData match = new MatchData();
@@ -145,7 +145,7 @@ namespace Sollano.WBM.Controls.Tests
 
 		static WBMVideoPlayer Player(List<string> events)
 		{
-			Screen.Start("SELECT 1");
+			Screen.Start();
 			WBMVideoPlayer player = new WBMVideoPlayer("Intro");
 			player.MetricsMode = MetricsMode.Absolute;
 			player.Position = new PointF(100, 100);

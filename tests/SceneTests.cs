@@ -15,7 +15,7 @@ namespace Sollano.WBM.Controls.Tests
 {
 	public class SceneTests
 	{
-		static WBMBrowse Browse(string sql)
+		static WBMBrowse Browse(string sql = "")
 		{
 			Screen.Start(sql);
 			WBMBrowse browse = new WBMBrowse("Browse");
@@ -64,7 +64,7 @@ namespace Sollano.WBM.Controls.Tests
 		[Fact]
 		public void FacilityGivesItsRectAndBuildingPixelsAndDrawsItsStillImage()
 		{
-			WBMBrowse browse = Browse("SELECT 1");
+			WBMBrowse browse = Browse();
 			WBMFacility facility = Gym();
 
 			Assert.Equal(new Rect(100, 200, 164, 248), facility.Rect);
@@ -82,7 +82,7 @@ namespace Sollano.WBM.Controls.Tests
 		[Fact]
 		public void AnimatedFacilityPlaysItsNumberedFramesFromBothImagesetsInPlace()
 		{
-			WBMBrowse browse = Browse("SELECT 1");
+			WBMBrowse browse = Browse();
 			WBMFacility facility = Gym();
 			facility.IsAnimatedFacility = true;
 			facility.AnimationDelay = 0.2f;
@@ -106,7 +106,7 @@ namespace Sollano.WBM.Controls.Tests
 		[Fact]
 		public void VisitorWalksItsPathFrameByFrameAndSignalsItsEnd()
 		{
-			Screen.Start("SELECT 1");
+			Screen.Start();
 			int completed = 0;
 			Func<List<Point>, WBMAnimatedObject> visitor = points =>
 			{
@@ -162,7 +162,7 @@ namespace Sollano.WBM.Controls.Tests
 		[Fact]
 		public void ParkPlacesItsPropsOnTheirLinesAndRebuildsOnlyWhenAsked()
 		{
-			Screen.Start("SELECT 1");
+			Screen.Start();
 			Imageset imageset = ImagesetManager.Instance.GetImageset("FootballBackground");
 			for (int i = 0; i < 6; i++)
 			{

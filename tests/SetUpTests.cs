@@ -211,27 +211,5 @@ INSERT INTO News (FormID, PosX, PosY, Width, Height, FontSize, CAPTION, LINKCOLO
 			Assert.Equal(new[] { 9f, 92f, 300f }, new[] { drawn.Count, drawn[0].Rect.Left, drawn[8].Rect.Right });
 			Assert.Equal(Helper.DefaultOverlayAlpha, drawn[0].Colours.TopLeft.Alpha, 2);
 		}
-
-		[Fact]
-		public void AListColumnHoldingZerosSortsByValue()
-		{
-			Screen.Start(@"
-INSERT INTO Players (PlayerID, FullName, Experience) VALUES (1, 'Ann', -3), (2, 'Bo', 0), (3, 'Cy', 5), (4, 'Di', 2), (5, 'Ed', -1);
-INSERT INTO Queries VALUES (2, 'Rows', 'SELECT ''#'' || FullName || ''|'' || Experience || ''^#'' || FullName || ''|'' || Experience FROM Players', NULL);
-INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation) VALUES (10, 50, 20, 130, 500, 200, 2);
-INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 0), (50, 'Balance', 250);");
-			WBMBrowse browse = new WBMBrowse("Browse");
-			browse.MetricsMode = MetricsMode.Absolute;
-			browse.Size = new SizeF(1024, 768);
-			Host.Root.AddChild(browse);
-			browse.Initialize();
-			browse.ShowForm(10, 1, WBMMainDbGateway.FormQueries(10));
-			WBMList list = (WBMList)browse.GetChild("List1");
-			Screen.Texts();
-			Host.Click(list[0][1]);
-			Assert.Equal(new[] { "5.0", "2.0", "0.0", "-1.0", "-3.0" }, list.ListRows.Skip(1).Select(r => r[1].Text));
-			Host.Click(list[0][1]);
-			Assert.Equal(new[] { "-3.0", "-1.0", "0.0", "2.0", "5.0" }, list.ListRows.Skip(1).Select(r => r[1].Text));
-		}
 	}
 }

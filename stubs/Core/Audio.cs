@@ -1,5 +1,5 @@
 // Stand-in for Sollano.Framework.Audio and Sollano.IceAudio: no device. Banks are files that must exist;
-// the engine records the banks loaded and the sounds played, and a sound plays until the next engine update.
+// a sound plays until the next engine update.
 using System.Collections.Generic;
 using System.IO;
 using Sollano.Framework.Core;
@@ -23,12 +23,6 @@ namespace Sollano.Framework.Audio
 
 		public static SoundEngine Instance { get; set; } = new SoundEngine();
 
-		/// <summary>Paths of the wave and sound banks loaded, in order.</summary>
-		public List<string> LoadedBanks { get; } = new List<string>();
-
-		/// <summary>Names of the sounds played, in order.</summary>
-		public List<string> Played { get; } = new List<string>();
-
 		/// <summary>Ends every sound playing.</summary>
 		public void Update(GameTime gameTime)
 		{
@@ -51,7 +45,7 @@ namespace Sollano.Framework.Audio
 
 		public Sound GetSound(string name)
 		{
-			return new Sound(engine, name);
+			return new Sound(engine);
 		}
 	}
 
@@ -59,13 +53,10 @@ namespace Sollano.Framework.Audio
 	{
 		readonly SoundEngine engine;
 
-		public Sound(SoundEngine engine, string name)
+		public Sound(SoundEngine engine)
 		{
 			this.engine = engine;
-			Name = name;
 		}
-
-		public string Name { get; }
 
 		public BufferPlayState State { get; internal set; }
 
@@ -78,7 +69,6 @@ namespace Sollano.Framework.Audio
 
 		public void Play(int position, bool flag)
 		{
-			engine.Played.Add(Name);
 			if (State != BufferPlayState.Playing)
 			{
 				State = BufferPlayState.Playing;
@@ -130,7 +120,6 @@ namespace Sollano.IceAudio
 			{
 				throw new FileNotFoundException("Bank file not found", path);
 			}
-			engine.LoadedBanks.Add(path);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Sollano.Framework.Core (all but DbHelper, which the data stand-in holds): game time,
-// configuration values and services the host sets, a log kept in memory, localised texts from a table
+// the configuration interface, services the host sets, a log written to a stream, localised texts from a table
 // the host loads, random numbers the host may seed, and enum descriptions.
 using System;
 using System.Collections.Generic;
@@ -22,23 +22,6 @@ namespace Sollano.Framework.Core
 	public interface IConfigurationService
 	{
 		T ReadValue<T>(string section, string key, T defaultValue);
-	}
-
-	/// <summary>Configuration whose values the host sets; an unset value reads as the caller's default.</summary>
-	public class ConfigurationService : IConfigurationService
-	{
-		readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-		public void SetValue<T>(string section, string key, T value)
-		{
-			values[section + "/" + key] = value;
-		}
-
-		public T ReadValue<T>(string section, string key, T defaultValue)
-		{
-			object value;
-			return values.TryGetValue(section + "/" + key, out value) ? (T)value : defaultValue;
-		}
 	}
 
 	public interface IServiceProvider
@@ -125,16 +108,13 @@ namespace Sollano.Framework.Core
 		Error
 	}
 
-	/// <summary>Keeps every message in Messages and writes it to Output (the console's error stream; null writes nowhere).</summary>
+	/// <summary>Writes every message to Output (the console's error stream; null writes nowhere).</summary>
 	public static class LogManager
 	{
-		public static List<KeyValuePair<LogLevel, string>> Messages { get; } = new List<KeyValuePair<LogLevel, string>>();
-
 		public static TextWriter Output { get; set; } = Console.Error;
 
 		static void Write(LogLevel level, string text)
 		{
-			Messages.Add(new KeyValuePair<LogLevel, string>(level, text));
 			if (Output != null)
 			{
 				Output.WriteLine("{0}: {1}", level, text);

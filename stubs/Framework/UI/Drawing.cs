@@ -34,9 +34,7 @@ namespace Sollano.Framework.UI
 
 	public enum VerticalTextFormat
 	{
-		Top,
-		Centred,
-		Bottom
+		Top
 	}
 
 	/// <summary>

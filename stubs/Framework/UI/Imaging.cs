@@ -16,7 +16,6 @@ namespace Sollano.Framework.UI
 		/// The file loaded into the texture, or the frame a video texture handed out.
 		/// </summary>
 		public string Name { get; set; }
-		public SizeF Size { get; set; }
 
 		/// <summary>
 		/// Remembers the file name; no file is read, so missing art gives a blank texture.

@@ -1,7 +1,7 @@
 // Stand-in for Sollano.Framework.UI.Renderers.Direct3D9's VideoTexture. There is no decoder: a
 // video file is a text file whose first line holds the frame width and height ("640 480") and each
 // further line is one frame. While playing, each Update hands out the next frame as a texture
-// (named by the frame's line, sized as the video) through NewVideoTextureEvent; the Update after
+// (named by the frame's line) through NewVideoTextureEvent; the Update after
 // the last frame stops the video and raises VideoCompleted.
 using System;
 using System.Drawing;
@@ -39,7 +39,7 @@ namespace Sollano.Framework.UI.Renderers.Direct3D9
 		public VideoState CurrentState { get; private set; }
 
 		/// <summary>
-		/// The texture of the frame shown last (a blank one of the video's size after loading).
+		/// The texture of the frame shown last (a blank one after loading).
 		/// </summary>
 		public Texture Texture { get; private set; }
 		public int VideoWidth { get; private set; }
@@ -60,7 +60,6 @@ namespace Sollano.Framework.UI.Renderers.Direct3D9
 			next = 0;
 			CurrentState = VideoState.Stopped;
 			Texture = renderer.CreateTexture();
-			Texture.Size = VideoSize;
 		}
 
 		public void Play()
@@ -124,7 +123,6 @@ namespace Sollano.Framework.UI.Renderers.Direct3D9
 			}
 			Texture = renderer.CreateTexture();
 			Texture.Name = frames[next++];
-			Texture.Size = VideoSize;
 			if (NewVideoTextureEvent != null)
 			{
 				NewVideoTextureEvent(this, new VideoTextureEventArgs { Texture = Texture });

@@ -11,8 +11,6 @@ namespace Sollano.Framework.UI.Widgets
 		{
 		}
 
-		public event WindowEventHandler ProgressDone;
-
 		/// <summary>
 		/// Clamped to 0..1; reaching 1 from below raises OnProgressDone.
 		/// </summary>
@@ -35,10 +33,6 @@ namespace Sollano.Framework.UI.Widgets
 
 		protected virtual void OnProgressDone(WindowEventArgs e)
 		{
-			if (ProgressDone != null)
-			{
-				ProgressDone(this, e);
-			}
 		}
 	}
 
@@ -61,11 +55,6 @@ namespace Sollano.Framework.UI.Widgets
 			if (BackgroundEnabled && BackgroundImage != null)
 			{
 				BackgroundImage.Draw(area, z, PixelRect, ColourRect.White);
-			}
-			float textHeight = Font.GetFormattedLineCount(Text, area, HorizontalFormat) * Font.LineSpacing;
-			if (VerticalFormat != VerticalTextFormat.Top)
-			{
-				area.Top += (area.Height - textHeight) / (VerticalFormat == VerticalTextFormat.Centred ? 2f : 1f);
 			}
 			Font.DrawText(Text, area, z, PixelRect, HorizontalFormat, TextColors);
 		}
