@@ -249,18 +249,27 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 			Assert.Equal(new[] { "forward", "backward" }, events);
 		}
 
+		/// <summary>
+		/// A news panel 200 pixels wide and one line high at x, y on the screen.
+		/// </summary>
+		static WBMNews News(string name, float x, float y)
+		{
+			WBMNews news = new WBMNews(name);
+			news.MetricsMode = MetricsMode.Absolute;
+			news.Font = FontManager.Instance.GetFont("Arial12");
+			news.Position = new PointF(x, y);
+			news.Size = new SizeF(200, 20);
+			Host.Root.AddChild(news);
+			return news;
+		}
+
 		[Fact]
 		public void NewsWrapsWordsAndLinksBetweenSeparatorsAndGrowsToFit()
 		{
 			Screen.Start();
-			WBMNews news = new WBMNews("News");
-			news.MetricsMode = MetricsMode.Absolute;
-			news.Font = FontManager.Instance.GetFont("Arial12");
-			news.Position = new PointF(100, 100);
-			news.Size = new SizeF(200, 20);
+			WBMNews news = News("News", 100, 100);
 			news.LinkColor = WBMConstants.LinkColor;
 			news.NormalColor = WBMConstants.NormalColor;
-			Host.Root.AddChild(news);
 			news.AddNews(null);
 			news.AddNews(new List<string> { "The <#2,5,40,Lakers#> won", "Player <#3,9,41,Bo Li#> signed" });
 
@@ -276,12 +285,7 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 		public void ACaptionIsSplitIntoLinesCentredOnThePanelOrEndingAtItsRightEdge()
 		{
 			Screen.Start();
-			WBMNews news = new WBMNews("Caption");
-			news.MetricsMode = MetricsMode.Absolute;
-			news.Font = FontManager.Instance.GetFont("Arial12");
-			news.Position = new PointF(100, 400);
-			news.Size = new SizeF(200, 20);
-			Host.Root.AddChild(news);
+			WBMNews news = News("Caption", 100, 400);
 			news.AddCaption("National team news\n\nThe coach picked twelve players for the summer games", HorizontalTextFormat.WordWrapLeftAligned,
 				HorizontalAlignment.Centered);
 
@@ -291,12 +295,7 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 			Assert.Equal(60, news.Height);
 
 			// right-aligned lines end at the panel's right edge
-			WBMNews right = new WBMNews("Right");
-			right.MetricsMode = MetricsMode.Absolute;
-			right.Font = news.Font;
-			right.Position = new PointF(400, 100);
-			right.Size = new SizeF(200, 20);
-			Host.Root.AddChild(right);
+			WBMNews right = News("Right", 400, 100);
 			right.AddCaption("Transfer news\nAll done", HorizontalTextFormat.WordWrapLeftAligned, HorizontalAlignment.Right);
 			GuiSystem.Instance.RenderGui();
 			Assert.Equal(new[] { "Transfer news 600,115", "All done 600,130" }, GuiSystem.Instance.Renderer.Drawn
