@@ -21,7 +21,6 @@ namespace Sollano.WBM.Controls
 		private const int RightMargin = 20;
 		private const int Gap = 5;
 
-		private Bitmap bitmap;
 		private Image graphImage;
 
 		protected WBMBaseGraph(string name) : base("Sollano.WBM.Graph", name)
@@ -108,28 +107,25 @@ namespace Sollano.WBM.Controls
 		{
 			int width = Math.Max(1, (int)Width);
 			int height = Math.Max(1, (int)Height);
-			if (bitmap != null)
-			{
-				bitmap.Dispose();
-			}
-			bitmap = new Bitmap(width, height);
-			using (Graphics g = Graphics.FromImage(bitmap))
-			{
-				StringFormat fmt = new StringFormat();
-				fmt.Alignment = StringAlignment.Center;
-				if (!string.IsNullOrEmpty(Title))
-				{
-					g.DrawString(Title, LargeFont, TitleBrush, new RectangleF(0, 0, width, LargeFont.GetHeight()), fmt);
-				}
-				g.DrawLine(TextPen, X0, Y0 - YAxisHeight, X0, Y0);
-				g.DrawLine(TextPen, X0, Y0, X0 + XAxisWidth, Y0);
-				BuildValues(g);
-			}
-
-			// the window shows the picture through an imageset of its own
+			// the window shows the picture through an imageset of its own, loaded from a file
 			string setName = "WBMBaseGraph_" + Name;
 			string file = Path.Combine(Path.GetTempPath(), setName + ".png");
-			bitmap.Save(file, ImageFormat.Png);
+			using (Bitmap bitmap = new Bitmap(width, height))
+			{
+				using (Graphics g = Graphics.FromImage(bitmap))
+				{
+					StringFormat fmt = new StringFormat();
+					fmt.Alignment = StringAlignment.Center;
+					if (!string.IsNullOrEmpty(Title))
+					{
+						g.DrawString(Title, LargeFont, TitleBrush, new RectangleF(0, 0, width, LargeFont.GetHeight()), fmt);
+					}
+					g.DrawLine(TextPen, X0, Y0 - YAxisHeight, X0, Y0);
+					g.DrawLine(TextPen, X0, Y0, X0 + XAxisWidth, Y0);
+					BuildValues(g);
+				}
+				bitmap.Save(file, ImageFormat.Png);
+			}
 			if (ImagesetManager.Instance.IsImagesetPresent(setName))
 			{
 				ImagesetManager.Instance.DestroyImageset(ImagesetManager.Instance.GetImageset(setName));
