@@ -196,10 +196,9 @@ namespace Sollano.WBM.Controls
             {
                 Window ch = windows[i];
                 windows.AddRange(ch.children);
-                // Only AnchorLeft can match. A window matches when its ID fits, it lies on the
-                // signed side of lbl, and its Y is within 3 pixels of lbl's Y.
+                // A window matches when its ID fits, it lies on the signed side of lbl, and its Y
+                // is within 3 pixels of lbl's Y.
                 if (ch.ID == anchorToWindowId
-                    && dir == AnchorDirection.AnchorLeft
                     && direction*(ch.X - lbl.X) >= 0
                     && Math.Abs(ch.Y - lbl.Y) < 3
                     )
@@ -208,9 +207,8 @@ namespace Sollano.WBM.Controls
                 }
             }
 
-            // Falls back to the label passed in when no window matches, so the result is never null
-            // unless lbl is.
-            return lbl;
+            // Null when no window matches, so the input keeps its own place.
+            return null;
         }
 
         #endregion
@@ -248,7 +246,7 @@ namespace Sollano.WBM.Controls
                         Position = new PointF(anchorWindow.X + anchorWindow.Width + anchorGap, anchorWindow.Y);
                         break;
                     case AnchorDirection.AnchorRight:
-                        Position = new PointF(anchorWindow.X - anchorWindow.Width - anchorGap, anchorWindow.Y);
+                        Position = new PointF(anchorWindow.X - Width - anchorGap, anchorWindow.Y);
                         break;
                 }
             }

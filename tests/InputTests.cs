@@ -59,7 +59,13 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 		[Fact]
 		public void AFormInputSitsBesideItsLabelAndCapsTypedMoneyAtItsMaximum()
 		{
-			WBMBrowse browse = Show(InputForm);
+			// Goal ends one gap left of 'Points' (x 400, 36 wide); Lone's caption is not on the screen
+			WBMBrowse browse = Show(InputForm + @"
+INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption) VALUES (10, 3, 14, 400, 250, 'Points');
+INSERT INTO InputControls (FormID, Description, PosX, PosY, Width, INPUT_TYPE, CAPTION_ID, ANCHOR_DIRECTION, ANCHOR_GAP)
+	VALUES (10, 'Goal', 100, 250, 60, 3, 14, 1, 10), (10, 'Lone', 100, 400, 60, 3, 77, 0, 10);");
+			Assert.Equal(new PointF(330, 250), browse.GetChild("Goal").Position);
+			Assert.Equal(new PointF(100, 400), browse.GetChild("Lone").Position);
 			Assert.Equal(new Rect(66, 90, 78, 105), Drawn("20").Rect);
 			// in its row's colour, yellow
 			Assert.Equal("FFFFFF00", Drawn("20").Colours.TopLeft.ToString());
