@@ -39,7 +39,7 @@ namespace Sollano.WBM.Controls
         {
             // Assigning a different list restarts on frame 0; assigning the same list does
             // nothing.
-            set { if (animationImageSet != value) { animationImageSet = value; ResetAnimation(); } }
+            set { if (animationImageSet != value) { animationImageSet = value; numImages = 0; ResetAnimation(); } }
         }
 
         public float Delay
@@ -61,6 +61,7 @@ namespace Sollano.WBM.Controls
             if (animationImageSet != null)
             {
                 elapsedTime = 0;
+                imageNumber = 1;
                 image = GetFirstImage(String.Format("{0}0", ImageName));
                 this.RequestRedraw();
             }
@@ -134,7 +135,8 @@ namespace Sollano.WBM.Controls
 
         private int GetNumImages()
         {
-            // Summed over all imagesets on first use and kept once it is nonzero.
+            // Summed over all imagesets on first use and kept once it is nonzero, until another
+            // list is set.
             if (numImages == 0 && animationImageSet != null)
             {
                 foreach (Imageset imageSet in animationImageSet)

@@ -65,12 +65,14 @@ namespace Sollano.WBM.Controls
         }
         
         /// <summary>
-        /// Also takes the frame delay from the path.
+        /// Also takes the frame delay from the path, and starts the walk again at its first point.
         /// </summary>
         public void SetAnimation(AnimationPath path)
         {
             this.PathSetter(path);
             this.Delay = path.Delay;
+            step = 0;
+            currentDirection = Direction.None;
         }
         
         /// <summary>
@@ -121,13 +123,18 @@ namespace Sollano.WBM.Controls
             // Paths with fewer than two points yield the origin and never move.
             if (Path != null && Path.Points.Count > 1)
             {
+                // A finished walk stays where it ended.
+                if (step >= Path.Points.Count)
+                {
+                    return this.Position;
+                }
                 // Moves on to the next segment once the current corner has been passed.
                 this.ChangeToNextSide();
-                // Past the last point the completion event is raised and the origin returned.
+                // Passing the last point raises the completion event once; the object stays there.
                 if (step >= Path.Points.Count)
                 {
                     this.OnAnimationCompleted(this, new EventArgs());
-                    return new PointF(0, 0);
+                    return this.Position;
                 }
 
                 float len = this.CalculateHypothenuse(prevPoint, nextPoint);

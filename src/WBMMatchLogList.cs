@@ -178,8 +178,7 @@ namespace Sollano.WBM.Controls
                 WBMHyperLink w = new WBMHyperLink(Name + "ColumnHeader" + columnName);
                 w.MetricsMode = MetricsMode.Absolute;
                 w.Font = Font;
-                // Header captions are created without text; only position, alignment and colour
-                // are set.
+                w.HyperLinkText = columnName;
                 w.NormalTextColor = Helper.ColourFromOle(0xFF0000);
                 w.HorizontalPosition = column.Spacing;
                 w.VerticalPosition = 0.0f;

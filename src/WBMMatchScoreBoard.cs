@@ -191,6 +191,7 @@ namespace Sollano.WBM.Controls
         {
             this.SetHomeTeamLogo(homeTeamLogo);
             this.SetAwayTeamLogo(awayTeamLogo);
+            RequestRedraw();
         }
 
         public void SetPlayersImages(int homePlayer, int awayPlayer)
@@ -198,6 +199,7 @@ namespace Sollano.WBM.Controls
             // Zero or negative player numbers clear the face image.
             SetHomePlayerImage(homePlayer > 0 ? GetPlayerImage(homePlayer) : null);
             SetAwayPlayerImage(awayPlayer > 0 ? GetPlayerImage(awayPlayer) : null);
+            RequestRedraw();
         }
         
         public void SetPeriod(int period)
@@ -306,13 +308,13 @@ namespace Sollano.WBM.Controls
             Rect playerFaceRect;
             if (HomePlayerImage != null)
             {
-                playerFaceRect = new Rect(upr.Left + 5, upr.Bottom - faceHeight - 5, upr.Left + HomePlayerImage.Width, upr.Bottom + faceHeight);
-                HomePlayerImage.Draw(playerFaceRect, z, playerFaceRect, new ColourRect());
+                playerFaceRect = new Rect(upr.Left + 5, upr.Bottom - faceHeight - 5, upr.Left + 5 + HomePlayerImage.Width, upr.Bottom - 5);
+                HomePlayerImage.Draw(playerFaceRect, z, clipper, new ColourRect());
             }
             if (AwayPlayerImage != null)
             {
-                playerFaceRect = new Rect(upr.Right - AwayPlayerImage.Width - 5, upr.Bottom - faceHeight - 5, upr.Right, upr.Bottom + faceHeight);
-                AwayPlayerImage.Draw(playerFaceRect, z, playerFaceRect, new ColourRect());
+                playerFaceRect = new Rect(upr.Right - AwayPlayerImage.Width - 5, upr.Bottom - faceHeight - 5, upr.Right - 5, upr.Bottom - 5);
+                AwayPlayerImage.Draw(playerFaceRect, z, clipper, new ColourRect());
             }
 
             // The video is drawn only while not stopped. It uses a fixed 320x240 rect that is not
@@ -376,6 +378,9 @@ namespace Sollano.WBM.Controls
                 if (videoTexture != null)
                     videoTexture.Dispose();
             }
+            // The imageset's name is fixed, so it goes with the board that made it.
+            if (animImageset != null)
+                ImagesetManager.Instance.DestroyImageset(animImageset);
 
             base.Dispose(disposeManagedResources);
         }

@@ -143,12 +143,13 @@ namespace Sollano.WBM.Controls
             WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"));
             child.MetricsMode = MetricsMode.Image;
             child.Font = this.Font;
+            // Delegates built from the same instance method on the same object compare equal, so
+            // a rebind first drops the handler an earlier SetData added, and the link keeps at most
+            // one. RemoveEvents drops it the same way.
+            child.Clicked -= new GuiEventHandler(this.RequestTimeoutEvent);
             if (this.teamData.IsHuman)
             {
                 child.HyperLinkText = string.Format("<#{0},1,0,{1}#>", (object)this.teamData.Index, (object)this.teamData.ManagerDisplayName);
-                // Each call to SetData with a human team adds one more subscription. RemoveEvents
-                // removes one of them: delegates built from the same instance method on the same
-                // object compare equal, so it unsubscribes the handler added here.
                 child.Clicked += new GuiEventHandler(this.RequestTimeoutEvent);
             }
             else
@@ -341,6 +342,8 @@ namespace Sollano.WBM.Controls
                         {
                             this.teamData.SubstitutionTable[this.teamData.SubstitutionTable[formId]] = 0;
                             this.jerseyImage[this.teamData.SubstitutionTable[formId]] = this.teamData.SubstitutionTable[formId] > 5 ? (Image) null : this.jerseyInUse;
+                            this.teamData.SubstitutionTable[this.teamData.SubstitutionTable[this.selectedPos]] = 0;
+                            this.jerseyImage[this.teamData.SubstitutionTable[this.selectedPos]] = this.teamData.SubstitutionTable[this.selectedPos] > 5 ? (Image) null : this.jerseyInUse;
                         }
                     }
                     // Both directions are written so SubstitutionTable[a] == b and

@@ -253,6 +253,11 @@ namespace Sollano.WBM.Controls
             {
                 player.Dispose();
             }
+            // The imageset is named per window, so it goes with the window.
+            if (videoImageSet != null && ImagesetManager.Instance.IsImagesetPresent("WBMVideoPlayerImage_" + name))
+            {
+                ImagesetManager.Instance.DestroyImageset(videoImageSet);
+            }
             base.Dispose(disposeManagedResources);
         }
         #endregion

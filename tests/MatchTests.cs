@@ -90,6 +90,9 @@ namespace Sollano.WBM.Controls.Tests
 			Assert.Equal(new[] { "Lions", "3", "PG", "2", "SG", "4", "SF", "6", "PF", "8", "C", "10", "12", "i", "14", "2" }, texts.Take(16));
 			Assert.Equal(new[] { "Ann", "Bo", "Cy", "Di", "Ed", "Fay", "Gus", "Coach Lions" }, texts.Skip(16));
 
+			// bound again, as on a rebind, one click still asks for one timeout
+			Imageset leds = ImagesetManager.Instance.GetImageset("WBM_MatchLeds");
+			board.SetData(match.HomeTeam, leds.GetImage("Unlit"), leds.GetImage("Lit"));
 			Host.Click(board.GetChild("hyperlnkCoach"));
 			Assert.True(match.HomeTeam.TimeOutRequest);
 			GuiSystem.Instance.RenderGui();

@@ -101,6 +101,16 @@ namespace Sollano.WBM.Controls.Tests
 				frames.AddRange(Drawn(() => facility.Draw(0)));
 			}
 			Assert.Equal(new[] { "gym_Level_10", "gym_Level_11", "gym_Level_12", "gym_Level_13", "gym_Level_11", "gym_Level_12" }.Select(f => f + " (100,200,164,248)"), frames);
+
+			// a list of fewer frames put in its place starts again and runs on its own frames
+			facility.Animation.AnimationImageSet = new List<Imageset> { imagesets[0] };
+			frames.Clear();
+			foreach (float elapsed in new[] { 0f, 0.25f, 0.25f, 0.25f })
+			{
+				facility.Update(elapsed);
+				frames.AddRange(Drawn(() => facility.Draw(0)));
+			}
+			Assert.Equal(new[] { "gym_Level_10", "gym_Level_11", "gym_Level_12", "gym_Level_11" }.Select(f => f + " (100,200,164,248)"), frames);
 		}
 
 		[Fact]
@@ -157,6 +167,23 @@ namespace Sollano.WBM.Controls.Tests
 			idle.Update(0.1f);
 			Assert.Equal(PointF.Empty, idle.Position);
 			Assert.Equal(1, completed);
+
+			// past its end a walker stays at its last point and signals no more
+			walker.Update(0.1f);
+			walker.Update(0.1f);
+			Assert.Equal(new PointF(110, 90), walker.Position);
+			Assert.Equal(1, completed);
+
+			// a new path, given mid-way through the old one, is walked from its own first point
+			climber.SetAnimation(new AnimationPath("Gate", 1, 0.1f, 10, false, false, new List<Point> { new Point(200, 200), new Point(230, 200) }));
+			walked.Clear();
+			for (int i = 0; i < 4; i++)
+			{
+				climber.Update(0.5f);
+				walked.Add(climber.Position);
+			}
+			Assert.Equal(new[] { new PointF(210, 200), new PointF(220, 200), new PointF(230, 200), new PointF(230, 200) }, walked);
+			Assert.Equal(2, completed);
 		}
 
 		[Fact]
