@@ -120,6 +120,7 @@ namespace Sollano.WBM.Controls
 					{
 						g.DrawString(Title, LargeFont, TitleBrush, new RectangleF(0, 0, width, LargeFont.GetHeight()), fmt);
 					}
+					fmt.Dispose();
 					g.DrawLine(TextPen, X0, Y0 - YAxisHeight, X0, Y0);
 					g.DrawLine(TextPen, X0, Y0, X0 + XAxisWidth, Y0);
 					BuildValues(g);

@@ -167,7 +167,7 @@ namespace Sollano.WBM.Controls
 					barRect.Size = new SizeF(barRect.Width, (int)(zmult * Math.Abs(values[counter])));
 					// The baseline is 175 below the top, so bars grow upward from it.
 					barRect.Position = new PointF(barRect.Left, destRect.Top + 175 - barRect.Height);
-					bar.Draw(barRect, z, clipRect, ColourRect.White);
+					bar.Draw(barRect, z, clipRect, ColourRect.Red);
 					barRect.Offset(119, 0);
 					// draw the value above the bars
 					amountRect.Position = new PointF(amountRect.Left, barRect.Top - 20);

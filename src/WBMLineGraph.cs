@@ -40,8 +40,8 @@ namespace Sollano.WBM.Controls
             bool allLabelsFit = false;
             float totalXTextLabelWidth = 0;
 	        int currentIteration = 0;
-	        // With no distinct X values the total is 0 and the loop ends at once. A single label
-	        // wider than XAxisWidth never fits, so the loop never ends.
+	        // With no distinct X values the total is 0 and the loop ends at once. Once the stride
+	        // leaves only the last label, the loop ends even if that label is wider than XAxisWidth.
 	        while (!allLabelsFit)
 	        {
 	            _xPositions.Clear();
@@ -55,7 +55,7 @@ namespace Sollano.WBM.Controls
 	                _xPositions.Add(distinctData[i].Key, distinctData[i].Value);
 	                totalXTextLabelWidth += g.MeasureString(distinctData[i].Key, font).Width;
 	            }
-	            allLabelsFit = ((int)totalXTextLabelWidth <= XAxisWidth);
+	            allLabelsFit = ((int)totalXTextLabelWidth <= XAxisWidth) || currentIteration >= distinctData.Count;
 	        }
 	        return _xPositions;
 	    }
@@ -91,6 +91,7 @@ namespace Sollano.WBM.Controls
             int y = Convert.ToInt32((Height - e.MeasureString(NoDataLabel, LargeFont).Height) / 2);
 
             e.DrawString(NoDataLabel, LargeFont, TitleBrush, new RectangleF(new PointF(x, y), new SizeF(InnerRect.Width, Font.LineSpacing)), stringFormat);
+            stringFormat.Dispose();
         }
 
 	    protected override void BuildValues(Graphics g)
@@ -118,6 +119,7 @@ namespace Sollano.WBM.Controls
 	        {
                 g.DrawString(pair.Key.ToString(), TextFont, TitleBrush, new PointF(X0 - 10, pair.Value), fmt);
 	        }
+            fmt.Dispose();
 			// DrawLines needs at least two points, so a single point shows only through its
 			// tooltip marker.
 			if (_resultPositions.Count > 1) g.DrawLines(GraphPen, _resultPositions.ToArray());
@@ -131,15 +133,22 @@ namespace Sollano.WBM.Controls
 	    }
 		
 		/// <summary>
-		/// Reads every row into pixel positions up front. Repeated calls add to the earlier data
-		/// instead of replacing it.
+		/// Reads every row into pixel positions up front. A repeated call replaces the earlier data.
 		/// </summary>
 		public override void LoadData(IDataReader reader, int xAxisField, int yAxisField)
 		{
+			_distinctXDataDebug.Clear();
+			_distinctYDataDebug.Clear();
+			_dataSetDebug.Clear();
+			_resultPositions.Clear();
+			_tooltipPositions.Clear();
+			_distinctXData.Clear();
 			while(reader.Read())
 			{
 				string xValString = reader[xAxisField].ToString();
-				// Y values must convert to int. Null or non-numeric values throw here.
+				// Y values must convert to int. A row with a NULL value is left out; non-numeric
+				// values throw here.
+				if (reader.IsDBNull(yAxisField)) continue;
 				int yValInt = Convert.ToInt32(reader[yAxisField]);
 				if (!_distinctXDataDebug.Contains(xValString)) _distinctXDataDebug.Add(xValString);
 				if (!_distinctYDataDebug.Contains(yValInt)) _distinctYDataDebug.Add(yValInt);
@@ -174,9 +183,6 @@ namespace Sollano.WBM.Controls
 				float yAxisMultiplier;
 				float yAxisCalculatedHeight;
 				int newYPosition;
-				_resultPositions.Clear();
-				_tooltipPositions.Clear();
-				_distinctXData.Clear();
 				foreach (InternalPoint val in _dataSetDebug)
 				{
 					// get midway x axis if only 1 serie present

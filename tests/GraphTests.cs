@@ -22,14 +22,14 @@ namespace Sollano.WBM.Controls.Tests
 				(3, 'NoHistory', 'SELECT 10, 1, 2, 3, 4 WHERE @p0 = 0', NULL),
 				(4, 'Weeks', 'WITH RECURSIVE w(n) AS (SELECT 0 UNION ALL SELECT n + 1 FROM w WHERE n < 11)
 					SELECT ''Week '' || (n + 1), 2000 + 100 * n FROM w WHERE @p0 = 1', NULL),
-				(5, 'Fans', 'SELECT ''Week '' || n, n * 1000 + @p0 FROM (SELECT 1 AS n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4)', NULL),
+				(5, 'Fans', 'SELECT ''Week '' || n, NULLIF(n, 5) * 1000 + @p0 FROM (SELECT 1 AS n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4 UNION SELECT 5)', NULL),
 				(6, 'Skills', 'SELECT 7, 8.5, 13, 13.5, 14.25 WHERE @p0 = 1', NULL);
 			INSERT INTO BarGraphs (FormID, ID, PosX, PosY, Width, Height, Title, CurrencySymbol, ReverseBars, QUERY_ID) VALUES
 				(20, 1, 10, 10, 600, 220, 'Income', ' $', 0, 1), (20, 2, 10, 250, 600, 220, 'Transfers', ' $', 1, 2),
 				(20, 3, 10, 490, 600, 220, 'New club', ' $', 0, 3);
 			INSERT INTO LineGraphs (FormID, ID, PosX, PosY, Width, Height, Title, NoDataLabel, QUERY_ID) VALUES
 				(21, 1, 10, 10, 300, 200, 'Weeks', 'No data', 4), (21, 2, 10, 220, 300, 200, 'Fans', 'No data', 5),
-				(21, 3, 10, 430, 300, 200, 'Empty', 'No data', 3);
+				(21, 3, 10, 430, 300, 200, 'Empty', 'No data', 3), (21, 4, 320, 10, 80, 200, 'Narrow', 'No data', 5);
 			INSERT INTO FormQueries VALUES (22, 6);
 			INSERT INTO AttributeGraphs (FormID, ID, PosX, PosY, Height, Title, QUERY_ID, Label0, Label1, Label2, Label3, Label4)
 				VALUES (22, 1, 10, 10, 200, 'Skills', 6, 'Pace', 'Power', 'Skill', 'Jump', 'Form');";
@@ -140,6 +140,9 @@ namespace Sollano.WBM.Controls.Tests
 					Assert.Equal(i % 3 == 2, Is(picture, x, y0 - 3, Color.White));
 				}
 			}
+			// on a 20 pixel axis not even one label fits: the last week's is drawn alone
+			Bitmap narrow = Picture((WBMLineGraph)browse.GetChild("LineGraph4"));
+			Assert.Equal(new[] { false, false, false, true }, new[] { 40, 45, 50, 55 }.Select(x => Is(narrow, x, y0 - 3, Color.White)));
 		}
 
 		[Fact]
@@ -154,7 +157,7 @@ namespace Sollano.WBM.Controls.Tests
 		}
 
 		[Fact]
-		public void LineGraphBuildsAgainOnTheNewScaleWhenMoreDataIsLoaded()
+		public void LineGraphLoadedAgainShowsOnlyTheNewRowsOnTheirScale()
 		{
 			WBMBrowse browse = Show(21);
 			WBMLineGraph graph = (WBMLineGraph)browse.GetChild("LineGraph2");
@@ -165,12 +168,11 @@ namespace Sollano.WBM.Controls.Tests
 			int y0, height;
 			Axes(picture, out y0, out height);
 
-			// 1001..4001 and 6000..9000 share the scale 1000..9000; week 4's 4001 is no longer
-			// drawn where the first scale (1000..4500) put it
-			int week4 = 40 + 3 * 60;
-			Assert.True(Is(picture, week4, Row(y0, height, 1000, 9000, 4001), Yellow));
-			Assert.True(Is(picture, week4, Row(y0, height, 1000, 9000, 9000), Yellow));
-			Assert.False(Is(picture, week4, Row(y0, height, 1000, 4500, 4001), Yellow));
+			// 6000..9000 replace 1001..4001 (week 5's NULL is left out); week 2's 7000 is its only
+			// marker, on the scale 6000..9000
+			int week2 = 40 + 60, row = Row(y0, height, 6000, 9000, 7000);
+			Assert.True(Is(picture, week2, row, Yellow));
+			Assert.All(Enumerable.Range(0, picture.Height).Where(y => Is(picture, week2, y, Yellow)), y => Assert.InRange(y, row - 3, row + 3));
 		}
 
 		[Fact]
