@@ -687,7 +687,7 @@ namespace Sollano.WBM.Controls
                 errorLabel.Text = "Password cannot be empty.";
                 return false;
             }
-            if (!string.Equals(password, confirmPassword, StringComparison.InvariantCulture))
+            if (!string.Equals(password, confirmPassword, StringComparison.Ordinal))
             {
                 errorLabel.Text = "Password doesn't match.";
                 return false;

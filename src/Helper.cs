@@ -269,9 +269,8 @@ namespace Sollano.WBM.Controls {
             // inside the last field.
             var strs = tmp.Split(new char[] { ',' }, 4, StringSplitOptions.None);
             // The parameter is the second comma field; for "<#a,7,3#>" this yields 7. A
-            // non-numeric field leaves param at 0, but a marker with no comma has only one field
-            // and indexing strs[1] throws.
-            int.TryParse(strs[1], out param);
+            // non-numeric or missing field leaves param at 0.
+            int.TryParse(strs.Length > 1 ? strs[1] : null, out param);
             return param;
         }
 
@@ -286,9 +285,10 @@ namespace Sollano.WBM.Controls {
             var tmp = hyperlinkText.Substring(2, hyperlinkText.Length - 4);
             // Same split as GetParam; the form value is the third field, so "<#a,7,3#>" yields 3.
             var strs = tmp.Split(new char[] { ',' }, 4, StringSplitOptions.None);
-            // int.Parse throws on a non-numeric third field, unlike GetParam, which falls back to
-            // 0.
-            return int.Parse(strs[2]);
+            // Like GetParam, a non-numeric or missing field gives 0.
+            int form;
+            int.TryParse(strs.Length > 2 ? strs[2] : null, out form);
+            return form;
         }
 
         [Conditional("DEBUG_WIDGETS")]
@@ -520,8 +520,13 @@ namespace Sollano.WBM.Controls {
             // First draws the filled panel with no outline, then draws the outline on top with a
             // gap in its top edge.
             DrawRoundedRect(rect, false, alpha, z, disableAutomaticOffset);
-            // Sizes here use the outline images, not the fill images used by the call above, and
-            // rect is used without the automatic offset.
+            // The outline takes the fill's automatic offset, so it lies on the panel drawn above.
+            if (!disableAutomaticOffset)
+            {
+                rect.Top -= topLeft2.Height;
+                rect.Left -= topLeft2.Width;
+            }
+            // Sizes here use the outline images, not the fill images used by the call above.
             float wideMinusCorners = rect.Width - topLeft.Width - topRight.Width;
             float highMinusContrs = rect.Height - topMiddle.Height - bottomMiddle.Height;
 
@@ -711,7 +716,7 @@ namespace Sollano.WBM.Controls {
                 destInfoTopRightNonTeam.Size = new SizeF(center.Width, highMinusContrsNonTeam);
 
                 destInfoTopMiddleNonTeam.Offset(0, topMiddle.Height);
-                destInfoTopMiddleNonTeam.Size = new SizeF(wideMinusCorners, highMinusContrsNonTeam);
+                destInfoTopMiddleNonTeam.Size = new SizeF(wideMinusCornersNonTeam, highMinusContrsNonTeam);
 
                 if (drawLeftSide)
                 {

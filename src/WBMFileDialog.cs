@@ -117,12 +117,11 @@ namespace Sollano.WBM.Controls
 			// The dialog is always 512 wide; only the height follows the text.
 			float ideal_width = 512;
 			Rect r = GuiSystem.Instance.Renderer.Rect;
-			r.Width = ideal_width;
-			Font.GetFormattedLineCount(this.Text, r, HorizontalTextFormat.Centred);
-			// Line count is the single-line text width divided by the dialog width, truncated,
-			// plus 2, then one more for the caption. Example: text 1300 wide gives 1300/512 = 2.5,
-			// so 4, then 5.
-			int lineCount = (int)((Font.GetTextExtent(this.Text) / ideal_width) + 2);
+			r.Width = ideal_width - 60;
+			// Line count is the number of lines the text wraps to in its own area (see below),
+			// plus 1, then one more for the caption. Example: text wrapped to 3 lines gives 4,
+			// then 5.
+			int lineCount = Font.GetFormattedLineCount(this.Text, r, HorizontalTextFormat.WordWrapRightAligned) + 1;
 			lineCount++;
 			// Height is one line more than the count plus half a line of margin. Example: 5 lines
 			// at spacing 20 gives 6*20 + 10 = 130.

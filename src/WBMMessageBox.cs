@@ -92,16 +92,14 @@ namespace Sollano.WBM.Controls
             float messageboxWidth = 512.0f;
             Rect areaRect = GuiSystem.Instance.Renderer.Rect;
             
-            areaRect.Width = messageboxWidth;
+            areaRect.Width = messageboxWidth - 60;
             
-            // The returned line count is not used. Sizing relies only on the estimate below.
-            Font.GetFormattedLineCount(Text, areaRect, HorizontalTextFormat.WordWrapLeftAligned);
-            // Estimates the wrapped line count from the total text width divided by the box width,
-            // plus two lines. The count from the call above is discarded. For example, 1300 pixels
-            // of text in a 512-pixel box gives 2 + 2 = 4 lines, and the next line raises it to 5.
-            int numLines = (int)(Font.GetTextExtent(Text) / messageboxWidth) + 2;
+            // Counts the lines the text wraps to in the message area (see below), plus one line.
+            // For example, text wrapped to 3 lines gives 3 + 1 = 4 lines, and the next line raises
+            // it to 5.
+            int numLines = Font.GetFormattedLineCount(Text, areaRect, HorizontalTextFormat.WordWrapLeftAligned) + 1;
             numLines += 1;
-            // The height adds one more line and half a line to the estimate. With 5 lines and a
+            // The height adds one more line and half a line to the count. With 5 lines and a
             // line spacing of 20 this is 6 * 20 + 10 = 130 pixels.
             float messageboxHeight = (numLines + 1)*Font.LineSpacing + Font.LineSpacing/2;
             // Requires resizing!
@@ -121,11 +119,10 @@ namespace Sollano.WBM.Controls
                 case MessageBoxButtons.OK:
                     {
                         PushButton okButton = CreateButton("btnOK",ResourceStrings.GetString("MenuOK"));
-                        // The single OK button is centred within the width left after subtracting
-                        // 60 pixels. So it sits offset toward the left rather than at the true
-                        // centre.
+                        // The single OK button is centred on half the width and, like the other
+                        // layouts, shifted right by 30 pixels.
                         okButton.Position = new System.Drawing.PointF(
-                            GuiHelper.PixelAligned((AbsoluteWidth - 60.0f - okButton.AbsoluteWidth) / 2f),
+                            GuiHelper.PixelAligned((AbsoluteWidth + 60.0f - okButton.AbsoluteWidth) / 2f),
                             GuiHelper.PixelAligned(Height - okButton.AbsoluteHeight)
                             );
                         okButton.Clicked += new GuiEventHandler(OkButton_Clicked);

@@ -92,11 +92,14 @@ namespace Sollano.WBM.Controls
 			}
 		}
 		
+		/// <summary>
+		/// Only a menu built from data rows pages; one built by Populate shows every item.
+		/// </summary>
 		public bool HasOverflow
 		{
 			get
 			{
-				return actualMenuItems > maxMenuItems;
+				return actualMenuItems > maxMenuItems && dataRows != null;
 			}
 		}
 		

@@ -447,9 +447,10 @@ namespace Sollano.WBM.Controls
 
         protected override void OnCharacter(KeyEventArgs e)
         {
-            // Upper-cases the character before the base class inserts it, so validation sees the
-            // upper-case form.
-            e.Character = Convert.ToChar(e.Character.ToString().ToUpper());
+            // With ToUpperCase on, upper-cases the character where the font has the upper-case
+            // glyph, before the base class inserts it, so validation sees the upper-case form.
+            if (isToUpperCase && Font.IsCharacterAvailable(Convert.ToChar(e.Character.ToString().ToUpper())))
+                e.Character = Convert.ToChar(e.Character.ToString().ToUpper());
             if (Font.IsCharacterAvailable(e.Character))
             {
                 // Saves the text from before the edit only for characters the font can draw.
@@ -457,9 +458,9 @@ namespace Sollano.WBM.Controls
             }
             base.OnCharacter(e);
 
-            // Resets the carat when the text becomes blank, for example after deleting the last
+            // Resets the carat when the text becomes empty, for example after deleting the last
             // character.
-            caratPos = string.IsNullOrWhiteSpace(text) ? 0 : caratPos;
+            caratPos = string.IsNullOrEmpty(text) ? 0 : caratPos;
         }
 
         public void ResetCaratPosition()

@@ -748,8 +748,12 @@ internal sealed class ImageTabButton : TabButton
     {
         Rect rect = base.UnclippedInnerRect;
         // The image is clipped to the intersection of the pixel rect and the inner rect, and
-        // tinted by tint. The text colour depends on the state.
-        image.Draw(new Vector3(rect.Left, rect.Top, z), base.PixelRect.GetIntersection(rect), this.tint);
+        // tinted by tint; a state whose image is not set yet shows only its text. The text colour
+        // depends on the state.
+        if (image != null)
+        {
+            image.Draw(new Vector3(rect.Left, rect.Top, z), base.PixelRect.GetIntersection(rect), this.tint);
+        }
         // Centres one text line vertically. With height 40 and line spacing 16, the top moves down
         // by 12.
         rect.Top += (rect.Height - base.Font.LineSpacing) / 2f;

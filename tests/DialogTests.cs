@@ -276,6 +276,14 @@ namespace Sollano.WBM.Controls.Tests
 			Assert.Equal(menu.PixelRect.Top, Screen.Images().Single(i => i.Name == "PopUpMenu.AboveLeftArrow").Rect.Bottom);
 			Host.Click(menu.children[1]);
 			Assert.Equal("Loan out 4;", raised);
+
+			// thirteen items: no paging, a frame row for each, and the wheel pages nothing
+			Host.Root.ClearPopups();
+			WBMPopUpMenu many = Menu("Many", WindowRegions.UpperLeft);
+			many.Populate(Enumerable.Range(0, 13).Select(i => "<#1,2,3,Item " + i + "#>").ToList(), Host.Root, opener);
+			Host.Root.AddPopup(many);
+			Assert.Equal(13, Screen.Images().Count(i => i.Name == "PopUpMenu.MiddleMiddle"));
+			GuiSystem.Instance.InjectMouseWheelChange(-120);
 		}
 
 		[Fact]

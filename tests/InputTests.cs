@@ -77,11 +77,15 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, Width, INPUT_TYPE, C
 		}
 
 		[Fact]
-		public void TypedCharactersFollowTheInputTypeAndAreUpperCasedWithinTheMaximumLength()
+		public void TypedCharactersFollowTheInputTypeAndTheUpperCaseSettingWithinTheMaximumLength()
 		{
 			WBMBrowse browse = Show(InputForm);
+			WBMUserInput name = (WBMUserInput)browse.GetChild("Name");
 
-			TypeAtEnd(browse.GetChild("Name"), "ab1c de");
+			TypeAtEnd(name, " ab1c de");
+			name.ToUpperCase = false;
+			Screen.Press(Keys.Back, Keys.Back);
+			Screen.Type("cd");
 			TypeAtEnd(browse.GetChild("TicketPrice"), "x");
 			Screen.Press(Keys.Back, Keys.Back);
 			Screen.Type("9a");
@@ -90,7 +94,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, Width, INPUT_TYPE, C
 			Screen.Type("5a0");
 
 			List<string> texts = Screen.Texts();
-			Assert.Contains("ABC D", texts);
+			Assert.Equal(" ABcd", name.Text);
 			Assert.Contains("9", texts);
 			Assert.Contains("45", texts);
 		}

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
@@ -165,8 +164,7 @@ INSERT INTO News (FormID, PosX, PosY, Width, Height, FontSize, CAPTION, LINKCOLO
 
 			Assert.Equal(new[] { true, false, false, false }, new[] { "<#3,7,12,Team#>", "Team", "<#3,7", null }.Select(Helper.IsHyperlink));
 			Assert.Equal(new[] { 7, 0, 0 }, new[] { "<#3,7,12,Team#>", "<#3,x,12,Team#>", "Team" }.Select(Helper.GetParam));
-			Assert.Equal(new[] { 12, 0 }, new[] { "<#3,7,12,Team#>", "Team" }.Select(Helper.GetForm));
-			Assert.Throws<FormatException>(() => Helper.GetForm("<#3,7,x,Team#>"));
+			Assert.Equal(new[] { 12, 0, 0 }, new[] { "<#3,7,12,Team#>", "Team", "<#3,7,x,Team#>" }.Select(Helper.GetForm));
 		}
 
 #pragma warning disable 612
@@ -210,6 +208,11 @@ INSERT INTO News (FormID, PosX, PosY, Width, Height, FontSize, CAPTION, LINKCOLO
 			Helper.DrawRoundedRect(new Rect(100, 100, 300, 200), 0f);
 			Assert.Equal(new[] { 9f, 92f, 300f }, new[] { drawn.Count, drawn[0].Rect.Left, drawn[8].Rect.Right });
 			Assert.Equal(Helper.DefaultOverlayAlpha, drawn[0].Colours.TopLeft.Alpha, 2);
+
+			// with a gap in its top edge, the outline still meets the panel's corner
+			GuiSystem.Instance.Renderer.ClearDrawn();
+			Helper.DrawRoundedRect(new Rect(100, 100, 300, 200), false, 0.5f, 0f, false, new PointF(40, 0), 30);
+			Assert.Equal(drawn[0].Rect.Position, drawn[9].Rect.Position);
 		}
 	}
 }
