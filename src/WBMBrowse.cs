@@ -261,6 +261,7 @@ namespace Sollano.WBM.Controls {
         /// president is loaded. Any error is logged and ends the load.
         /// </summary>
         public void LoadFacilities(IConfigurationService configuration, int formID, int param, Hashtable queryData, EventHandler<FacilityBuildingEventArgs> facilityClicked, bool refreshMode, List<AnimationPath> peoplesAnimationPaths) {
+            IDataReader reader = null;
             try {
                 if (WBMMainDbGateway.President == null) {
                     return;
@@ -280,7 +281,7 @@ namespace Sollano.WBM.Controls {
                     facilities.Clear();
                 }
 
-                IDataReader reader = WBMMainDbGateway.GetFacilities(formID);
+                reader = WBMMainDbGateway.GetFacilities(formID);
 
                 while (reader.Read()) {
                     WBMFacility facility = new WBMFacility(string.Format(ICEConstants.FacilityFormat, reader[3]), (FacilityType)Enum.Parse(typeof(FacilityType), reader[3].ToString()));
@@ -329,6 +330,8 @@ namespace Sollano.WBM.Controls {
 
             } catch (Exception ex) {
                 LogManager.Exception(LogLevel.Error, ex);
+            } finally {
+                if (reader != null) reader.Close();
             }
         }
 
@@ -577,6 +580,7 @@ namespace Sollano.WBM.Controls {
             for (int i = fullscreenContents.Count - 1; i >= 0; i--) {
                 if (fullscreenContents[i].Visible) {
                     children.Remove(fullscreenContents[i]);
+                    focusWindows.Remove(fullscreenContents[i]);
                     fullscreenContents.Remove(fullscreenContents[i]);
                 }
             }
@@ -1238,12 +1242,12 @@ namespace Sollano.WBM.Controls {
         /// child gets the form parameter. Empty text does nothing.
         /// </summary>
         void OnFilterByTextChangeWithExtraParams(object sender, WindowEventArgs e) {
-            List<object> paramList = new List<object>();
             Window senderWindow = sender as Window;
             if (senderWindow != null) {
                 string windowName = senderWindow.Name;
                 List<string> queries = filterByStrings[windowName];
                 foreach (string query in queries) {
+                    List<object> paramList = new List<object>();
                     Window queryWindow = filterListeners[query];
                     if (queryWindow != null) {
                         if (!string.IsNullOrEmpty(senderWindow.Text)) {
@@ -1793,8 +1797,9 @@ namespace Sollano.WBM.Controls {
         /// images are cleared before the new ones are read.
         /// </summary>
         private void LoadImages(int formID, int param, Hashtable controllersData) {
+            IDataReader queryImagesData = null;
             try {
-                IDataReader queryImagesData = WBMMainDbGateway.GetImages(formID);
+                queryImagesData = WBMMainDbGateway.GetImages(formID);
                 ClearImage();
                 while (queryImagesData.Read()) {
                     Rect area = new Rect();
@@ -1853,9 +1858,10 @@ namespace Sollano.WBM.Controls {
                     }
                     
                 }
-                queryImagesData.Close();
             } catch (Exception ex) {
                 LogManager.Exception(LogLevel.Error, ex);
+            } finally {
+                if (queryImagesData != null) queryImagesData.Close();
             }
         }
 
@@ -2038,7 +2044,7 @@ namespace Sollano.WBM.Controls {
 
             // Nothing is shown when no comparison row exists. In that case no attribute readers
             // are opened.
-            if (!CompareData.Read()) return;
+            if (!CompareData.Read()) { CompareData.Close(); return; }
 
             IDataReader dataAttributesP1 = WBMMainDbGateway.GetPlayerAttributes(Convert.ToInt32(CompareData[ICEConstants.PlayerID1]));
             IDataReader dataAttributesP2 = WBMMainDbGateway.GetPlayerAttributes(Convert.ToInt32(CompareData[ICEConstants.PlayerID2]));
@@ -2057,6 +2063,7 @@ namespace Sollano.WBM.Controls {
                 dataAttributesP3.Read();
                 qNewDataP3 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP3);
             }
+            CompareData.Close();
 
             Colour RedColour = Colour.RedColour;
             Colour BlueColour = Colour.WhiteColour;

@@ -299,9 +299,9 @@ namespace Sollano.WBM.Controls
                         var localPoint =
                             new Point((int) position.X - (int) wbmFacility.Position.X,
                                 (int) position.Y - (int) wbmFacility.Position.Y);
-                        // Strict bounds keep GetPixel inside the image, so no try block is needed
-                        // here.
-                        if (localPoint.X > 0 && localPoint.Y > 0 &&
+                        // Strict upper bounds keep GetPixel inside the image, so no try block is
+                        // needed here.
+                        if (localPoint.X >= 0 && localPoint.Y >= 0 &&
                             localPoint.X < wbmFacility.RealImage.Width &&
                             localPoint.Y < wbmFacility.RealImage.Height)
                         {

@@ -140,7 +140,7 @@ namespace Sollano.WBM.Controls
 
             messageBoxWindow.InUpgradeStatus = inUpgradeStatus;
             // Each row of the reader becomes one level tile. An empty reader leaves no children,
-            // and the resize below then fails on children[0].
+            // and the resize below then sizes the frame and title alone.
             while (upgrades.Read())
             {
                 bool buy = false;
@@ -161,7 +161,8 @@ namespace Sollano.WBM.Controls
 
             }
             // Resize the messagebox
-            messageBoxWindow.Size = new System.Drawing.SizeF(((messageBoxWindow.children[0].Width * 5) + messageBoxWindow.PopMiddleLeft.Width + messageBoxWindow.PopMiddleRight.Width), (messageBoxWindow.children[0].Height + messageBoxWindow.PopUp.Height + messageBoxWindow.PopBottom.Height + ((int)((float)(messageBoxWindow.Font.LineSpacing) * 2.2f))));
+            SizeF tileSize = messageBoxWindow.children.Count > 0 ? messageBoxWindow.children[0].Size : SizeF.Empty;
+            messageBoxWindow.Size = new System.Drawing.SizeF(((tileSize.Width * 5) + messageBoxWindow.PopMiddleLeft.Width + messageBoxWindow.PopMiddleRight.Width), (tileSize.Height + messageBoxWindow.PopUp.Height + messageBoxWindow.PopBottom.Height + ((int)((float)(messageBoxWindow.Font.LineSpacing) * 2.2f))));
             
             // Centre the messagebox
             messageBoxWindow.Position = new System.Drawing.PointF(Convert.ToSingle(Math.Floor((double)((1024f - messageBoxWindow.Size.Width) / 2))), Convert.ToSingle(Math.Floor((double)((768f - messageBoxWindow.Size.Height) / 2))));

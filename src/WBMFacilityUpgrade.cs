@@ -199,8 +199,11 @@ namespace Sollano.WBM.Controls
                 this.RaiseUpgradeFacility(this, new UpgradeFacilityEventArgs((int)this.FacilityType, this.cost, this.level, this.daysToUpgrade));                
             }
 
-            // Close the popup holding this upgrade
-            (this.Parent as WBMFacilitiesUpgradePopup).CloseDialog();
+            // Close the popup holding this upgrade, when there is one
+            if (this.Parent is WBMFacilitiesUpgradePopup)
+            {
+                (this.Parent as WBMFacilitiesUpgradePopup).CloseDialog();
+            }
             
         }
 

@@ -155,15 +155,15 @@ INSERT INTO Stars (FormID, ControlID, PosX, PosY, Level, Anchor, AnchorOption, G
 			Assert.Equal(20 + 42 + 5, browse.GetChild("Star41").X);
 		}
 
-		// Form 20: a label listening to a filter fed by two inputs; form 21: one whose parameter
-		// names no control on the form.
+		// Form 20: a label listening to a filter fed by two inputs, after one fed by the first
+		// input alone; form 21: one whose parameter names no control on the form.
 		const string FilterScreen = @"
 INSERT INTO Queries VALUES
 	(1, 'Income', 'SELECT CASE WHEN @p0 * @p1 <= 5000 THEN 1 ELSE 0 END AS Result, ''Income '' || (@p0 * @p1) AS Caption',
 		'Price INT,Seats INT'),
-	(2, 'Rank', 'SELECT ''Rank '' || @p0', 'Position INT');
-INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption, FilterListener) VALUES (20, 1, 1, 20, 60, 'Income', 'Income'),
-	(21, 1, 1, 20, 60, 'Rank', 'Rank');
+	(2, 'Rank', 'SELECT ''Rank '' || @p0', 'Position INT'), (3, 'Cost', 'SELECT 1 AS Result, ''Cost '' || @p0 AS Caption', 'Price INT');
+INSERT INTO Labels (FormID, ID, ControlID, PosX, PosY, Caption, FilterListener) VALUES (20, 2, 2, 20, 30, 'Cost', 'Cost'),
+	(20, 1, 1, 20, 60, 'Income', 'Income'), (21, 1, 1, 20, 60, 'Rank', 'Rank');
 INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText) VALUES (20, 'Price', 300, 90, '2'),
 	(20, 'Seats', 300, 120, '100'), (21, 'Price', 300, 90, '2');";
 
@@ -173,7 +173,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText) VALUES 
 			WBMBrowse browse = Show(FilterScreen, 20, 1);
 
 			GuiSystem.Instance.InjectChar('0');
-			Assert.Equal("Income 2000", browse.GetChild("Label1").Text);
+			Assert.Equal(new[] { "Cost 20", "Income 2000" }, new[] { "Label2", "Label1" }.Select(l => browse.GetChild(l).Text));
 			GuiSystem.Instance.InjectChar('0');
 			Assert.Equal("20", browse.GetChild("Price").Text);
 			Assert.Equal("Income 2000", browse.GetChild("Label1").Text);
@@ -218,6 +218,10 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText) VALUES 
 
 			Assert.Equal(new[] { "Seats*", "List1", "Price*", "List1", "Price*", "List1", "List1", "Seats*" }, focused.ToArray());
 			Assert.Equal("5001", browse.GetChild("Seats").Text);
+			// the removed windows leave the focus list: the form shown next focuses its own first input
+			browse.DisposeVisibleContentWindows();
+			browse.ShowForm(20, 1, WBMMainDbGateway.FormQueries(20));
+			Assert.Same(browse.GetChild("Price"), GuiSystem.Instance.FocusWindow);
 		}
 
 		const string DraftScreens = @"

@@ -375,8 +375,19 @@ namespace Sollano.WBM.Controls.Tests
 			Assert.Equal("GYM str_WBMF_UpgradesInProgress", Screen.Texts()[0]);
 			Host.Click(Shown<WBMFacilitiesUpgradePopup>().GetChild("Gym_Level_2"));
 			Assert.Equal("Closed;Closed;Closed;", raised);
+			// a tile outside a popup raises nothing and closes nothing
+			WBMFacilityUpgrade tile = new WBMFacilityUpgrade("Lone");
+			tile.MetricsMode = MetricsMode.Absolute;
+			tile.InitializeUpgrade("Gym", 1, 10000, 5, true, false);
+			Host.Root.AddChild(tile);
+			Host.Click(tile);
+			Host.Root.RemoveChild(tile);
+			Assert.Equal("Closed;Closed;Closed;", raised);
 
+			// a facility with no levels left still shows its popup, which closes
+			WBMDbGateway.RunScript("DELETE FROM Upgrades");
 			ShowUpgrades(false, 0);
+			Assert.Equal(new[] { "str_WBMF_UpgradeMessage GYM" }, Screen.Texts());
 			Rect close = Screen.Images().Single(i => i.Name == "CloseButton").Rect;
 			GuiSystem.Instance.InjectMousePosition(close.Left + 2, close.Top + 2);
 			GuiSystem.Instance.InjectMouseButtonDown(MouseButtons.Left);
