@@ -1645,7 +1645,7 @@ namespace Sollano.WBM.Controls {
                     // ColToSearchIn is 1-based, and 0 turns the search off. A match records the
                     // row as the active index, one less than its RowIndex because the header row
                     // comes first.
-                    if (list.ColToSearchIn > 0 && dataCollection.Count > 0 && dataCollection[list.ColToSearchIn -1].Equals(list.SearchString)) {
+                    if (list.ColToSearchIn > 0 && dataCollection.Count >= list.ColToSearchIn && dataCollection[list.ColToSearchIn -1].Equals(list.SearchString)) {
                         list.ActiveIndex = simpleRow2.RowIndex - 1;
                     }
                     // The first data column shifts right by one for an auto-number column and by

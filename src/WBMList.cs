@@ -16,7 +16,7 @@ namespace Sollano.WBM.Controls
 	{
 		#region Private Helper classes and Methods
 	    private WBMListRowComparer _mListRowComparer;
-        private int mySelectedIndex;
+        private int mySelectedIndex = -1;
 	    private WBMListRow SelectedRowNew;
 	    private WBMListRow SelectedRowOld;
 	    private Colour normalColor;
@@ -56,7 +56,7 @@ namespace Sollano.WBM.Controls
             _mListRowComparer = new WBMListRowComparer();
 	    }
         /// <summary>
-        /// Set from outside the list. Nothing here reads it.
+        /// Set from outside the list and by a row's click, which toggles it; -1 is no row.
         /// </summary>
         public int SelectedIndex // What item is selected by USER INPUT on Blackberry (updated by WBM.Scene on Blackberry side)
         {
@@ -91,25 +91,28 @@ namespace Sollano.WBM.Controls
         }
 
         /// <summary>
-        /// Recolouring happens only when HighlightSelectedRow is on. When it is off, the setter
-        /// does not store the value at all.
+        /// The value is always stored; recolouring happens only when HighlightSelectedRow is on.
         /// </summary>
         public WBMListRow SelectedRow // What item is selected PROGRAMMATICALLY
         {
             get { return SelectedRowNew; }
             set
             {
+                // The old row is remembered before the new one is stored, so the old one can
+                // be restored.
+                SelectedRowOld = SelectedRowNew;
+                SelectedRowNew = value;
+
                 if (HighlightSelectedRow)
                 {
                     // Captures the text colour of the first cell found, once only, so
                     // unhighlighted rows can be restored later. The loop bound is the list's
-                    // ChildCount, not the row's.
-                    if (!NormalColorSet)    // We want to get normal color of some cell, because we dont know original value of normal color on cell
+                    // ChildCount, not the row's. A null value clears the selection and captures
+                    // nothing.
+                    if (!NormalColorSet && value != null)    // We want to get normal color of some cell, because we dont know original value of normal color on cell
                     {
                         for (int i = 0; i < ChildCount; ++i)
                         {
-                            // Throws when the value is null and the normal colour has not yet been
-                            // captured.
                             var cel = value.GetChild(i) as WBMListCell;
                             if (cel != null) // looking for WBMListCell
                             {
@@ -119,11 +122,6 @@ namespace Sollano.WBM.Controls
                             }
                         }
                     }
-                    
-                    // The old row is remembered before the new one is stored, so the old one can
-                    // be restored.
-                    SelectedRowOld = SelectedRowNew;
-                    SelectedRowNew = value;
 
                     if (_highlightSelectedRow && SelectedRowNew != null)
                     {
@@ -134,10 +132,11 @@ namespace Sollano.WBM.Controls
                                 Window child = SelectedRowOld.GetChildAtIndex(i);
                                 {
                                     // Restores the old row from the new row's cell at the same
-                                    // index. This assumes both rows have matching cell layouts.
+                                    // index; where the new row has no cell there, from the saved
+                                    // normal colour.
                                     if (child as WBMListCell != null) // looking for WBMListCell
                                     {
-                                        (child as WBMListCell).NormalTextColor = SelectedRowNew[i].NormalTextColor;
+                                        (child as WBMListCell).NormalTextColor = SelectedRowNew[i] != null ? SelectedRowNew[i].NormalTextColor : normalColor;
                                     }
                                 }
                             }
@@ -559,7 +558,7 @@ namespace Sollano.WBM.Controls
                 row.Position = new Point(0, this.LastRenderedY);
                 AddRow(row);
                 //checking text for highligh
-                if (ColToSearchIn > 0 && returnedRows.Count > 0 && returnedRows[ColToSearchIn - 1].Equals(SearchString))  // we should compare this row as row to become active
+                if (ColToSearchIn > 0 && returnedRows.Count >= ColToSearchIn && returnedRows[ColToSearchIn - 1].Equals(SearchString))  // we should compare this row as row to become active
                 {
                     ActiveIndex = row.RowIndex - 1;
                 }
@@ -680,7 +679,8 @@ namespace Sollano.WBM.Controls
                 }
                 _curY += (int)ListRows[i].Height;
             }
-            return null;
+            // A point above the list's bottom edge lies in the last row.
+            return _curY > point.Y && ListRows.Count > 0 ? ListRows[ListRows.Count - 1] : null;
         }
 
         public bool IsRowSelected(WBMListRow row)

@@ -64,8 +64,11 @@ namespace Sollano.WBM.Controls
 
                 bool shouldChopLineEnd = false;
 
-                // Setting this again adds another set of children without removing the previous
-                // ones.
+                // Setting this again replaces the pieces of the last setting.
+                while (ChildCount > 0)
+                {
+                    RemoveChild(GetChildAtIndex(0));
+                }
                 foreach (string str in Owner.Tokens)
                 {
                     string myText = str;
@@ -74,9 +77,9 @@ namespace Sollano.WBM.Controls
 
                     // The newline marker and everything after it are cut off, and the next piece
                     // is forced onto a new line.
-                    if (myText.Contains("<#NewLine, announcement>"))
+                    bool endsLine = myText.Contains("<#NewLine, announcement>");
+                    if (endsLine)
                     {
-                        shouldChopLineEnd = true;
                         myText = str.Remove(str.IndexOf("<#NewLine, announcement>"), str.Length - str.IndexOf("<#NewLine, announcement>"));
                     }
 
@@ -118,6 +121,7 @@ namespace Sollano.WBM.Controls
 
                     hl.Position = new PointF(left, top);
                     left += (int)hl.Width;
+                    shouldChopLineEnd = endsLine;
 
                     hl.Clicked += (object sender, GuiEventArgs e) =>
                     {

@@ -103,7 +103,7 @@ namespace Sollano.WBM.Controls
 
                 // With more than one child, the line starts at the first data column and skips the
                 // auto-number, image and check-box columns.
-                if (children[0] != null && children.Count > 1)
+                if (children.Count > 1 && children[0] != null)
                 {
                     // Example: auto-number with multiselect gives offset 2; neither option with no
                     // multiselect gives 0.
@@ -298,17 +298,18 @@ namespace Sollano.WBM.Controls
             {
                 char c = src[i++];
                 // Check for multiple word hyper link
-                if (c == '<')
+                // A '<' at the end of the text, or one whose link is never closed by a '>', is
+                // plain text.
+                if (c == '<' && i < src.Length)
                 {
-                    // Reads past '<' with no bounds check; a '<' at the end of the text throws.
                     char c1 = src[i++];
-                    if (c1 == '#')
+                    if (c1 == '#' && src.IndexOf('>', i) > i)
                     {
                         if (buffer != string.Empty)
                         {
                             // A lone "?" before a link joins the previous token so it stays with
-                            // it; with no previous token the index is -1 and this throws.
-                            if (buffer == "?")
+                            // it; with no previous token it is a token of its own.
+                            if (buffer == "?" && Tokens.Count > 0)
                             {
                                 Tokens[Tokens.Count - 1] += "?";
                                 renderedCellsWidth += (int)Font.GetTextExtent("?");
@@ -325,7 +326,7 @@ namespace Sollano.WBM.Controls
                         buffer += c;
                         buffer += c1;
                         // Copies characters up to and including the closing '>', reading ahead one
-                        // place, so an unclosed link runs past the end and throws.
+                        // place.
                         while (c != '#' && c1 != '>')
                         {
                             c = src[i++];
@@ -349,15 +350,18 @@ namespace Sollano.WBM.Controls
                 }
 
                 // A space or a '.' ends a word; a '.' stays on the word and the next buffer starts
-                // with '\0' in its place.
+                // empty, a space starts it.
                 if (c == ' ' || c == '.')
                 {
                     if (buffer != string.Empty)
                     {
                         Tokens.Add(buffer + (c == '.' ? "." : string.Empty));
-                        renderedCellsWidth += (int)Font.GetTextExtent(buffer);
-                        c = c == '.' ? '\0' : ' ';
+                        renderedCellsWidth += (int)Font.GetTextExtent(Tokens[Tokens.Count - 1]);
                         buffer = string.Empty;
+                        if (c == '.')
+                        {
+                            continue;
+                        }
                     }
                 }
 

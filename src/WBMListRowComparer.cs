@@ -26,7 +26,7 @@ namespace Sollano.WBM.Controls
                 a = x; b = y;
             }
 
-            // Only the same cell object counts as equal; equal numeric values still return -1.
+            // The same cell object is equal to itself; equal numbers are equal below.
             if ((object)a[ColumnIndex] == (object)b[ColumnIndex])
             {
                 return 0;
@@ -43,7 +43,7 @@ namespace Sollano.WBM.Controls
                 }
                 else
                 {
-                    return -1;
+                    return gt < lt ? -1 : 0;
                 }
             }
             else

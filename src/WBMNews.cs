@@ -241,19 +241,20 @@ namespace Sollano.WBM.Controls
             {
                 char ch = src[ loop++ ];
                 // A "<" followed by "#" opens a tag that is kept whole as one token. A "<"
-                // followed by anything else is treated as plain text.
-                if ( ch == '<' )
+                // followed by anything else, at the end of the text, or opening a tag that no ">"
+                // closes is treated as plain text.
+                if ( ch == '<' && loop < src.Length )
                 {
                     char ch1 = src[ loop++ ];
-                    if ( ch1 == '#' )
+                    if ( ch1 == '#' && src.IndexOf( '>', loop ) > loop )
                     {
                         // Any word collected so far is flushed first, so the tag never shares a
                         // token with preceding text.
                         if ( word != String.Empty )
                         {
-                            // A pending word of just "<" is glued onto the previous token instead
-                            // of becoming a token of its own.
-                            if ( word == "<" )
+                            // A pending word of just "<" is glued onto the previous token, if
+                            // any, instead of becoming a token of its own.
+                            if ( word == "<" && Tokens.Count > 0 )
                             {
                                 Tokens[ Tokens.Count - 1 ] += "<";
                                 word = String.Empty;
@@ -291,11 +292,13 @@ namespace Sollano.WBM.Controls
                         // A period is not kept literally. It is encoded as a "#dot#" suffix on the
                         // word it ends, e.g. "won." becomes the token "won#dot#".
                         Tokens.Add( word + ( ch == '.' ? "#dot#" : String.Empty ) );
-                        // The separator then starts the next word. A space stays on it, so "Hi
-                        // there" gives "Hi" and " there". A period is replaced with a null
-                        // character, so no literal period reaches the next word.
-                        ch = ( ch == '.' ? '\u0000' : ' ' );
+                        // A space then starts the next word, so "Hi there" gives "Hi" and
+                        // " there". A period starts nothing, so it reaches no next word.
                         word = String.Empty;
+                        if ( ch == '.' )
+                        {
+                            continue;
+                        }
                     }
                 }
                 word = word + ch;

@@ -100,7 +100,8 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, '
 			List<string> clicked = new List<string>();
 			WBMList list = ShowList(@"INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation) VALUES (10, 60, 20, 130, 300, 200, 8);
 INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the <#2,2,30,cup final#> today.''
-	UNION ALL SELECT ''Lions sign <#3,4,20,Di Park#>.'' UNION ALL SELECT ''Owls lose again and again and again and again and again and again.''', NULL);", clicked);
+	UNION ALL SELECT ''Lions sign <#3,4,20,Di Park#>.'' UNION ALL SELECT ''Owls lose again and again and again and again and again and again.''
+	UNION ALL SELECT ''?<#2,5,40,Hawks#> win<#NewLine, announcement> Cubs lose <#4,1,2,Elks <''', NULL);", clicked);
 
 			List<string> texts = Screen.Texts();
 			Assert.Equal(new[] { "Bears", " beat", " Owls", " 3<4", " in", " the", " ", "cup final", " today." }, texts.Take(9));
@@ -110,9 +111,18 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 			Assert.Equal(20f, Drawn("Owls", 202).Rect.Left);
 			Assert.Equal(20f, Drawn("and", 217).Rect.Left);
 			Assert.Equal(48f, list[2].Height);
+			// A '?' before the first link, a piece after the line's end, an unclosed link and a last '<'.
+			Assert.Equal(20f, Drawn("Cubs", 265).Rect.Left);
+			Assert.Equal(new[] { "?", "Hawks", " win", "Cubs", " lose", " <#4,1,2,Elks", " <" }, texts.Skip(texts.IndexOf("?")));
+			// A row without cells yet is drawn as its line alone.
+			list.AddRow(new WBMListRow("Empty"));
+			Screen.Texts();
 
+			// A click on the first row selects it.
+			Host.Click(list[0].GetChildAtIndex(0).GetChildAtIndex(7));
+			Assert.Same(list[0], list.SelectedRow);
 			Host.Click(list[1].GetChildAtIndex(0).GetChildAtIndex(3));
-			Assert.Equal(new[] { "Di Park" }, clicked);
+			Assert.Equal(new[] { "cup final", "Di Park" }, clicked);
 		}
 
 		[Fact]
@@ -130,6 +140,11 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 			Host.Click(list[0][0]);
 			Assert.Equal("Ann,Bo,Cy,Di,Ed,Fay,Gus", Shown(list));
 			Assert.Equal("__HEADER__", list[0].Name);
+
+			// Seventeen rows of one height sort as equals.
+			list = ShowPlayers("UPDATE Players SET Height = 2; INSERT INTO Players (PlayerID, FullName, Height, Experience) WITH RECURSIVE n(i) AS (SELECT 11 UNION ALL SELECT i + 1 FROM n WHERE i < 17) SELECT i, 'P' || i, 2, 0 FROM n;");
+			Host.Click(list[0][1]);
+			Assert.Equal(18, list.ListRows.Count);
 		}
 
 		[Fact]
@@ -170,6 +185,8 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 			// Links blue, data red (OLE colours).
 			WBMList list = ShowPlayers("UPDATE Lists SET R_NORMAL_COLOR = 16711680, R_DATA_COLOR = 255;");
 			list.HighlightSelectedRow = true;
+			// Clearing comes before any colour is known.
+			list.SelectedRow = null;
 			uint yellow = new Colour(Color.Yellow.ToArgb()).ToArgb();
 
 			Host.Click(list[1][0]);
@@ -186,6 +203,10 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 
 			Host.Click(list[2][0]);
 			Assert.Null(list.SelectedRow);
+			// Without highlighting the row is kept all the same.
+			list.HighlightSelectedRow = false;
+			list.SelectedRow = list[3];
+			Assert.Same(list[3], list.SelectedRow);
 		}
 
 		[Fact]
@@ -221,11 +242,11 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX, IMAGESET_NAME, FilterCellByIndex
 			Imageset flags = ImagesetManager.Instance.CreateImageset("Flags", new Texture());
 			flags.DefineImage("USA", PointF.Empty, new SizeF(20, 12), PointF.Empty);
 			flags.DefineImage("ESP", PointF.Empty, new SizeF(20, 12), PointF.Empty);
-			list.ColToSearchIn = 1;
-			list.SearchString = "Bo";
+			list.ColToSearchIn = 2;
+			list.SearchString = "ESP";
 
-			// The last row has fewer hidden texts than cells.
-			list.PopulateRows(new[] { "#Ann|USA|Lions|^#Ann|USA|Lions|", "#Bo|ESP|Bears|^#Bo|ESP|Bears|", "#Cy|USA|Owls|^#Cy" });
+			// Cy has fewer hidden texts than cells; Di has no second cell to search.
+			list.PopulateRows(new[] { "#Ann|USA|Lions|^#Ann|USA|Lions|", "#Bo|ESP|Bears|^#Bo|ESP|Bears|", "#Cy|USA|Owls|^#Cy", "#Di^#Di" });
 			list[2].AddStarCell(3, 4, 1);
 
 			Screen.Texts();
@@ -259,14 +280,16 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX, IMAGESET_NAME, FilterCellByIndex
 INSERT INTO Queries VALUES (2, 'PlayerRows', 'SELECT ''#'' || FullName || ''|'' || Height || ''^#'' || FullName || ''|'' || Height FROM Players ORDER BY PlayerID', NULL);
 INSERT INTO FormQueries VALUES (10, 7);
 INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation, FilterBySearchColumn, FilterBySearchProcedure, QueryColumn)
-	VALUES (10, 50, 20, 130, 500, 200, 2, 1, 7, 1);
+	VALUES (10, 50, 20, 130, 500, 200, 2, {1}, 7, 1);
 INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, 'Height', 250);
 INSERT INTO Queries VALUES (7, 'Selected', 'SELECT ''{0}''', NULL);";
 
-			Assert.Equal("P3,P4,P5,P6,P7,P8,P9", Shown(ShowList(string.Format(players, "P3"))));
+			Assert.Equal("P3,P4,P5,P6,P7,P8,P9", Shown(ShowList(string.Format(players, "P3", 1))));
 			// Farther than a page down, the row is shown in the middle.
-			Assert.Equal("P17,P18,P19,P20,P21,P22,P23", Shown(ShowList(string.Format(players, "P20"))));
-			Assert.Equal("P1,P2,P3,P4,P5,P6,P7", Shown(ShowList(string.Format(players, "P99"))));
+			Assert.Equal("P17,P18,P19,P20,P21,P22,P23", Shown(ShowList(string.Format(players, "P20", 1))));
+			Assert.Equal("P1,P2,P3,P4,P5,P6,P7", Shown(ShowList(string.Format(players, "P99", 1))));
+			// The rows have no third column to search.
+			Assert.Equal("P1,P2,P3,P4,P5,P6,P7", Shown(ShowList(string.Format(players, "P3", 3))));
 		}
 
 		[Fact]
