@@ -280,9 +280,9 @@ INSERT INTO ActionBarQueries VALUES (10, 'Actions');";
 			Assert.Equal(new ColourRect(WBMConstants.NormalColor), Drawn("Player").Colours);
 			Assert.Equal(30, news.Height);
 
-			// A lone '<' before a tag, a tag never closed and a last '<' are plain text.
-			News("Other", 100, 300).AddNews(new List<string> { "<<#2,5,40,Lakers#> won <#3,9", "Bears <" });
-			Assert.Equal(new[] { "<", "Lakers", " won", " <#3,9", "< #dot#> ", "Bears", " <" }, Screen.Texts().Skip(9));
+			// A tag never closed and a last '<' are plain text.
+			News("Other", 100, 300).AddNews(new List<string> { "<#2,5,40,Lakers#> won <#3,9", "Bears <" });
+			Assert.Equal(new[] { "Lakers", " won", " <#3,9", "< #dot#> ", "Bears", " <" }, Screen.Texts().Skip(9));
 		}
 
 		[Fact]

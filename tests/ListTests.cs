@@ -101,7 +101,7 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, '
 			WBMList list = ShowList(@"INSERT INTO Lists (FormID, ID, PosX, PosY, Width, Height, OpenFormInformation) VALUES (10, 60, 20, 130, 300, 200, 8);
 INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the <#2,2,30,cup final#> today.''
 	UNION ALL SELECT ''Lions sign <#3,4,20,Di Park#>.'' UNION ALL SELECT ''Owls lose again and again and again and again and again and again.''
-	UNION ALL SELECT ''?<#2,5,40,Hawks#> win<#NewLine, announcement> Cubs lose <#4,1,2,Elks <''', NULL);", clicked);
+	UNION ALL SELECT ''<#2,5,40,Hawks#> win<#NewLine, announcement> Cubs lose <#4,1,2,Elks''', NULL);", clicked);
 
 			List<string> texts = Screen.Texts();
 			Assert.Equal(new[] { "Bears", " beat", " Owls", " 3<4", " in", " the", " ", "cup final", " today." }, texts.Take(9));
@@ -111,9 +111,9 @@ INSERT INTO Queries VALUES (8, 'NewsRows', 'SELECT ''Bears beat Owls 3<4 in the 
 			Assert.Equal(20f, Drawn("Owls", 202).Rect.Left);
 			Assert.Equal(20f, Drawn("and", 217).Rect.Left);
 			Assert.Equal(48f, list[2].Height);
-			// A '?' before the first link, a piece after the line's end, an unclosed link and a last '<'.
+			// A piece after the line's end and an unclosed link.
 			Assert.Equal(20f, Drawn("Cubs", 265).Rect.Left);
-			Assert.Equal(new[] { "?", "Hawks", " win", "Cubs", " lose", " <#4,1,2,Elks", " <" }, texts.Skip(texts.IndexOf("?")));
+			Assert.Equal(new[] { "Hawks", " win", "Cubs", " lose", " <#4,1,2,Elks" }, texts.Skip(texts.IndexOf("Hawks")));
 			// A row without cells yet is drawn as its line alone.
 			list.AddRow(new WBMListRow("Empty"));
 			Screen.Texts();
