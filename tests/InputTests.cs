@@ -82,7 +82,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, Width, INPUT_TYPE, C
 			WBMBrowse browse = Show(InputForm);
 			WBMUserInput name = (WBMUserInput)browse.GetChild("Name");
 
-			TypeAtEnd(name, " ab1c de");
+			TypeAtEnd(name, "ab1c de");
 			name.ToUpperCase = false;
 			Screen.Press(Keys.Back, Keys.Back);
 			Screen.Type("cd");
@@ -94,7 +94,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, Width, INPUT_TYPE, C
 			Screen.Type("5a0");
 
 			List<string> texts = Screen.Texts();
-			Assert.Equal(" ABcd", name.Text);
+			Assert.Equal("ABCcd", name.Text);
 			Assert.Contains("9", texts);
 			Assert.Contains("45", texts);
 		}
