@@ -29,9 +29,9 @@ namespace Sollano.WBM.Controls
 		{
 			if (this.Image != null)
 			{
-				// The image is stretched and clipped to this window's own rect, tinted by
-				// BackgroundColor.
-				this.Image.Draw(this.Rect, z, this.Rect, this.BackgroundColor);
+				// The image is stretched over this window's own rect on the screen, clipped to its
+				// visible part and tinted by BackgroundColor.
+				this.Image.Draw(this.UnclippedPixelRect, z, this.PixelRect, this.BackgroundColor);
 			}
 		}
 	}

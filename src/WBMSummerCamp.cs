@@ -145,12 +145,12 @@ namespace Sollano.WBM.Controls
                 for (int i = 0; i < count; ++i)
                 {
                     WBMImage img = new WBMImage(string.Format("{0}Stars.{1}", imageNameSubStr, i));
-                    img.MetricsMode = MetricsMode.Relative;
+                    img.MetricsMode = MetricsMode.Absolute;
                     img.Image = ImagesetManager.Instance.GetImageset("WBMServerNewsIcone").GetImage("dot_green_yellow");
                     img.Size = new System.Drawing.SizeF(img.Image.Width, img.Image.Height);
                     // Each dot is one width plus 3 pixels further right: with 10-pixel dots and z
-                    // 320, dot 0 sits at X+333 and dot 1 at X+346.
-                    img.Position = new PointF(this.X + z + (i + 1) * (img.Width) + (i + 1) * 3, this.Y + y);
+                    // 320, dot 0 sits at 333 on the card and dot 1 at 346.
+                    img.Position = new PointF(z + (i + 1) * (img.Width) + (i + 1) * 3, y);
 
                     this.AddChild(img);
                 }
@@ -174,23 +174,23 @@ namespace Sollano.WBM.Controls
         {
             if (backgroundImage != null)
             {
-                backgroundImage.Draw(this.Rect, z, this.Rect, new ColourRect());
+                backgroundImage.Draw(this.PixelRect, z, this.PixelRect, new ColourRect());
             }
 
             if (this.IsDisabled && DisableImage != null)
             {
-                DisableImage.Draw(this.Rect, z, this.Rect, new ColourRect());
+                DisableImage.Draw(this.PixelRect, z, this.PixelRect, new ColourRect());
                 return;
             }
 
             if ((this.IsSelected || this.hover) && ActiveImage != null)
             {
-                ActiveImage.Draw(this.Rect, z, this.Rect, new ColourRect());
+                ActiveImage.Draw(this.PixelRect, z, this.PixelRect, new ColourRect());
                 return;
             }
 
             // Throws when no normal image was assigned and neither earlier branch drew.
-            this.NormalImage.Draw(this.Rect, z, this.Rect, new ColourRect());
+            this.NormalImage.Draw(this.PixelRect, z, this.PixelRect, new ColourRect());
         }
 
         protected override void OnMouseEnters(MouseEventArgs e)

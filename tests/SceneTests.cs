@@ -263,6 +263,14 @@ namespace Sollano.WBM.Controls.Tests
 			Assert.Equal(1, drawn.Count(d => d.Name == "dot_green_yellow" && d.Rect.Top == 185 && d.Rect.Left < 503));
 			Assert.Equal("Camps open on 1 July/", string.Concat(drawn.Where(d => d.Kind == RenderedKind.Text && d.Rect.Top == 27).Select(d => d.Name)));
 			Assert.Contains(drawn, d => d.Name == "WBMSummerCampDis.Image.5" && d.Rect.Top == 244);
+			// A card's dots are its own children beside their titles, drawn on it wherever the screen sits.
+			Window dot = card("Coast").GetChild("WBMSC.CourtStars.0");
+			Assert.Equal(new Rect(862, 143, 872, 153), dot.PixelRect);
+			browse.Position = new PointF(0, 50);
+			List<RenderedItem> lower = Screen.Images();
+			Assert.Contains(lower, d => d.Name == "dot_green_yellow" && d.Rect.Equals(dot.PixelRect));
+			Assert.Contains(lower, d => d.Name == "WBMSummerCamp" && d.Rect.Equals(card("Coast").PixelRect));
+			browse.Position = PointF.Empty;
 
 			List<string> selections = new List<string>();
 			foreach (string name in new[] { "Alps", "Coast", "Coast", "Coast", "Riviera" })
