@@ -148,7 +148,7 @@ namespace Sollano.WBM.Controls
                 float y = (nextPoint.Y - prevPoint.Y) * pathStep + prevPoint.Y;
                 
                 // Math.Round rounds halves to even, so 2.5 becomes 2.
-                PointF point = new PointF((Single)Convert.ToInt32(Math.Round(x)), (Single)Convert.ToInt32(Math.Round(y)));
+                PointF point = new PointF(Convert.ToInt32(Math.Round(x)), Convert.ToInt32(Math.Round(y)));
 
                 // Position still holds the previous point here; if that already reached the
                 // corner, the object snaps to the corner, which is now prevPoint.

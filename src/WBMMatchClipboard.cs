@@ -463,7 +463,7 @@ namespace Sollano.WBM.Controls
             {
                 // The statistic is in milliseconds. For example, 1,800,000 / 60000 gives 30
                 // minutes.
-                float mins = (float)player.Statistics[16] / 60000.0f;
+                float mins = player.Statistics[16] / 60000.0f;
                 if (player.Index == 0)
                 {
                     return string.Empty;
@@ -1646,7 +1646,7 @@ namespace Sollano.WBM.Controls
                         // 1..5) maps to bit n-1. For example, FormType 3 with Param 1 ORs in 1 <<
                         // 2 = 4, and Param 0 clears that bit. Param values other than 0 and 1
                         // leave the mask unchanged.
-                        matchData.Teams[teamIndex].Leaders |= (int)(1 << (link.FormType - 1));
+                        matchData.Teams[teamIndex].Leaders |= 1 << (link.FormType - 1);
                     }
                     else if (link.Param == 0)
                     {

@@ -97,31 +97,31 @@ namespace Sollano.WBM.Controls
             base.Initialize();
             for (int index = 1; index < 13; ++index)
             {
-                WBMHyperLink child = new WBMHyperLink(string.Format("hyperlnk{0}", (object) index));
+                WBMHyperLink child = new WBMHyperLink(string.Format("hyperlnk{0}", index));
                 child.MetricsMode = MetricsMode.Image;
                 child.Font = this.Font;
                 child.HyperLinkText = string.Empty;
-                child.Clicked += (GuiEventHandler) ((e, g) =>
+                child.Clicked += (e, g) =>
                 {
                     WBMHyperLink whyperLink = e as WBMHyperLink;
                     if (whyperLink == null || !whyperLink.IsHyperLink)
                         return;
                     this.CreateFormationChangePopup(whyperLink);
-                });
+                };
                 // Rows are 18 px tall from y = 49: slot 1 is at 49 and slot 12 at 49 + 11 × 18 =
                 // 247. UpdateBindings repeats the same layout.
-                child.Position = new PointF(46f, (float) (49 + index * 18 - 18));
+                child.Position = new PointF(46f, 49 + index * 18 - 18);
                 child.Size = new SizeF(176f, 18f);
-                this.AddChild((Window) child);
+                this.AddChild(child);
             }
-            WBMHyperLink child1 = new WBMHyperLink(string.Format("hyperlnk{0}", (object) "Coach"));
+            WBMHyperLink child1 = new WBMHyperLink(string.Format("hyperlnk{0}", "Coach"));
             child1.MetricsMode = MetricsMode.Image;
             child1.Font = this.Font;
             child1.HyperLinkText = string.Empty;
             // The coach link sits below the twelfth row. SetData repeats this position and size.
             child1.Position = new PointF(46f, 283f);
             child1.Size = new SizeF(190f, 22f);
-            this.AddChild((Window) child1);
+            this.AddChild(child1);
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace Sollano.WBM.Controls
         public void RemoveEvents()
         {
             GuiEventHandler eventHandler = new GuiEventHandler(this.RequestTimeoutEvent);
-            ((WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"))).Clicked -= eventHandler;
+            ((WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", "Coach"))).Clicked -= eventHandler;
         }
 
         public void SetData(TeamData teamData, Image unlitLeds, Image litLeds)
@@ -140,7 +140,7 @@ namespace Sollano.WBM.Controls
             this.unlitFoulsImage = unlitLeds;
             this.litFoulsImage = litLeds;
             this.UpdateBindings();
-            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"));
+            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", "Coach"));
             child.MetricsMode = MetricsMode.Image;
             child.Font = this.Font;
             // Delegates built from the same instance method on the same object compare equal, so
@@ -149,7 +149,7 @@ namespace Sollano.WBM.Controls
             child.Clicked -= new GuiEventHandler(this.RequestTimeoutEvent);
             if (this.teamData.IsHuman)
             {
-                child.HyperLinkText = string.Format("<#{0},1,0,{1}#>", (object)this.teamData.Index, (object)this.teamData.ManagerDisplayName);
+                child.HyperLinkText = string.Format("<#{0},1,0,{1}#>", this.teamData.Index, this.teamData.ManagerDisplayName);
                 child.Clicked += new GuiEventHandler(this.RequestTimeoutEvent);
             }
             else
@@ -185,7 +185,7 @@ namespace Sollano.WBM.Controls
 
         public void ResetManagerHyperlink()
         {
-            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"));
+            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", "Coach"));
             child.Enable();
             child.NormalTextColor = WBMHyperLink.DefaultNormalTextColor;
             child.HoverTextColor = WBMHyperLink.DefaultHoverTextColor;
@@ -193,14 +193,14 @@ namespace Sollano.WBM.Controls
 
         public void HighlightManager(int teamIndex)
         {
-            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"));
+            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", "Coach"));
             child.NormalTextColor = WBMHyperLink.DefaultPushedTextColor;
             child.HoverTextColor = WBMHyperLink.DefaultPushedTextColor;
         }
 
         public void ResetCoachHighlight(int teamIndex)
         {
-            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"));
+            WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", "Coach"));
             child.NormalTextColor = WBMHyperLink.DefaultNormalTextColor;
             child.HoverTextColor = WBMHyperLink.DefaultHoverTextColor;
         }
@@ -219,7 +219,7 @@ namespace Sollano.WBM.Controls
         {
             for (int index = 1; index < 13; ++index)
             {
-                this.jerseyImage[index] = index > 5 ? (Image) null : this.jerseyInUse;
+                this.jerseyImage[index] = index > 5 ? null : this.jerseyInUse;
                 // These four assignments are layered, and the last one that matches wins. For
                 // example, court slot 3 paired with bench slot 8 gets the out jersey. Bench slot 8
                 // paired with court slot 2 gets the previously-used jersey. Court slot 2 paired
@@ -228,14 +228,14 @@ namespace Sollano.WBM.Controls
                 this.jerseyImage[index] = index > 5 && this.teamData.SubstitutionTable[index] > 0 ? this.jerseyPreviouslyUsed : this.jerseyImage[index];
                 this.jerseyImage[index] = index < 6 && this.teamData.SubstitutionTable[index] > 0 && (this.teamData.SubstitutionTable[index] < 6 && this.teamData.SubstitutionTable[index] != index) ? this.jerseyNoneUsed : this.jerseyImage[index];
                 PlayerData player = this.teamData.Players[index];
-                WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", (object)index));
+                WBMHyperLink child = (WBMHyperLink)this.GetChild(string.Format("hyperlnk{0}", index));
                 if (player != null)
                 {
                     // Only human teams get the markup text that makes the name clickable. AI teams
                     // and injured players show the plain name.
                     if (this.teamData.IsHuman && !player.Injured)
                     {
-                        child.HyperLinkText = string.Format("<#{0},9,{1},{2}#>", (object)this.teamData.Index, (object)index, (object)player.DisplayName);
+                        child.HyperLinkText = string.Format("<#{0},9,{1},{2}#>", this.teamData.Index, index, player.DisplayName);
                     }
 
                     else
@@ -249,7 +249,7 @@ namespace Sollano.WBM.Controls
                 }
                 else
                     child.HyperLinkText = string.Empty;
-                child.Position = new PointF(46f, (float)(49 + index * 18 - 18));
+                child.Position = new PointF(46f, 49 + index * 18 - 18);
                 child.Size = new SizeF(176f, 18f);
             }
 
@@ -264,7 +264,7 @@ namespace Sollano.WBM.Controls
             // ResetManagerHyperlink.
             if (this.teamData.TimeOuts == 0)
             {
-                WBMHyperLink child = (WBMHyperLink) this.GetChild(string.Format("hyperlnk{0}", (object)"Coach"));
+                WBMHyperLink child = (WBMHyperLink) this.GetChild(string.Format("hyperlnk{0}", "Coach"));
                 child.Disable();
             }
         }
@@ -285,12 +285,12 @@ namespace Sollano.WBM.Controls
                 {
                     if (formId == this.selectedPos)
                     {
-                        this.jerseyImage[this.selectedPos] = this.selectedPos > 5 ? (Image) null : this.jerseyInUse;
+                        this.jerseyImage[this.selectedPos] = this.selectedPos > 5 ? null : this.jerseyInUse;
                         this.selectedPos = 0;
                     }
                     else
                     {
-                        this.jerseyImage[this.selectedPos] = this.selectedPos > 5 ? (Image) null : this.jerseyInUse;
+                        this.jerseyImage[this.selectedPos] = this.selectedPos > 5 ? null : this.jerseyInUse;
                         this.jerseyImage[formId] = formId > 5 ? this.jerseyPreviouslyUsed : this.jerseyOutUsed;
                         this.selectedPos = formId;
                     }
@@ -299,14 +299,14 @@ namespace Sollano.WBM.Controls
                 {
                     if (this.teamData.SubstitutionTable[formId] == 0)
                     {
-                        this.jerseyImage[formId] = formId > 5 ? (Image) null : this.jerseyInUse;
+                        this.jerseyImage[formId] = formId > 5 ? null : this.jerseyInUse;
                         this.selectedPos = 0;
                     }
                     else
                     {
                         int index = this.teamData.SubstitutionTable[formId];
-                        this.jerseyImage[index] = index > 5 ? (Image) null : this.jerseyInUse;
-                        this.jerseyImage[formId] = formId > 5 ? (Image) null : this.jerseyInUse;
+                        this.jerseyImage[index] = index > 5 ? null : this.jerseyInUse;
+                        this.jerseyImage[formId] = formId > 5 ? null : this.jerseyInUse;
                         this.teamData.SubstitutionTable[index] = 0;
                         this.teamData.SubstitutionTable[formId] = 0;
                     }
@@ -316,9 +316,9 @@ namespace Sollano.WBM.Controls
                     if (this.teamData.SubstitutionTable[formId] > 0)
                     {
                         int index = this.teamData.SubstitutionTable[formId];
-                        this.jerseyImage[index] = index > 5 ? (Image) null : this.jerseyInUse;
+                        this.jerseyImage[index] = index > 5 ? null : this.jerseyInUse;
                         this.teamData.SubstitutionTable[index] = 0;
-                        this.jerseyImage[formId] = formId > 5 ? (Image) null : this.jerseyInUse;
+                        this.jerseyImage[formId] = formId > 5 ? null : this.jerseyInUse;
                         this.teamData.SubstitutionTable[formId] = 0;
                     }
                     this.selectedPos = formId;
@@ -331,19 +331,19 @@ namespace Sollano.WBM.Controls
                         if (this.teamData.SubstitutionTable[formId] != 0 && this.teamData.SubstitutionTable[this.selectedPos] == 0)
                         {
                             this.teamData.SubstitutionTable[this.teamData.SubstitutionTable[formId]] = 0;
-                            this.jerseyImage[this.teamData.SubstitutionTable[formId]] = this.teamData.SubstitutionTable[formId] > 5 ? (Image) null : this.jerseyInUse;
+                            this.jerseyImage[this.teamData.SubstitutionTable[formId]] = this.teamData.SubstitutionTable[formId] > 5 ? null : this.jerseyInUse;
                         }
                         else if (this.teamData.SubstitutionTable[formId] == 0 && this.teamData.SubstitutionTable[this.selectedPos] != 0)
                         {
                             this.teamData.SubstitutionTable[this.teamData.SubstitutionTable[this.selectedPos]] = 0;
-                            this.jerseyImage[this.teamData.SubstitutionTable[this.selectedPos]] = this.teamData.SubstitutionTable[this.selectedPos] > 5 ? (Image) null : this.jerseyInUse;
+                            this.jerseyImage[this.teamData.SubstitutionTable[this.selectedPos]] = this.teamData.SubstitutionTable[this.selectedPos] > 5 ? null : this.jerseyInUse;
                         }
                         else
                         {
                             this.teamData.SubstitutionTable[this.teamData.SubstitutionTable[formId]] = 0;
-                            this.jerseyImage[this.teamData.SubstitutionTable[formId]] = this.teamData.SubstitutionTable[formId] > 5 ? (Image) null : this.jerseyInUse;
+                            this.jerseyImage[this.teamData.SubstitutionTable[formId]] = this.teamData.SubstitutionTable[formId] > 5 ? null : this.jerseyInUse;
                             this.teamData.SubstitutionTable[this.teamData.SubstitutionTable[this.selectedPos]] = 0;
-                            this.jerseyImage[this.teamData.SubstitutionTable[this.selectedPos]] = this.teamData.SubstitutionTable[this.selectedPos] > 5 ? (Image) null : this.jerseyInUse;
+                            this.jerseyImage[this.teamData.SubstitutionTable[this.selectedPos]] = this.teamData.SubstitutionTable[this.selectedPos] > 5 ? null : this.jerseyInUse;
                         }
                     }
                     // Both directions are written so SubstitutionTable[a] == b and
@@ -376,17 +376,17 @@ namespace Sollano.WBM.Controls
                 // Empty position names are skipped, so the menu shows only the real positions
                 // while each entry keeps its original index.
                 if (!(playPositionString[index] == string.Empty))
-                    hyperlinkTexts.Add(string.Format("<#{0},9,{1},{2}#>", (object)index, (object)whl.FormID, (object)playPositionString[index].ToUpper()));
+                    hyperlinkTexts.Add(string.Format("<#{0},9,{1},{2}#>", index, whl.FormID, playPositionString[index].ToUpper()));
             }
             PointF pointF = new PointF(whl.X + whl.Parent.X, whl.Y + whl.Parent.Y);
-            menu.Populate(hyperlinkTexts, (Window)this, (Window)whl);
+            menu.Populate(hyperlinkTexts, this, whl);
             // The menu keeps the vertical position set by Populate and moves horizontally to the
             // mouse cursor.
             menu.Position = new PointF(MouseCursor.Instance.Position.X, menu.Y);
             menu.HyperlinkClicked += new GuiEventHandler(this.MenuItemClickEvent);
             // Adding the menu to the parent lets it draw outside this board's bounds.
             // RemoveActivePopup relies on finding it there.
-            this.parent.AddChild((Window)menu);
+            this.parent.AddChild(menu);
         }
 
         private void MenuItemClickEvent(object sender, GuiEventArgs e)
@@ -528,7 +528,7 @@ namespace Sollano.WBM.Controls
                     Rect target = rect3;
                     // Each lit foul LED is 12 px wide, and the 72 px strip holds 6. For example, 3
                     // fouls clip the lit image to 36 px.
-                    target.Right = target.Left + (float)player.Fouls * 12f;
+                    target.Right = target.Left + player.Fouls * 12f;
                     this.litFoulsImage.Draw(rect3, z, target, ColourRect.White);
                 }
                 // All three cells step down one 18 px row, matching the hyperlink layout.
