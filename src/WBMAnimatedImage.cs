@@ -69,15 +69,13 @@ namespace Sollano.WBM.Controls
 
         private Image GetFirstImage(String imageName)
         {
-            Image retImg;
             // Imagesets are searched in list order and the first one defining the name wins; if
             // none does, an exception is thrown.
             foreach (Imageset imgSet in animationImageSet)
             {
                 if (imgSet.IsImageDefined(imageName))
                 {
-                    retImg = imgSet.GetImage(imageName);
-                    return retImg;
+                    return imgSet.GetImage(imageName);
                 }
             }
 

@@ -152,8 +152,7 @@ namespace Sollano.WBM.Controls
 
                 // Position still holds the previous point here; if that already reached the
                 // corner, the object snaps to the corner, which is now prevPoint.
-                bool switcher = this.ChangeToNextSide();
-                if (switcher)
+                if (this.ChangeToNextSide())
                 {
                     point = new PointF(prevPoint.X, prevPoint.Y);
                 }

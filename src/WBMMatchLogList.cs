@@ -112,8 +112,7 @@ namespace Sollano.WBM.Controls
             {
                 // Converts the scroll position into a count of rows from the end. This keeps it in
                 // the same terms as topMostVisIndex, which marks one past the last visible entry.
-                int topIndex = (int)((vertScroll.DocumentSize - vertScroll.ScrollPosition) / vertScroll.StepSize);
-                topMostVisIndex = topIndex;
+                topMostVisIndex = (int)((vertScroll.DocumentSize - vertScroll.ScrollPosition) / vertScroll.StepSize);
             };
 
             base.AddChild(vertScroll);
