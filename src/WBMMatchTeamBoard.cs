@@ -101,9 +101,9 @@ namespace Sollano.WBM.Controls
                 child.MetricsMode = MetricsMode.Image;
                 child.Font = this.Font;
                 child.HyperLinkText = string.Empty;
-                child.Clicked += (e, g) =>
+                child.Clicked += (sender, args) =>
                 {
-                    WBMHyperLink whyperLink = e as WBMHyperLink;
+                    WBMHyperLink whyperLink = sender as WBMHyperLink;
                     if (whyperLink == null || !whyperLink.IsHyperLink)
                         return;
                     this.CreateFormationChangePopup(whyperLink);
@@ -114,14 +114,14 @@ namespace Sollano.WBM.Controls
                 child.Size = new SizeF(176f, 18f);
                 this.AddChild(child);
             }
-            WBMHyperLink child1 = new WBMHyperLink(string.Format("hyperlnk{0}", "Coach"));
-            child1.MetricsMode = MetricsMode.Image;
-            child1.Font = this.Font;
-            child1.HyperLinkText = string.Empty;
+            WBMHyperLink coachLink = new WBMHyperLink(string.Format("hyperlnk{0}", "Coach"));
+            coachLink.MetricsMode = MetricsMode.Image;
+            coachLink.Font = this.Font;
+            coachLink.HyperLinkText = string.Empty;
             // The coach link sits below the twelfth row. SetData repeats this position and size.
-            child1.Position = new PointF(46f, 283f);
-            child1.Size = new SizeF(190f, 22f);
-            this.AddChild(child1);
+            coachLink.Position = new PointF(46f, 283f);
+            coachLink.Size = new SizeF(190f, 22f);
+            this.AddChild(coachLink);
         }
 
         /// <summary>
@@ -478,63 +478,63 @@ namespace Sollano.WBM.Controls
 
         private void DrawTeamName(Rect baseRect, float z, Rect clipRect)
         {
-            Rect rect1 = baseRect;
-            rect1.Offset(new PointF(15f, 11f));
-            rect1.Size = new SizeF(237f, 22f);
-            this.HeaderFont.DrawText(this.teamData.Name, rect1, z, clipRect, HorizontalTextFormat.Left, ColourRect.White);
-            Rect rect2 = baseRect;
-            rect2.Offset(254f, 13f);
-            rect2.Size = new SizeF(18f, 18f);
-            this.HeaderFont.DrawText(this.teamData.PeriodFouls.ToString(), rect2, z, HorizontalTextFormat.Center, ColourRect.Green);
+            Rect nameRect = baseRect;
+            nameRect.Offset(new PointF(15f, 11f));
+            nameRect.Size = new SizeF(237f, 22f);
+            this.HeaderFont.DrawText(this.teamData.Name, nameRect, z, clipRect, HorizontalTextFormat.Left, ColourRect.White);
+            Rect periodFoulsRect = baseRect;
+            periodFoulsRect.Offset(254f, 13f);
+            periodFoulsRect.Size = new SizeF(18f, 18f);
+            this.HeaderFont.DrawText(this.teamData.PeriodFouls.ToString(), periodFoulsRect, z, HorizontalTextFormat.Center, ColourRect.Green);
             this.DrawPlayers(baseRect, z, clipRect);
-            Rect rect3 = baseRect;
-            rect3.Offset(254f, 287f);
-            rect3.Size = new SizeF(18f, 18f);
-            this.HeaderFont.DrawText(this.teamData.TimeOuts.ToString(), rect3, z, HorizontalTextFormat.Center, ColourRect.Green);
+            Rect timeOutsRect = baseRect;
+            timeOutsRect.Offset(254f, 287f);
+            timeOutsRect.Size = new SizeF(18f, 18f);
+            this.HeaderFont.DrawText(this.teamData.TimeOuts.ToString(), timeOutsRect, z, HorizontalTextFormat.Center, ColourRect.Green);
         }
 
         private void DrawPlayers(Rect baseRect, float z, Rect clipRect)
         {
-            PointF point = new PointF(15f, 49f);
-            PointF position = new PointF(222f, 49f);
-            PointF pointF = new PointF(243f, 51f);
-            Rect rect1 = new Rect(baseRect.Left + point.X, baseRect.Top + point.Y, baseRect.Left + point.X + 24f, baseRect.Top + point.Y + 16f);
-            Rect rect2 = new Rect(baseRect.Left + position.X, baseRect.Top + position.Y, baseRect.Left + position.X + 15f, baseRect.Top + position.Y + 18f);
-            Rect rect3 = new Rect(baseRect.Left + pointF.X, baseRect.Top + pointF.Y, baseRect.Left + pointF.X + 72f, baseRect.Top + pointF.Y + 12f);
+            PointF jerseyOrigin = new PointF(15f, 49f);
+            PointF pointsOrigin = new PointF(222f, 49f);
+            PointF foulsOrigin = new PointF(243f, 51f);
+            Rect jerseyRect = new Rect(baseRect.Left + jerseyOrigin.X, baseRect.Top + jerseyOrigin.Y, baseRect.Left + jerseyOrigin.X + 24f, baseRect.Top + jerseyOrigin.Y + 16f);
+            Rect pointsRect = new Rect(baseRect.Left + pointsOrigin.X, baseRect.Top + pointsOrigin.Y, baseRect.Left + pointsOrigin.X + 15f, baseRect.Top + pointsOrigin.Y + 18f);
+            Rect foulsRect = new Rect(baseRect.Left + foulsOrigin.X, baseRect.Top + foulsOrigin.Y, baseRect.Left + foulsOrigin.X + 72f, baseRect.Top + foulsOrigin.Y + 12f);
             for (int index = 1; index < 13; ++index)
             {
                 PlayerData player = this.teamData.Players[index];
                 if (this.teamData.SubstitutionTable[index] == 0 && index < 6)
-                    this.jerseyInUse.Draw(rect1, z, baseRect, ColourRect.White);
+                    this.jerseyInUse.Draw(jerseyRect, z, baseRect, ColourRect.White);
                 else if (this.teamData.SubstitutionTable[index] > 5 && index < 6)
-                    this.jerseyOutUsed.Draw(rect1, z, baseRect, ColourRect.White);
+                    this.jerseyOutUsed.Draw(jerseyRect, z, baseRect, ColourRect.White);
                 else if (this.teamData.SubstitutionTable[index] != 0 && this.teamData.SubstitutionTable[index] < 6 && index > 5)
-                    this.jerseyPreviouslyUsed.Draw(rect1, z, baseRect, ColourRect.White);
+                    this.jerseyPreviouslyUsed.Draw(jerseyRect, z, baseRect, ColourRect.White);
                 else if (this.teamData.SubstitutionTable[index] != 0 && this.teamData.SubstitutionTable[index] < 6 && index < 6)
-                    this.jerseyNoneUsed.Draw(rect1, z, baseRect, ColourRect.White);
+                    this.jerseyNoneUsed.Draw(jerseyRect, z, baseRect, ColourRect.White);
                 // A bench player on court shows the label of the position they took over.
                 if (this.teamData.SubstitutionTable[index] > 0 && this.teamData.SubstitutionTable[index] < 6 && index > 5)
-                    this.Font.DrawText(MatchData.PlayPositionString[this.teamData.SubstitutionTable[index]], rect1, z, HorizontalTextFormat.Center, ColourRect.Black);
+                    this.Font.DrawText(MatchData.PlayPositionString[this.teamData.SubstitutionTable[index]], jerseyRect, z, HorizontalTextFormat.Center, ColourRect.Black);
                 if (index < 6)
-                    this.Font.DrawText(MatchData.PlayPositionString[index], rect1, z, HorizontalTextFormat.Center, ColourRect.Black);
+                    this.Font.DrawText(MatchData.PlayPositionString[index], jerseyRect, z, HorizontalTextFormat.Center, ColourRect.Black);
                 // The unlit LED strip is drawn first so the lit part can be clipped over it.
                 if (this.unlitFoulsImage != null)
-                    this.unlitFoulsImage.Draw(rect3, z, clipRect, ColourRect.White);
+                    this.unlitFoulsImage.Draw(foulsRect, z, clipRect, ColourRect.White);
                 if (player != null)
                 {
                     if (player.Injured)
-                        this.Font.DrawText("i", rect1, z, HorizontalTextFormat.Center, ColourRect.Red);
-                    this.Font.DrawText(player.TotalPoints.ToString(), rect2, z, HorizontalTextFormat.Right, ColourRect.Red);
-                    Rect target = rect3;
+                        this.Font.DrawText("i", jerseyRect, z, HorizontalTextFormat.Center, ColourRect.Red);
+                    this.Font.DrawText(player.TotalPoints.ToString(), pointsRect, z, HorizontalTextFormat.Right, ColourRect.Red);
+                    Rect target = foulsRect;
                     // Each lit foul LED is 12 px wide, and the 72 px strip holds 6. For example, 3
                     // fouls clip the lit image to 36 px.
                     target.Right = target.Left + player.Fouls * 12f;
-                    this.litFoulsImage.Draw(rect3, z, target, ColourRect.White);
+                    this.litFoulsImage.Draw(foulsRect, z, target, ColourRect.White);
                 }
                 // All three cells step down one 18 px row, matching the hyperlink layout.
-                rect1.Offset(new PointF(0.0f, 18f));
-                rect2.Offset(new PointF(0.0f, 18f));
-                rect3.Offset(new PointF(0.0f, 18f));
+                jerseyRect.Offset(new PointF(0.0f, 18f));
+                pointsRect.Offset(new PointF(0.0f, 18f));
+                foulsRect.Offset(new PointF(0.0f, 18f));
             }
         }
     }
