@@ -585,8 +585,8 @@ namespace Sollano.WBM.Controls
                 else
                 {
                     // LeadRole chooses label 1 when true and label 0 when false.
-                    int checkboxIndex = player.LeadRole ? 1 : 0;
-                    return string.Format(ResourceStrings2.LoadString(-1332390799), index, MatchData.LeadRoleStrings[checkboxIndex]);
+                    int labelIndex = player.LeadRole ? 1 : 0;
+                    return string.Format(ResourceStrings2.LoadString(-1332390799), index, MatchData.LeadRoleStrings[labelIndex]);
                 }
             }
             public static string GetDefenseIntensityText(int index, PlayerData player)
@@ -981,7 +981,7 @@ namespace Sollano.WBM.Controls
             tabContent.AddChild(logList);
         }
 
-        private void buildMatchPlayerList(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildMatchPlayerList(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -990,7 +990,7 @@ namespace Sollano.WBM.Controls
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
             playerList.DisplayOverallPlayer = true;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
             playerList.Size = parentWindow.Size;
@@ -1014,7 +1014,7 @@ namespace Sollano.WBM.Controls
             parentWindow.AddChild(playerList);
         }
 
-        private void buildUtilStrategyPage(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildUtilStrategyPage(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -1023,7 +1023,7 @@ namespace Sollano.WBM.Controls
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
             playerList.DisplayOverallPlayer = false;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
             playerList.Size = parentWindow.Size;
@@ -1043,7 +1043,7 @@ namespace Sollano.WBM.Controls
             parentWindow.AddChild(playerList);
         }
 
-        private void buildAthleticStrategyPage(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildAthleticStrategyPage(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -1052,7 +1052,7 @@ namespace Sollano.WBM.Controls
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
             playerList.DisplayOverallPlayer = false;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
             playerList.Size = parentWindow.Size;
@@ -1114,7 +1114,7 @@ namespace Sollano.WBM.Controls
             parentWindow.AddChild(roundContinueText);
         }
 
-        private void buildUtilMindPage(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildUtilMindPage(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -1122,7 +1122,7 @@ namespace Sollano.WBM.Controls
             playerList.MetricsMode = MetricsMode.Absolute;
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.DisplayOverallPlayer = false;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
@@ -1143,7 +1143,7 @@ namespace Sollano.WBM.Controls
             parentWindow.AddChild(playerList);
         }
 
-        private void buildAthleticPage(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildAthleticPage(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -1151,7 +1151,7 @@ namespace Sollano.WBM.Controls
             playerList.MetricsMode = MetricsMode.Absolute;
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.DisplayOverallPlayer = false;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
@@ -1168,7 +1168,7 @@ namespace Sollano.WBM.Controls
             parentWindow.AddChild(playerList);
         }
 
-        private void buildMentalStrategyPage(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildMentalStrategyPage(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -1176,7 +1176,7 @@ namespace Sollano.WBM.Controls
             playerList.MetricsMode = MetricsMode.Absolute;
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.DisplayOverallPlayer = false;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
@@ -1268,7 +1268,7 @@ namespace Sollano.WBM.Controls
             parentWindow.AddChild(agilityDefenseText);
         }
 
-        private void buildStrategyPage(Window parentWindow, bool isHome, int numplayers, bool discplaydisplayLine, System.Drawing.PointF position)
+        private void buildStrategyPage(Window parentWindow, bool isHome, int numplayers, bool displayHeader, System.Drawing.PointF position)
         {
             string playerNamesString = isHome ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
 
@@ -1276,7 +1276,7 @@ namespace Sollano.WBM.Controls
             playerList.MetricsMode = MetricsMode.Absolute;
             playerList.RowHeight = 18.0f;
             playerList.NumberOfPlayers = numplayers;
-            playerList.DisplayHeader = discplaydisplayLine;
+            playerList.DisplayHeader = displayHeader;
             playerList.DisplayOverallPlayer = false;
             playerList.Font = FontManager.Instance.GetFont(ResourceStrings2.LoadString(-1332390767));
             playerList.Position = position;
@@ -1855,8 +1855,8 @@ namespace Sollano.WBM.Controls
                 string teamID = matchData.Teams[victim].IsHome == true ? ResourceStrings2.LoadString(-1332390237) : ResourceStrings2.LoadString(-1332390262);
                 string playerNamesString = matchData.Teams[victim].IsHome == true ? ResourceStrings2.LoadString(-1332391861) : ResourceStrings2.LoadString(-1332391161);
                 MatchTabControl tabBase = (MatchTabControl)tabControl.GetTabContents(teamID);
-                WBMHyperLink offensePaceText = (WBMHyperLink)(tabBase.GetTabContents(ResourceStrings2.LoadString(-1332390251) + tabNames[7]).GetChild(ResourceStrings2.LoadString(-1332384537) + playerNamesString));
-                offensePaceText.HyperLinkText = newText;
+                WBMHyperLink timeOutText = (WBMHyperLink)(tabBase.GetTabContents(ResourceStrings2.LoadString(-1332390251) + tabNames[7]).GetChild(ResourceStrings2.LoadString(-1332384537) + playerNamesString));
+                timeOutText.HyperLinkText = newText;
 
                 switch (option)
                 {
@@ -2003,21 +2003,21 @@ namespace Sollano.WBM.Controls
             mindLabel.Text = matchData.HomeTeam.ManagerPsycological.ToString(ResourceStrings2.LoadString(-1332390867));
 
             Window gameStrategyTabPane = teamTabPane.GetTabContents(ResourceStrings2.LoadString(-1332390251) + tabNames[5]);
-            WBMHyperLink offPace;
+            WBMHyperLink link;
 
             playerList = (MatchPlayerList)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332390104)));
             playerList.TeamData = matchData.HomeTeam;
             //offense pace
-            offPace = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332390130)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332390059), matchData.HomeTeam.OffensePaceLocalizedString);
+            link = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332390130)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332390059), matchData.HomeTeam.OffensePaceLocalizedString);
             //after shoot
-            offPace = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332390067)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391761), matchData.HomeTeam.AfterAttemptOrderLocalizedString);
+            link = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332390067)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391761), matchData.HomeTeam.AfterAttemptOrderLocalizedString);
             //defense system
-            offPace = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391801)));
+            link = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391801)));
             // The home strategy page shows the away team's defence system, because that is the
             // system the home team is attacking.
-            offPace.HyperLinkText = matchData.AwayTeam.DefenseSystemTypeLocalizedString;
+            link.HyperLinkText = matchData.AwayTeam.DefenseSystemTypeLocalizedString;
 
             // A human team with pending timeout orders cannot change the game-strategy page until
             // those orders are cleared.
@@ -2034,10 +2034,10 @@ namespace Sollano.WBM.Controls
             playerList = (MatchPlayerList)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391702)));
             playerList.TeamData = matchData.HomeTeam;
 
-            offPace = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391888)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391915), matchData.HomeTeam.NextDefenseSystemLocalizedString);
-            offPace = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391922)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391853), matchData.HomeTeam.ImmediateFoulOrderLocalizedString);
+            link = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391888)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391915), matchData.HomeTeam.NextDefenseSystemLocalizedString);
+            link = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391922)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391853), matchData.HomeTeam.ImmediateFoulOrderLocalizedString);
 
             // The timeout widgets are filled only for a human team during a timeout.
             if (matchData.HomeTeam.IsHuman == true && matchData.TimeOutState == true)
@@ -2088,14 +2088,14 @@ namespace Sollano.WBM.Controls
             playerList = (MatchPlayerList)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391196)));
             playerList.TeamData = matchData.AwayTeam;
             //offense pace
-            offPace = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391222)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391407), matchData.AwayTeam.OffensePaceLocalizedString);
+            link = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391222)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391407), matchData.AwayTeam.OffensePaceLocalizedString);
             //after shoot
-            offPace = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391415)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391317), matchData.AwayTeam.AfterAttemptOrderLocalizedString);
+            link = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391415)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391317), matchData.AwayTeam.AfterAttemptOrderLocalizedString);
             //defense system
-            offPace = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391357)));
-            offPace.HyperLinkText = matchData.HomeTeam.DefenseSystemTypeLocalizedString;
+            link = (WBMHyperLink)(gameStrategyTabPane.GetChild(ResourceStrings2.LoadString(-1332391357)));
+            link.HyperLinkText = matchData.HomeTeam.DefenseSystemTypeLocalizedString;
 
             if (matchData.AwayTeam.IsHuman == true && matchData.AwayTeam.PlayerHasTimeOutOrders == true)
             {
@@ -2110,10 +2110,10 @@ namespace Sollano.WBM.Controls
             playerList = (MatchPlayerList)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391002)));
             playerList.TeamData = matchData.AwayTeam;
 
-            offPace = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391028)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332390959), matchData.AwayTeam.NextDefenseSystemLocalizedString);
-            offPace = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332390966)));
-            offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391121), matchData.AwayTeam.ImmediateFoulOrderLocalizedString);
+            link = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332391028)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332390959), matchData.AwayTeam.NextDefenseSystemLocalizedString);
+            link = (WBMHyperLink)(customTacticsTabPane.GetChild(ResourceStrings2.LoadString(-1332390966)));
+            link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391121), matchData.AwayTeam.ImmediateFoulOrderLocalizedString);
 
             if (matchData.AwayTeam.IsHuman == true && matchData.TimeOutState == true)
             {
@@ -2170,71 +2170,71 @@ namespace Sollano.WBM.Controls
             this.RequestRedraw();
         }
 
-        private void bindHomeHyperlinks(Window teamTabContent, TeamData playerData, string name)
+        private void bindHomeHyperlinks(Window teamTabContent, TeamData teamData, string name)
         {
-            if (playerData.IsHuman)
+            if (teamData.IsHuman)
             {
-                WBMHyperLink offPace = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332391068) + name));
-                offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391093), playerData.Index, playerData.OffensePaceLocalizedString);
+                WBMHyperLink link = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332391068) + name));
+                link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332391093), teamData.Index, teamData.OffensePaceLocalizedString);
 
-                offPace = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384602) + name));
-                offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332384632), playerData.Index, playerData.AfterAttemptOrderLocalizedString);
+                link = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384602) + name));
+                link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332384632), teamData.Index, teamData.AfterAttemptOrderLocalizedString);
 
-                offPace = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384537) + name));
-                offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332384576), playerData.BoostTeamMorale ? MatchData.MatchLocalizedStrings[250] : MatchData.MatchLocalizedStrings[251]);
+                link = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384537) + name));
+                link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332384576), teamData.BoostTeamMorale ? MatchData.MatchLocalizedStrings[250] : MatchData.MatchLocalizedStrings[251]);
 
-                offPace = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384707) + name));
-                offPace.HyperLinkText = playerData.OpponentTeam.DefenseSystemTypeLocalizedString;
+                link = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384707) + name));
+                link.HyperLinkText = teamData.OpponentTeam.DefenseSystemTypeLocalizedString;
 
                 // CurrentDisplayLeader 0 means no leader has been chosen yet. It becomes the first
                 // slot 1..5 with LeadRole set, or slot 1 if there is none.
-                if (playerData.CurrentDisplayLeader == 0)
+                if (teamData.CurrentDisplayLeader == 0)
                 {
                     for (int i = 1; i <= 5; i++)
                     {
-                        if (playerData.Players[i].LeadRole == true)
+                        if (teamData.Players[i].LeadRole == true)
                         {
-                            playerData.CurrentDisplayLeader = i;
+                            teamData.CurrentDisplayLeader = i;
                             break;
                         }
-                        playerData.CurrentDisplayLeader = 1;
+                        teamData.CurrentDisplayLeader = 1;
                     }
-                    playerData.HumanOrdersBuffer.LeaderID = playerData.CurrentDisplayLeader;
+                    teamData.HumanOrdersBuffer.LeaderID = teamData.CurrentDisplayLeader;
                     // The buffer keeps the leader's own order so it can be restored when the
                     // leader changes (see FormIDs 3011..3015).
-                    playerData.HumanOrdersBuffer.ScoreAttempt = playerData.Players[playerData.CurrentDisplayLeader].ScoreAttemptOrder;
-                    playerData.HumanOrdersActive.LeaderID = playerData.CurrentDisplayLeader;
+                    teamData.HumanOrdersBuffer.ScoreAttempt = teamData.Players[teamData.CurrentDisplayLeader].ScoreAttemptOrder;
+                    teamData.HumanOrdersActive.LeaderID = teamData.CurrentDisplayLeader;
 
                 }
 
                 // BestOffenseOrder 0 means it has not been computed yet. It is computed once per
                 // leader and then written onto that leader, after the original order is saved in
                 // the buffer.
-                if (!playerData.BoostTeamMorale && playerData.BestOffenseOrder == 0)
+                if (!teamData.BoostTeamMorale && teamData.BestOffenseOrder == 0)
                 {
-                    playerData.BestOffenseOrder = playerData.GetBestOffenseOrder(playerData.CurrentDisplayLeader);
+                    teamData.BestOffenseOrder = teamData.GetBestOffenseOrder(teamData.CurrentDisplayLeader);
 
-                    playerData.HumanOrdersActive.ScoreAttempt = (ScoreAttemptOrder)playerData.BestOffenseOrder;
-                    playerData.HumanOrdersBuffer.ScoreAttempt = playerData.Players[playerData.CurrentDisplayLeader].ScoreAttemptOrder;
-                    playerData.Players[playerData.CurrentDisplayLeader].ScoreAttemptOrder = (ScoreAttemptOrder)playerData.BestOffenseOrder;
+                    teamData.HumanOrdersActive.ScoreAttempt = (ScoreAttemptOrder)teamData.BestOffenseOrder;
+                    teamData.HumanOrdersBuffer.ScoreAttempt = teamData.Players[teamData.CurrentDisplayLeader].ScoreAttemptOrder;
+                    teamData.Players[teamData.CurrentDisplayLeader].ScoreAttemptOrder = (ScoreAttemptOrder)teamData.BestOffenseOrder;
 
                 }
 
                 // The leader details are shown only in player mode. In team-morale mode those
                 // widgets are hidden anyway.
-                if (!playerData.BoostTeamMorale)
+                if (!teamData.BoostTeamMorale)
                 {
-                    offPace = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384765) + name));
-                    offPace.HyperLinkText =
-                        string.Format(ResourceStrings2.LoadString(-1332384646), playerData.Index,
-                                      playerData.Players[playerData.CurrentDisplayLeader].DisplayName);
+                    link = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384765) + name));
+                    link.HyperLinkText =
+                        string.Format(ResourceStrings2.LoadString(-1332384646), teamData.Index,
+                                      teamData.Players[teamData.CurrentDisplayLeader].DisplayName);
                     teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384679) + name).Text =
-                        playerData.Players[playerData.CurrentDisplayLeader].PlayPosition.ToString();
+                        teamData.Players[teamData.CurrentDisplayLeader].PlayPosition.ToString();
                     teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384694) + name).Text =
-                        playerData.Players[playerData.CurrentDisplayLeader].PositionString;
-                    offPace = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384350) + name));
-                    offPace.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332384380), playerData.Index,
-                                                          playerData.Players[playerData.CurrentDisplayLeader].
+                        teamData.Players[teamData.CurrentDisplayLeader].PositionString;
+                    link = (WBMHyperLink)(teamTabContent.GetChild(ResourceStrings2.LoadString(-1332384350) + name));
+                    link.HyperLinkText = string.Format(ResourceStrings2.LoadString(-1332384380), teamData.Index,
+                                                          teamData.Players[teamData.CurrentDisplayLeader].
                                                               ScoreAttemptOrderLocalizedString);
                 }
             }
@@ -2243,10 +2243,10 @@ namespace Sollano.WBM.Controls
         {
             // Each non-empty line becomes its own log row with the same period and time. Empty
             // lines are dropped.
-            string[] splits = newComment.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string timeLine in splits)
+            string[] lines = newComment.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string line in lines)
             {
-                logList.AddComment(period, time, timeLine);
+                logList.AddComment(period, time, line);
             }
         }
 
