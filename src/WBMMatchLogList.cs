@@ -21,7 +21,7 @@ namespace Sollano.WBM.Controls
         private List<HyperLinkTrio> oldRows = new List<HyperLinkTrio>();
 
         private float headerVertOffset = 75.0f;
-        private int scrollWheelItemCount;
+        private int scrollbarWidth;
         private int topMostVisIndex;
         private bool displayHeader;
         private float rowHeight;
@@ -98,12 +98,12 @@ namespace Sollano.WBM.Controls
             RowHeight = base.Font.LineSpacing;
 
             // Used both as the scrollbar width and, times 1.5, as its inset from the right edge.
-            scrollWheelItemCount = 21;
+            scrollbarWidth = 21;
 
             vertScroll = new WBMVerticalScrollbar(ResourceStrings2.LoadString(-1332389525));
             vertScroll.MetricsMode = MetricsMode.Absolute;
-            vertScroll.Size = new SizeF(scrollWheelItemCount, VisibleHeight());
-            vertScroll.Position = new PointF((int)(this.Width - 1.5f * scrollWheelItemCount), 0.0f);
+            vertScroll.Size = new SizeF(scrollbarWidth, VisibleHeight());
+            vertScroll.Position = new PointF((int)(this.Width - 1.5f * scrollbarWidth), 0.0f);
             vertScroll.AutoScroll = true;
             vertScroll.Initialize();
             vertScroll.Hide();
