@@ -44,15 +44,15 @@ namespace Sollano.WBM.Controls
             // in Dispose.
             this.videoTexture = new VideoTexture(GuiSystem.Instance.Renderer);
 
-            this.videoTexture.NewVideoTextureEvent += (e, g) =>
+            this.videoTexture.NewVideoTextureEvent += (sender, e) =>
                 {
                     // recreate the videoImageset with the new texture
                     // and redraw the dialog
-                    animImageset.Texture = g.Texture;
+                    animImageset.Texture = e.Texture;
                     RequestRedraw();
                 };
 
-            this.videoTexture.VideoCompleted += (e, g) =>
+            this.videoTexture.VideoCompleted += (sender, e) =>
                 {
                 };
 
