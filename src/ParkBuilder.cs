@@ -124,29 +124,29 @@ namespace Sollano.WBM.Controls
         /// </summary>
         private void lists()
         {
-            Sollano.Framework.Core.RandomEx RandomEx = new RandomEx();
+            Sollano.Framework.Core.RandomEx random = new RandomEx();
 
             // Each factor is the fraction of the way from an upgrade start point to its end point,
             // one per slot 0 to 3.
-            this.upgradeFactors[0] = RandomEx.GetDouble(0, 0.3);
-            this.upgradeFactors[1] = RandomEx.GetDouble(0.6, 1);
-            this.upgradeFactors[2] = RandomEx.GetDouble(0.2, 0.5);
-            this.upgradeFactors[3] = RandomEx.GetDouble(0.7, 0.8);
+            this.upgradeFactors[0] = random.GetDouble(0, 0.3);
+            this.upgradeFactors[1] = random.GetDouble(0.6, 1);
+            this.upgradeFactors[2] = random.GetDouble(0.2, 0.5);
+            this.upgradeFactors[3] = random.GetDouble(0.7, 0.8);
 
             this.upgradeCount = 0;
-            this.metricCount = RandomEx.GetInt32Inclusive(1,4);
-            this.buildingCount = RandomEx.GetInt32Inclusive(1,4);
+            this.metricCount = random.GetInt32Inclusive(1,4);
+            this.buildingCount = random.GetInt32Inclusive(1,4);
 
             // Ids index buildingImages; metric and building slots draw from the same pool, so both
             // can pick the same image.
             for (int i = 0; i < this.metricCount; i++)
             {
-                this.metricIds.Add(RandomEx.GetInt32(0, this.buildingImages.Count));
+                this.metricIds.Add(random.GetInt32(0, this.buildingImages.Count));
             }
 
             for (int j = 0; j < this.buildingCount; j++)
             {
-                this.buildingIds.Add(RandomEx.GetInt32(0, this.buildingImages.Count));
+                this.buildingIds.Add(random.GetInt32(0, this.buildingImages.Count));
             }
         }
 
@@ -174,36 +174,36 @@ namespace Sollano.WBM.Controls
 
             for (int i = 0; i < this.upgradeCount; i++)
             {
-                Point point = (i < 2) ? this.upgradeStart1 : this.upgradeStart2;
-                Point point2 = (i < 2) ? this.upgradeEnd1 : this.upgradeEnd2;
+                Point start = (i < 2) ? this.upgradeStart1 : this.upgradeStart2;
+                Point end = (i < 2) ? this.upgradeEnd1 : this.upgradeEnd2;
                 Image image = this.upgradeImages[i];
                 // Linear blend of start and end: with factor 0.15 on line 1, x = 228*0.85 +
                 // 366*0.15 = 248.7, rounded to 249.
-                int num = Convert.ToInt32(point.X * (1.0 - this.upgradeFactors[i]) + point2.X * this.upgradeFactors[i]);
-                int num2 = Convert.ToInt32(point.Y * (1.0 - this.upgradeFactors[i]) + point2.Y * this.upgradeFactors[i]);
-                Rect rect2 = new Rect((float)num, (float)num2, (float)(num + image.Width), (float)(num2 + image.Height));
+                int x = Convert.ToInt32(start.X * (1.0 - this.upgradeFactors[i]) + end.X * this.upgradeFactors[i]);
+                int y = Convert.ToInt32(start.Y * (1.0 - this.upgradeFactors[i]) + end.Y * this.upgradeFactors[i]);
+                Rect upgradeRect = new Rect(x, y, x + image.Width, y + image.Height);
 
                 // A duplicate image keeps its first position; later picks of it are dropped.
                 if (!ObjectsToRender.ContainsKey(image))
                 {
-                    ObjectsToRender.Add(image, rect2);
+                    ObjectsToRender.Add(image, upgradeRect);
                 }
             }
             for (int i = 0; i < this.metricCount; i++)
             {
-                Point point = this.metricStart;
-                Point point2 = this.metricEnd;
-                double num = 0.25;
-                Image image = this.buildingImages[(int)this.metricIds[i]];
+                Point start = this.metricStart;
+                Point end = this.metricEnd;
+                double step = 0.25;
+                Image image = this.buildingImages[this.metricIds[i]];
                 // Metric slots step a quarter of the line per index: i = 2 gives x = (213+345)/2 =
                 // 279 and y = 694.5, which Convert.ToInt32 rounds to even, 694.
-                int num2 = Convert.ToInt32(point.X * (1.0 - num * (double)i) + point2.X * num * (double)i);
-                int num3 = Convert.ToInt32(point.Y * (1.0 - num * (double)i) + point2.Y * num * (double)i);
-                Rect rect3 = new Rect((float)num2, (float)num3, (float)(num2 + image.Width), (float)(num3 + image.Height));
+                int x = Convert.ToInt32(start.X * (1.0 - step * i) + end.X * step * i);
+                int y = Convert.ToInt32(start.Y * (1.0 - step * i) + end.Y * step * i);
+                Rect metricRect = new Rect(x, y, x + image.Width, y + image.Height);
 
                 if (!ObjectsToRender.ContainsKey(image))
                 {
-                    ObjectsToRender.Add(image, rect3);
+                    ObjectsToRender.Add(image, metricRect);
                 }
             }
             // Runs from the last index down, so when two slots pick the same image the higher slot
@@ -211,18 +211,18 @@ namespace Sollano.WBM.Controls
             // 406.
             for (int j = this.buildingCount - 1; j >= 0; j--)
             {
-                Point point = this.buildingStart;
-                Point point2 = this.buildingEnd;
-                double num = 0.2;
-                Image image = this.buildingImages[(int)this.buildingIds[j]];
-                int num2 = Convert.ToInt32(point.X * (1.0 - num * (double)j) + point2.X * num * (double)j);
-                int num3 = Convert.ToInt32(point.Y * (1.0 - num * (double)j) + point2.Y * num * (double)j);
+                Point start = this.buildingStart;
+                Point end = this.buildingEnd;
+                double step = 0.2;
+                Image image = this.buildingImages[this.buildingIds[j]];
+                int x = Convert.ToInt32(start.X * (1.0 - step * j) + end.X * step * j);
+                int y = Convert.ToInt32(start.Y * (1.0 - step * j) + end.Y * step * j);
 
-                Rect rect4 = new Rect((float)num2, (float)num3, (float)(num2 + image.Width), (float)(num3 + image.Height));
+                Rect buildingRect = new Rect(x, y, x + image.Width, y + image.Height);
 
                 if (!ObjectsToRender.ContainsKey(image))
                 {
-                    ObjectsToRender.Add(image, rect4);
+                    ObjectsToRender.Add(image, buildingRect);
                 }
             }
         }
