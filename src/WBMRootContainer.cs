@@ -49,11 +49,11 @@ namespace Sollano.WBM.Controls
 
                 if (parentPopup != null)
                 {
-                    foreach (WBMPopUpMenu pop2 in parentPopup.GetPopupChilds())
+                    foreach (WBMPopUpMenu childPopup in parentPopup.GetPopupChilds())
                     {
-                        popups.Remove(pop2);
-                        RemoveChild(pop2);
-                        pop2.Destroy();
+                        popups.Remove(childPopup);
+                        RemoveChild(childPopup);
+                        childPopup.Destroy();
                     }
 
                     parentPopup.ClearPopupChilds();
