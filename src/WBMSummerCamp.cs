@@ -106,18 +106,18 @@ namespace Sollano.WBM.Controls
             caption.Size = new SizeF(237, caption.Font.LineSpacing);
             caption.HyperLinkText = centerName;
 
-            WBMHyperLink caption2 = new WBMHyperLink("WBMSummerCamp.CaptionCost." + this.name);
-            caption2.MetricsMode = MetricsMode.Absolute;
-            caption2.Font = FontManager.Instance.GetFont("CFQCircular-13");
-            caption2.HorizontalPosition = 220;
+            WBMHyperLink costCaption = new WBMHyperLink("WBMSummerCamp.CaptionCost." + this.name);
+            costCaption.MetricsMode = MetricsMode.Absolute;
+            costCaption.Font = FontManager.Instance.GetFont("CFQCircular-13");
+            costCaption.HorizontalPosition = 220;
             // The cost line sits one line spacing below the name caption.
-            caption2.VerticalPosition = caption.Y + caption.Font.LineSpacing;
-            caption2.HorizontalAlignment = HorizontalAlignment.Left;
-            caption2.Size = new SizeF(237, caption2.Font.LineSpacing);
-            caption2.HyperLinkText = string.Format("{0} {1}$", ResourceStrings.GetString("S_COST"), Cost);
+            costCaption.VerticalPosition = caption.Y + caption.Font.LineSpacing;
+            costCaption.HorizontalAlignment = HorizontalAlignment.Left;
+            costCaption.Size = new SizeF(237, costCaption.Font.LineSpacing);
+            costCaption.HyperLinkText = string.Format("{0} {1}$", ResourceStrings.GetString("S_COST"), Cost);
 
             this.AddChild(caption);
-            this.AddChild(caption2);
+            this.AddChild(costCaption);
 
             CreateCharacteristics("WBMSC.Court", ResourceStrings.GetString("S_Club_Characteristics_Court"), Court, 59, 320);
             CreateCharacteristics("WBMSC.Facilities", ResourceStrings.GetString("S_Club_Characteristics_Facilities"), Facilities, 80, 320);
@@ -134,10 +134,10 @@ namespace Sollano.WBM.Controls
         }
 
         /// <summary>
-        /// Draws count dots in a row starting at x offset z, plus a title at y; nothing is added
+        /// Draws count dots in a row starting after x, plus a title at y; nothing is added
         /// when the dot image is missing, and zero or negative count gives a title with no dots.
         /// </summary>
-        private void CreateCharacteristics(string imageNameSubStr, string name, int count, int y, int z)
+        private void CreateCharacteristics(string imageNameSubStr, string title, int count, int y, int x)
         {
             if (ImagesetManager.Instance.IsImagesetPresent("WBMServerNewsIcone") &&
                 ImagesetManager.Instance.GetImageset("WBMServerNewsIcone").IsImageDefined("dot_green_yellow"))
@@ -148,9 +148,9 @@ namespace Sollano.WBM.Controls
                     img.MetricsMode = MetricsMode.Absolute;
                     img.Image = ImagesetManager.Instance.GetImageset("WBMServerNewsIcone").GetImage("dot_green_yellow");
                     img.Size = new System.Drawing.SizeF(img.Image.Width, img.Image.Height);
-                    // Each dot is one width plus 3 pixels further right: with 10-pixel dots and z
+                    // Each dot is one width plus 3 pixels further right: with 10-pixel dots and x
                     // 320, dot 0 sits at 333 on the card and dot 1 at 346.
-                    img.Position = new PointF(z + (i + 1) * (img.Width) + (i + 1) * 3, y);
+                    img.Position = new PointF(x + (i + 1) * (img.Width) + (i + 1) * 3, y);
 
                     this.AddChild(img);
                 }
@@ -161,9 +161,9 @@ namespace Sollano.WBM.Controls
                 caption.VerticalPosition = y;
                 caption.HorizontalAlignment = HorizontalAlignment.Left;
                 caption.Font = FontManager.Instance.GetFont("CFQCircular-13");
-                // Title width runs from x 220 up to z - 200, which is 120 for z 320.
-                caption.Size = new SizeF((z - 200),caption.Font.LineSpacing);
-                caption.HyperLinkText = name;
+                // Title width is x - 200, which is 120 for x 320.
+                caption.Size = new SizeF((x - 200),caption.Font.LineSpacing);
+                caption.HyperLinkText = title;
                 caption.NormalTextColor = new Colour(System.Drawing.Color.Yellow.ToArgb());
 
                 this.AddChild(caption);
