@@ -52,7 +52,7 @@ namespace Sollano.WBM.Controls
                 campControl.MetricsMode = MetricsMode.Absolute;
                 // Column 1 sits at x 45 and column 2 at x 529; rows advance by 147 plus a 13-pixel
                 // gap, so row 3 starts at y 84 + 320 = 404.
-                campControl.Position = new PointF((float)(col == 1 ? posX : 529), (float)(posY + (row - 1) * 147 + (row - 1) * 13));
+                campControl.Position = new PointF(col == 1 ? posX : 529, posY + (row - 1) * 147 + (row - 1) * 13);
                 campControl.Size = new SizeF(458, 162);
                 campControl.SetInfo(Convert.ToString(dr["idNom"]),
                     Convert.ToInt32(dr["terrain"]),
@@ -65,11 +65,11 @@ namespace Sollano.WBM.Controls
 
                 if (imageset != null)
                 {
-                    int teamId = Convert.ToInt32(dr["CountryID"]);
+                    int countryId = Convert.ToInt32(dr["CountryID"]);
                     // Missing image names leave the slot null, which drawing treats as not set.
-                    campControl.NormalImage = (imageset.IsImageDefined(string.Format("WBMSummerCamp.Image.{0}", teamId))) ? imageset.GetImage(string.Format("WBMSummerCamp.Image.{0}", teamId)) : null;
-                    campControl.DisableImage = (imageset.IsImageDefined(string.Format("WBMSummerCampDis.Image.{0}", teamId))) ? imageset.GetImage(string.Format("WBMSummerCampDis.Image.{0}", teamId)) : null;
-                    campControl.ActiveImage = (imageset.IsImageDefined(string.Format("WBMSummerCampAct.Image.{0}", teamId))) ? imageset.GetImage(string.Format("WBMSummerCampAct.Image.{0}", teamId)) : null;
+                    campControl.NormalImage = (imageset.IsImageDefined(string.Format("WBMSummerCamp.Image.{0}", countryId))) ? imageset.GetImage(string.Format("WBMSummerCamp.Image.{0}", countryId)) : null;
+                    campControl.DisableImage = (imageset.IsImageDefined(string.Format("WBMSummerCampDis.Image.{0}", countryId))) ? imageset.GetImage(string.Format("WBMSummerCampDis.Image.{0}", countryId)) : null;
+                    campControl.ActiveImage = (imageset.IsImageDefined(string.Format("WBMSummerCampAct.Image.{0}", countryId))) ? imageset.GetImage(string.Format("WBMSummerCampAct.Image.{0}", countryId)) : null;
                 }
 
                 AddChild(campControl);
