@@ -154,18 +154,18 @@ namespace Sollano.WBM.Controls
                 // A level counts as bought when it is at or below the higher of the row's
                 // InProgressToLevel and inProgressToUpdateTo. For example, with InProgressToLevel
                 // 2 and inProgressToUpdateTo 3, levels 1 to 3 show as bought.
-                bool upgrade = (Convert.ToInt32(upgrades["Level"]) <= ((Convert.ToInt32(upgrades["InProgressToLevel"]) <= inProgressToUpdateTo) ? inProgressToUpdateTo : Convert.ToInt32(upgrades["InProgressToLevel"])));
+                bool bought = (Convert.ToInt32(upgrades["Level"]) <= ((Convert.ToInt32(upgrades["InProgressToLevel"]) <= inProgressToUpdateTo) ? inProgressToUpdateTo : Convert.ToInt32(upgrades["InProgressToLevel"])));
                 // The bought flag goes into the method's alreadyBought parameter and the buy flag
                 // into allowUpgrade, so the argument order matters here.
-                messageBoxWindow.AddUpgradeImage(facilityType.ToString(), Convert.ToInt32(upgrades["Level"]), Convert.ToInt32(upgrades["DaysToUpgrade"]), Convert.ToDouble(upgrades["Cost"]), buy, upgrade);
+                messageBoxWindow.AddUpgradeImage(facilityType.ToString(), Convert.ToInt32(upgrades["Level"]), Convert.ToInt32(upgrades["DaysToUpgrade"]), Convert.ToDouble(upgrades["Cost"]), buy, bought);
 
             }
             // Resize the messagebox
             SizeF tileSize = messageBoxWindow.children.Count > 0 ? messageBoxWindow.children[0].Size : SizeF.Empty;
-            messageBoxWindow.Size = new System.Drawing.SizeF(((tileSize.Width * 5) + messageBoxWindow.PopMiddleLeft.Width + messageBoxWindow.PopMiddleRight.Width), (tileSize.Height + messageBoxWindow.PopUp.Height + messageBoxWindow.PopBottom.Height + ((int)((float)(messageBoxWindow.Font.LineSpacing) * 2.2f))));
+            messageBoxWindow.Size = new System.Drawing.SizeF(((tileSize.Width * 5) + messageBoxWindow.PopMiddleLeft.Width + messageBoxWindow.PopMiddleRight.Width), (tileSize.Height + messageBoxWindow.PopUp.Height + messageBoxWindow.PopBottom.Height + ((int)(messageBoxWindow.Font.LineSpacing * 2.2f))));
             
             // Centre the messagebox
-            messageBoxWindow.Position = new System.Drawing.PointF(Convert.ToSingle(Math.Floor((double)((1024f - messageBoxWindow.Size.Width) / 2))), Convert.ToSingle(Math.Floor((double)((768f - messageBoxWindow.Size.Height) / 2))));
+            messageBoxWindow.Position = new System.Drawing.PointF(Convert.ToSingle(Math.Floor((1024f - messageBoxWindow.Size.Width) / 2)), Convert.ToSingle(Math.Floor((768f - messageBoxWindow.Size.Height) / 2)));
 
             // The window must be on the GUI sheet before it is made modal and activated, and
             // CloseDialog removes it from the same sheet.
