@@ -108,8 +108,7 @@ namespace Sollano.WBM.Controls
         /// </summary>
         private void SpawnPeople()
         {
-            var paths = PeoplesAnimationPaths;
-            var groups = (from e in paths group e by e.Group into grouped select grouped).ToList();
+            var groups = (from e in PeoplesAnimationPaths group e by e.Group into grouped select grouped).ToList();
             int groupIndex = -1;
             groupIndex = RandomEx.Instance.GetInt32(0, groups.Count);
             // Guards the index so an empty group list cannot be indexed.
@@ -134,8 +133,7 @@ namespace Sollano.WBM.Controls
                     }
                     var person = CreatePerson(variant, animationType.ToString().ToLowerInvariant());
                     this.people.Add(person);
-                    var animationPath = path;
-                    person.SetAnimation(animationPath);
+                    person.SetAnimation(path);
                 }
             }
         }
