@@ -642,10 +642,10 @@ namespace Sollano.WBM.Controls {
         private void CreateDraftPlayerFilterHyperlinks() {
             string SearchPlayer = ICEConstants.SearchPlayerLink + WBMMainDbGateway.GetString(911) + ICEConstants.HyperlinkSeparator;
             string OpenFilters = ICEConstants.OpenFiltersLink + WBMMainDbGateway.GetCaption(21390, null) + ICEConstants.HyperlinkSeparator;
-            WBMHyperLink Open = (WBMHyperLink)_wbmActionBar.AddHypelinkControl(ICEConstants.QSearch, SearchPlayer);
-            WBMHyperLink Search = (WBMHyperLink)_wbmActionBar.AddHypelinkControl(ICEConstants.QOpen, OpenFilters);
-            draftPlayerFiltersControls.Add(Open);
+            WBMHyperLink Search = (WBMHyperLink)_wbmActionBar.AddHypelinkControl(ICEConstants.QSearch, SearchPlayer);
+            WBMHyperLink Open = (WBMHyperLink)_wbmActionBar.AddHypelinkControl(ICEConstants.QOpen, OpenFilters);
             draftPlayerFiltersControls.Add(Search);
+            draftPlayerFiltersControls.Add(Open);
         }
 
         public WindowList Children {
@@ -832,9 +832,9 @@ namespace Sollano.WBM.Controls {
         public void LoadScoutingActionBar() {
             string scout = ICEConstants.ScoutLink + WBMMainDbGateway.GetCaption(1003, ICEConstants.ScoutingActionBar) + ICEConstants.HyperlinkSeparator;
             string add = ICEConstants.AddLink + WBMMainDbGateway.GetCaption(1004, ICEConstants.ScoutingActionBar) + ICEConstants.HyperlinkSeparator;
-            string getCaption = ICEConstants.ClearFiltersLink + WBMMainDbGateway.GetCaption(21387, null) + ICEConstants.HyperlinkSeparator;
+            string clearFilters = ICEConstants.ClearFiltersLink + WBMMainDbGateway.GetCaption(21387, null) + ICEConstants.HyperlinkSeparator;
 
-            _wbmActionBar.AddHypelinkControl(ICEConstants.QClearFilters, getCaption);
+            _wbmActionBar.AddHypelinkControl(ICEConstants.QClearFilters, clearFilters);
 
             _wbmActionBar.AddHypelinkControl(ICEConstants.QAdd, add);
             _wbmActionBar.AddHypelinkControl(ICEConstants.QScout, scout);
@@ -868,8 +868,8 @@ namespace Sollano.WBM.Controls {
         private void ResetVisibilityAfterSummerCamp() {
             string Open = ICEConstants.SummerCampOpenLink + WBMMainDbGateway.GetCaption(21387, null) + ICEConstants.HyperlinkSeparator;
 
-            WBMHyperLink Sponsors = (WBMHyperLink)_wbmActionBar.AddHypelinkControl(ICEConstants.QOpen1, Open);
-            summerCampControls.Add(Sponsors);
+            WBMHyperLink OpenLink = (WBMHyperLink)_wbmActionBar.AddHypelinkControl(ICEConstants.QOpen1, Open);
+            summerCampControls.Add(OpenLink);
             _wbmActionBar.Show();
         }
 
@@ -1338,8 +1338,8 @@ namespace Sollano.WBM.Controls {
 
         private void LoadLineGraphs(int formID, int param, Hashtable controllersData) {
             try {
-                DataTable barGraphs = WBMMainDbGateway.GetLineGraphs(formID);
-                foreach (DataRow row in barGraphs.Rows) {
+                DataTable lineGraphs = WBMMainDbGateway.GetLineGraphs(formID);
+                foreach (DataRow row in lineGraphs.Rows) {
                     WBMLineGraph lineGraph = new WBMLineGraph(string.Format(ICEConstants.Graph, row[ICEConstants.ToID]));
                     lineGraph.Initialize();
                     lineGraph.MetricsMode = MetricsMode.Absolute;
@@ -1364,8 +1364,8 @@ namespace Sollano.WBM.Controls {
 
         private void LoadStars(int formID, int param, Hashtable controllersData) {
             try {
-                DataTable barGraphs = WBMMainDbGateway.GetStars(formID);
-                foreach (DataRow row in barGraphs.Rows) {
+                DataTable stars = WBMMainDbGateway.GetStars(formID);
+                foreach (DataRow row in stars.Rows) {
                     int id = Convert.ToInt32(row[ICEConstants.ToControlID]);
                     WBMStars star = new WBMStars(string.Format(ICEConstants.StarHyperLinkNameFormat, id.ToString()));
                     star.Initialize();
@@ -1805,19 +1805,19 @@ namespace Sollano.WBM.Controls {
                     Rect area = new Rect();
                     area.Position = new PointF(Convert.ToSingle(queryImagesData[ICEConstants.ToX]), Convert.ToSingle(queryImagesData[ICEConstants.ToY]));
                     area.Size = new SizeF(Convert.ToSingle(queryImagesData[ICEConstants.ToWidth]), Convert.ToSingle(queryImagesData[ICEConstants.ToHeight]));
-                    string imageName = Convert.ToString(queryImagesData[ICEConstants.ToImageName]);
-                    if (!string.IsNullOrWhiteSpace(imageName)) {
-                        string tempParam1 = string.Empty;
+                    string imagesetName = Convert.ToString(queryImagesData[ICEConstants.ToImageName]);
+                    if (!string.IsNullOrWhiteSpace(imagesetName)) {
+                        string imageName = string.Empty;
                         if (queryImagesData[ICEConstants.ToBarsQuery] == DBNull.Value || Convert.ToInt32(queryImagesData[ICEConstants.ToBarsQuery]) == 0) {
-                            tempParam1 += Convert.ToString(queryImagesData[ICEConstants.ToDefaultImagePath]);
+                            imageName += Convert.ToString(queryImagesData[ICEConstants.ToDefaultImagePath]);
                         } else {
-                            tempParam1 = tempParam1 + GetQueryData(controllersData, Convert.ToInt32(queryImagesData[ICEConstants.ToBarsQuery]), param, Convert.ToInt32(queryImagesData[ICEConstants.Column]));
+                            imageName = imageName + GetQueryData(controllersData, Convert.ToInt32(queryImagesData[ICEConstants.ToBarsQuery]), param, Convert.ToInt32(queryImagesData[ICEConstants.Column]));
                         }
-                        if (Helper.IsHyperlink(tempParam1)) {
-                            tempParam1 = Helper.GetParam(tempParam1).ToString();
+                        if (Helper.IsHyperlink(imageName)) {
+                            imageName = Helper.GetParam(imageName).ToString();
                         }
 
-                        LoadImageFromImageset(tempParam1, imageName, area);
+                        LoadImageFromImageset(imageName, imagesetName, area);
                         continue;
                     }
 
@@ -2066,16 +2066,16 @@ namespace Sollano.WBM.Controls {
             CompareData.Close();
 
             Colour RedColour = Colour.RedColour;
-            Colour BlueColour = Colour.WhiteColour;
-            Colour DarkRed = new Colour(Color.Green.ToArgb());
-            Colour Orange = new Colour(Color.Yellow.ToArgb());
+            Colour WhiteColour = Colour.WhiteColour;
+            Colour GreenColour = new Colour(Color.Green.ToArgb());
+            Colour YellowColour = new Colour(Color.Yellow.ToArgb());
 
             GetLabel(21572).NormalTextColor = RedColour;
             GetLabel(21727).NormalTextColor = RedColour;
-            GetLabel(21625).NormalTextColor = BlueColour;
-            GetLabel(21728).NormalTextColor = BlueColour;
-            GetLabel(21733).NormalTextColor = DarkRed;
-            GetLabel(21777).NormalTextColor = DarkRed;
+            GetLabel(21625).NormalTextColor = WhiteColour;
+            GetLabel(21728).NormalTextColor = WhiteColour;
+            GetLabel(21733).NormalTextColor = GreenColour;
+            GetLabel(21777).NormalTextColor = GreenColour;
 
             // player 1
             GetLabel(21572).HyperLinkText = dataAttributesP1[ICEConstants.CFullname].ToString();
@@ -2106,7 +2106,7 @@ namespace Sollano.WBM.Controls {
             }
 
             GetLabel(21676).Text = ICEConstants.Blank;
-            GetLabel(21676).NormalTextColor = Orange;
+            GetLabel(21676).NormalTextColor = YellowColour;
 
             int[] valueLabels = new int[] { 21682, 21692, 21694, 21696, 21698, 21699, 21702, 21704, 21706, 21708, 21710, 21711, 21714, 21716, 21718, 21720, 21722, 21723 };
             int[] markerLabels = new int[] { 21681, 21691, 21693, 21695, 21697, 21700, 21701, 21703, 21705, 21707, 21709, 21712, 21713, 21715, 21717, 21719, 21721, 21724 };
@@ -2120,7 +2120,7 @@ namespace Sollano.WBM.Controls {
                 ComparisonResult rt = ProcessComparisonResult(values1[i], values2[i], values3[i]);
                 // Only the first compared value, height, is shown with two decimals, matching its
                 // "0.00" display in ShowPlayerValues.
-                ShowComparison(rt, valueLabels[i], markerLabels[i], i == 0 ? "0.00" : null, RedColour, BlueColour, DarkRed, Orange);
+                ShowComparison(rt, valueLabels[i], markerLabels[i], i == 0 ? "0.00" : null, RedColour, WhiteColour, GreenColour, YellowColour);
             }
 
             // This field is compared after the per-attribute loop and has its own label pair. It
@@ -2129,7 +2129,7 @@ namespace Sollano.WBM.Controls {
                 Convert.ToSingle(dataAttributesP1[ICEConstants.CompareField]),
                 Convert.ToSingle(dataAttributesP2[ICEConstants.CompareField]),
                 qNewDataP3 != null ? Convert.ToSingle(dataAttributesP3[ICEConstants.CompareField]) : 0f);
-            ShowComparison(lastResult, 21726, 21725, null, RedColour, BlueColour, DarkRed, Orange);
+            ShowComparison(lastResult, 21726, 21725, null, RedColour, WhiteColour, GreenColour, YellowColour);
 
             // The readers are closed only after every read above, including the extra compared
             // field.
