@@ -43,7 +43,7 @@ namespace Sollano.WBM.Controls {
         public Dictionary<string, object> ScoutValues;
         public int OtherID;
         private DataTable resultTable;
-        private WBMSummerCampsForm _selectedSummerCamp;
+        private WBMSummerCampsForm _summerCampsForm;
         private DataRow foundation;
         private bool wbmVisible;
         private bool isDrawOverlayOnEveryForm;
@@ -55,7 +55,7 @@ namespace Sollano.WBM.Controls {
         private List<Window> focusWindows = new List<Window>();
         private Dictionary<Sollano.Framework.UI.Image, Rect> images = new Dictionary<Sollano.Framework.UI.Image, Rect>();
         private List<Window> draftSearchResultControls = new List<Window>();
-        private DataTable teams = new DataTable();
+        private DataTable draftSearchResults = new DataTable();
         private string[] columnNames = new string[] {
             ICEConstants.DraftResultColumn1, ICEConstants.DraftResultColumn2, ICEConstants.DraftResultColumn3, ICEConstants.DraftResultColumn4,
             ICEConstants.DraftResultColumn5, ICEConstants.DraftResultColumn6, ICEConstants.DraftResultColumn7, ICEConstants.DraftResultColumn8 };
@@ -289,12 +289,12 @@ namespace Sollano.WBM.Controls {
                     facility.IsAnimatedFacility = Convert.ToBoolean(reader[ICEConstants.IsAnimatedFacilityIndex]);
                     facility.AnimationDelay = Convert.ToSingle(reader[ICEConstants.AnimationDelayIndex]);
 
-                    string param1 = string.Empty;
+                    string imageParam = string.Empty;
                     // A missing or zero query ID leaves the image parameter empty.
                     if (reader[ICEConstants.FacilityQueryID] == System.DBNull.Value || Convert.ToInt32(reader[ICEConstants.FacilityQueryID]) == 0) {
-                        param1 = string.Empty;
+                        imageParam = string.Empty;
                     } else {
-                        param1 = param1 + GetQueryData(queryData, Convert.ToInt32(reader[ICEConstants.FacilityQueryID]), param, Convert.ToInt32(reader[ICEConstants.Column]));
+                        imageParam = imageParam + GetQueryData(queryData, Convert.ToInt32(reader[ICEConstants.FacilityQueryID]), param, Convert.ToInt32(reader[ICEConstants.Column]));
                     }
 
                     if (reader[ICEConstants.FacilityOpenForm] != System.DBNull.Value && Convert.ToInt32(reader[ICEConstants.FacilityOpenForm]) != 0) {
@@ -305,7 +305,7 @@ namespace Sollano.WBM.Controls {
                     // after the extension text is removed, and it must parse as an integer.
                     // Example: "Gym_3" gives level 3. A value with no underscore throws and is
                     // logged.
-                    string strippedParam = param1.Replace(ICEConstants.rta, string.Empty);
+                    string strippedParam = imageParam.Replace(ICEConstants.rta, string.Empty);
                     string levelParam = strippedParam.Split('_')[1];
                     int level = Convert.ToInt32(levelParam);
                     facility.Level = level;
@@ -313,7 +313,7 @@ namespace Sollano.WBM.Controls {
                     // The imageset lookup uses this level too, so the level must be read before
                     // the image is chosen.
                     Imageset imageSet = GetImageset(reader[3].ToString(), level, ICEConstants.ImageSet);
-                    facility.Image = imageSet.GetImage(Path.GetFileNameWithoutExtension(param1));
+                    facility.Image = imageSet.GetImage(Path.GetFileNameWithoutExtension(imageParam));
 
                     if (facility.IsAnimatedFacility) {
                         // Animations are added as children of the facilities form. A null result
@@ -487,8 +487,8 @@ namespace Sollano.WBM.Controls {
         }
 
         public DataTable DraftSearchResults {
-            get { return teams; }
-            set { teams = value; }
+            get { return draftSearchResults; }
+            set { draftSearchResults = value; }
         }
 
         public void ShowDraftSearchResults() {
@@ -877,7 +877,7 @@ namespace Sollano.WBM.Controls {
         /// Null until the summer camp form has been shown.
         /// </summary>
         public WBMSummerCamp SelectedSummerCamp {
-            get { return _selectedSummerCamp != null ? _selectedSummerCamp.SelectedCamp : null; }
+            get { return _summerCampsForm != null ? _summerCampsForm.SelectedCamp : null; }
         }
 
         /// <summary>
@@ -887,17 +887,17 @@ namespace Sollano.WBM.Controls {
         public void ShowSummerCampsForm() {
             IsSummerCamp = true;
 
-            _selectedSummerCamp = new WBMSummerCampsForm(ICEConstants.AWBMSummerCampsForm);
-            _selectedSummerCamp.MetricsMode = MetricsMode.Absolute;
-            _selectedSummerCamp.Size = new SizeF(Width, Height - _wbmActionBar.Height);
-            _selectedSummerCamp.Position = new PointF(0, 0);
-            _selectedSummerCamp.PopulateCamps(SummerCampDisplayResults);
+            _summerCampsForm = new WBMSummerCampsForm(ICEConstants.AWBMSummerCampsForm);
+            _summerCampsForm.MetricsMode = MetricsMode.Absolute;
+            _summerCampsForm.Size = new SizeF(Width, Height - _wbmActionBar.Height);
+            _summerCampsForm.Position = new PointF(0, 0);
+            _summerCampsForm.PopulateCamps(SummerCampDisplayResults);
           
             if (SummerCampDisplayResults.Rows.Count > 0) {
-                _selectedSummerCamp.CreateNewsPanel(WBMMainDbGateway.GetStringTemplate(903).Replace(ICEConstants.CCaption, resultTable.Rows[0][ICEConstants.StartDateDatabaseName].ToString() + ICEConstants.DateSlash));
+                _summerCampsForm.CreateNewsPanel(WBMMainDbGateway.GetStringTemplate(903).Replace(ICEConstants.CCaption, resultTable.Rows[0][ICEConstants.StartDateDatabaseName].ToString() + ICEConstants.DateSlash));
             }
         
-            AddSummerCampControl(_selectedSummerCamp);
+            AddSummerCampControl(_summerCampsForm);
             ResetVisibilityAfterSummerCamp();
         }
 
@@ -954,11 +954,11 @@ namespace Sollano.WBM.Controls {
                 AddSponsorControl(hyperLink);
                 i++;
 
-                WBMHyperLink value1 = new WBMHyperLink(string.Format(ICEConstants.LValueHyperLinkNameFormat, i));
-                value1.Initialize();
-                value1.MetricsMode = MetricsMode.Absolute;
-                value1.ID = sponsor.ID + 10;
-                value1.Font = FontManager.Instance.GetFont(ICEConstants.TitleFont);
+                WBMHyperLink valueLink = new WBMHyperLink(string.Format(ICEConstants.LValueHyperLinkNameFormat, i));
+                valueLink.Initialize();
+                valueLink.MetricsMode = MetricsMode.Absolute;
+                valueLink.ID = sponsor.ID + 10;
+                valueLink.Font = FontManager.Instance.GetFont(ICEConstants.TitleFont);
                 switch (hyperLink.ID) {
                     case 21395:
                         string sponsorsString = WBMMainDbGateway.GetCaption(21397, ICEConstants.AActionBar);
@@ -966,15 +966,15 @@ namespace Sollano.WBM.Controls {
                         // text.
                         if (foundation != null)
                             sponsorsString = sponsorsString.Replace(ICEConstants.LastDay, WBMMainDbGateway.GetNameByID(ICEConstants.SponsorNameTable, Convert.ToInt32(foundation[ICEConstants.ToID])));
-                        value1.HyperLinkText = !string.IsNullOrEmpty(sponsorsString) ? sponsorsString : string.Empty;
+                        valueLink.HyperLinkText = !string.IsNullOrEmpty(sponsorsString) ? sponsorsString : string.Empty;
                         break;
                     case 21396:
-                        value1.HyperLinkText = WBMMainDbGateway.GetHumanManagerName(activeManagerID);
+                        valueLink.HyperLinkText = WBMMainDbGateway.GetHumanManagerName(activeManagerID);
                         break;
                 }
-                value1.NormalTextColor = WBMConstants.TitleColor;
-                value1.Position = new PointF(288f, sponsor.Y);
-                AddSponsorControl(value1);
+                valueLink.NormalTextColor = WBMConstants.TitleColor;
+                valueLink.Position = new PointF(288f, sponsor.Y);
+                AddSponsorControl(valueLink);
                 i++;
             }
 
@@ -992,9 +992,9 @@ namespace Sollano.WBM.Controls {
                 foundationQuestion = foundationQuestion.Replace(ICEConstants.BName1, Convert.ToString(foundation[ICEConstants.ToCaption]));
             }
 
-            List<string> temp = new List<string>();
-            temp.Add(foundationQuestion);
-            news.AddNews(temp);
+            List<string> newsList = new List<string>();
+            newsList.Add(foundationQuestion);
+            news.AddNews(newsList);
             AddSponsorControl(news);
         }
 
@@ -1592,13 +1592,13 @@ namespace Sollano.WBM.Controls {
                     if (i == -1 && string.IsNullOrEmpty(firstCell)) {
                         break;
                     }
-                    WBMListRow simpleRow2 = new WBMListRow(string.Format(ICEConstants.ListHyperLink + "{0}", i));
-                    simpleRow2.MetricsMode = MetricsMode.Absolute;
-                    simpleRow2.Font = list.Font;
+                    WBMListRow simpleRow = new WBMListRow(string.Format(ICEConstants.ListHyperLink + "{0}", i));
+                    simpleRow.MetricsMode = MetricsMode.Absolute;
+                    simpleRow.Font = list.Font;
                     if (list.ListType == ListType.Simple) {
-                        simpleRow2.RowType = RowType.SimpleRow;
+                        simpleRow.RowType = RowType.SimpleRow;
                     } else {
-                        simpleRow2.RowType = RowType.News;
+                        simpleRow.RowType = RowType.News;
                     }
                     string dataRow;
                     // When a first cell was prepared, it takes the place of row 0 of the query
@@ -1617,7 +1617,7 @@ namespace Sollano.WBM.Controls {
                     List<string> dataCollectionHyperLinkText = new List<string>();
 
                     string cell = string.Empty;
-                    if (simpleRow2.RowType != RowType.News) {
+                    if (simpleRow.RowType != RowType.News) {
                         cell = items[0].Remove(0, 1);
                         dataCollection.AddRange(cell.Split('|'));
                         dataCollectionHyperLinkText.AddRange(items[1].Remove(0, 1).Split('|'));
@@ -1630,40 +1630,40 @@ namespace Sollano.WBM.Controls {
                         if (mode == 18 && !cell.Contains("ClubMatchTimes")) {
                             cell += string.Format(" <{0}>", ResourceStrings.GetString("ClubMatchTimes"));
                         }
-                        simpleRow2.ParseText(cell);
+                        simpleRow.ParseText(cell);
                         dataCollection.AddRange(cell.Split('|'));
                     }
 
-                    if (simpleRow2.CanGrow) {
+                    if (simpleRow.CanGrow) {
                         // A growing row takes one line per full list width plus one. Example: 1500
                         // rendered pixels in a 1024-wide list gives 1500/1024 + 1 = 2 lines.
-                        simpleRow2.Lines = simpleRow2.RenderedCellsWidth / (int)list.Width + 1;
-                        simpleRow2.Size = new SizeF((int)list.Width, simpleRow2.Lines * list.RowHeight);
+                        simpleRow.Lines = simpleRow.RenderedCellsWidth / (int)list.Width + 1;
+                        simpleRow.Size = new SizeF((int)list.Width, simpleRow.Lines * list.RowHeight);
                     } else {
-                        simpleRow2.Size = new SizeF((int)list.Width, list.RowHeight);
+                        simpleRow.Size = new SizeF((int)list.Width, list.RowHeight);
                     }
 
-                    simpleRow2.Position = new Point(0, list.LastRenderedY);
-                    simpleRow2.HyperlinkClicked += new GuiEventHandler(OnHyperlinkClicked);
-                    list.AddRow(simpleRow2);
+                    simpleRow.Position = new Point(0, list.LastRenderedY);
+                    simpleRow.HyperlinkClicked += new GuiEventHandler(OnHyperlinkClicked);
+                    list.AddRow(simpleRow);
                     // ColToSearchIn is 1-based, and 0 turns the search off. A match records the
                     // row as the active index, one less than its RowIndex because the header row
                     // comes first.
                     if (list.ColToSearchIn > 0 && dataCollection.Count >= list.ColToSearchIn && dataCollection[list.ColToSearchIn -1].Equals(list.SearchString)) {
-                        list.ActiveIndex = simpleRow2.RowIndex - 1;
+                        list.ActiveIndex = simpleRow.RowIndex - 1;
                     }
                     // The first data column shifts right by one for an auto-number column and by
                     // one more for a multiselect column. Example: both on gives a start of 2.
-                    int count2 = list.AutoNumber ? list.MultiselectList ? 2 : 1 : list.MultiselectList ? 1 : 0;
+                    int count = list.AutoNumber ? list.MultiselectList ? 2 : 1 : list.MultiselectList ? 1 : 0;
                     for (int j = 0; j < dataCollection.Count; j++) {
                         // Link text is paired by position. Values beyond the end of the link-text
                         // list get an empty link text.
                         if (dataCollectionHyperLinkText.Count > 0 && j < dataCollectionHyperLinkText.Count) {
-                            simpleRow2.AddCell(Convert.ToString(dataCollection[j]), Convert.ToString(dataCollectionHyperLinkText[j]), count2, i, resourcePath);
+                            simpleRow.AddCell(Convert.ToString(dataCollection[j]), Convert.ToString(dataCollectionHyperLinkText[j]), count, i, resourcePath);
                         } else {
-                            simpleRow2.AddCell(Convert.ToString(dataCollection[j]), string.Empty, count2, i, resourcePath);
+                            simpleRow.AddCell(Convert.ToString(dataCollection[j]), string.Empty, count, i, resourcePath);
                         }
-                        count2++;
+                        count++;
                     }
                 }
                 // Runs once after all rows are added, so the total height reflects the grown rows.
@@ -1703,36 +1703,36 @@ namespace Sollano.WBM.Controls {
                 foreach (DataRow row in queryData.Rows) {
                     int id = Convert.ToInt32(row[ICEConstants.ToControlID]);
                     int queryID = Convert.ToInt32(row[ICEConstants.ToID]);
-                    WBMHyperLink readable = new WBMHyperLink(string.Format(ICEConstants.LabelHyperLinkNameFormat, queryID.ToString()));
-                    readable.Initialize();
-                    readable.MetricsMode = MetricsMode.Absolute;
-                    readable.ID = id;
-                    readable.Font = Helper.GetFont((string)row[ICEConstants.ToFontName], (int)row[ICEConstants.ToFontSize], (bool)row[ICEConstants.ToBold],
+                    WBMHyperLink label = new WBMHyperLink(string.Format(ICEConstants.LabelHyperLinkNameFormat, queryID.ToString()));
+                    label.Initialize();
+                    label.MetricsMode = MetricsMode.Absolute;
+                    label.ID = id;
+                    label.Font = Helper.GetFont((string)row[ICEConstants.ToFontName], (int)row[ICEConstants.ToFontSize], (bool)row[ICEConstants.ToBold],
                         (bool)row[ICEConstants.ToItalic]);
                     if ((int)row[ICEConstants.ToBarsQuery] == 0) {
-                        readable.HyperLinkText = row["Caption"].ToString();
+                        label.HyperLinkText = row["Caption"].ToString();
                     } else {
-                        readable.HyperLinkText = GetQueryData(controllersData, (int)row[ICEConstants.ToBarsQuery], param, (int)row[ICEConstants.Column]);
+                        label.HyperLinkText = GetQueryData(controllersData, (int)row[ICEConstants.ToBarsQuery], param, (int)row[ICEConstants.Column]);
                     }
-                    if (readable.IsHyperLink) {
-                        readable.NormalTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColorNormal]);
-                        readable.Clicked += new GuiEventHandler(OnHyperlinkClicked);
+                    if (label.IsHyperLink) {
+                        label.NormalTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColorNormal]);
+                        label.Clicked += new GuiEventHandler(OnHyperlinkClicked);
                     } else {
-                        readable.NormalTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColor]);
+                        label.NormalTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColor]);
                     }
-                    readable.HoverTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColorHover]);
-                    readable.PushedTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColorPushed]);
+                    label.HoverTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColorHover]);
+                    label.PushedTextColor = Helper.ColourFromOle((int)row[ICEConstants.ToTextColorPushed]);
                     if (!(bool)row[ICEConstants.ToDoNotAutoSetSize]) {
-                        readable.Size = new Size((int)row[ICEConstants.ToWidth], (int)row[ICEConstants.ToHeight]);
+                        label.Size = new Size((int)row[ICEConstants.ToWidth], (int)row[ICEConstants.ToHeight]);
                     }
-                    readable.HorizontalPosition = Convert.ToSingle(row[ICEConstants.ToX]);
-                    readable.VerticalPosition = Convert.ToSingle(row[ICEConstants.ToY]);
-                    readable.HorizontalAlignment = Helper.GetHorizontalAlignment(Convert.ToInt32(row["Alignment"]));
+                    label.HorizontalPosition = Convert.ToSingle(row[ICEConstants.ToX]);
+                    label.VerticalPosition = Convert.ToSingle(row[ICEConstants.ToY]);
+                    label.HorizontalAlignment = Helper.GetHorizontalAlignment(Convert.ToInt32(row["Alignment"]));
                     int anchorID = Convert.ToInt32(row[ICEConstants.ToAnchor]);
                     if (anchorID != 0) {
-                        readable.AnchorDirection = Helper.GetAnchorDirection(Convert.ToInt32(row[ICEConstants.ToAnchorOption]));
-                        readable.AnchorWindow = ResolveAnchor(anchorID, readable, readable.AnchorDirection);
-                        readable.AnchorGap = Convert.ToSingle(row[ICEConstants.ToGap]);
+                        label.AnchorDirection = Helper.GetAnchorDirection(Convert.ToInt32(row[ICEConstants.ToAnchorOption]));
+                        label.AnchorWindow = ResolveAnchor(anchorID, label, label.AnchorDirection);
+                        label.AnchorGap = Convert.ToSingle(row[ICEConstants.ToGap]);
                     }
                     if (row[ICEConstants.ToQMouseEventArgs] != DBNull.Value) {
                         Convert.ToInt32(row[ICEConstants.ToQMouseEventArgs]);
@@ -1741,9 +1741,9 @@ namespace Sollano.WBM.Controls {
                     // A label that names a filter procedure is registered here, and ProcessFilters
                     // wires it up after all controls load.
                     if (!string.IsNullOrEmpty(filterListener)) {
-                        filterListeners.Add(filterListener, readable);
+                        filterListeners.Add(filterListener, label);
                     }
-                    AddContent(readable, false);
+                    AddContent(label, false);
                 }
             }
         }
@@ -2051,9 +2051,9 @@ namespace Sollano.WBM.Controls {
             dataAttributesP1.Read();
             dataAttributesP2.Read();
 
-            PlayerAttributes qNewDataP1 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP1);
-            PlayerAttributes qNewDataP2 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP2);
-            PlayerAttributes qNewDataP3 = null;
+            PlayerAttributes attributesP1 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP1);
+            PlayerAttributes attributesP2 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP2);
+            PlayerAttributes attributesP3 = null;
             IDataReader dataAttributesP3 = null;
 
             // The third player is optional: only a positive ID opens a third reader. Otherwise
@@ -2061,7 +2061,7 @@ namespace Sollano.WBM.Controls {
             if (CompareData[ICEConstants.PlayerID3] != DBNull.Value && Convert.ToInt32(CompareData[ICEConstants.PlayerID3]) > 0) {
                 dataAttributesP3 = WBMMainDbGateway.GetPlayerAttributes(Convert.ToInt32(CompareData[ICEConstants.PlayerID3]));
                 dataAttributesP3.Read();
-                qNewDataP3 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP3);
+                attributesP3 = WBMMainDbGateway.LoadPlayerAttributes(dataAttributesP3);
             }
             CompareData.Close();
 
@@ -2080,18 +2080,18 @@ namespace Sollano.WBM.Controls {
             // player 1
             GetLabel(21572).HyperLinkText = dataAttributesP1[ICEConstants.CFullname].ToString();
             GetLabel(21727).HyperLinkText = dataAttributesP1[ICEConstants.NickName].ToString();
-            ShowPlayerValues(qNewDataP1, new int[] { 21584, 21577, 21581, 21585, 21589, 21592, 21597, 21601, 21603, 21605, 21607, 21608, 21611, 21613, 21615, 21617, 21619, 21620, 21623 });
+            ShowPlayerValues(attributesP1, new int[] { 21584, 21577, 21581, 21585, 21589, 21592, 21597, 21601, 21603, 21605, 21607, 21608, 21611, 21613, 21615, 21617, 21619, 21620, 21623 });
 
             // player 2
             GetLabel(21625).HyperLinkText = dataAttributesP2[ICEConstants.CFullname].ToString();
             GetLabel(21728).HyperLinkText = dataAttributesP2[ICEConstants.NickName].ToString();
-            ShowPlayerValues(qNewDataP2, new int[] { 21631, 21641, 21643, 21645, 21647, 21648, 21651, 21653, 21655, 21657, 21659, 21660, 21663, 21665, 21667, 21669, 21671, 21672, 21675 });
+            ShowPlayerValues(attributesP2, new int[] { 21631, 21641, 21643, 21645, 21647, 21648, 21651, 21653, 21655, 21657, 21659, 21660, 21663, 21665, 21667, 21669, 21671, 21672, 21675 });
 
             // player 3
-            if (qNewDataP3 != null) {
+            if (attributesP3 != null) {
                 GetLabel(21733).HyperLinkText = dataAttributesP3[ICEConstants.CFullname].ToString();
                 GetLabel(21777).HyperLinkText = dataAttributesP3[ICEConstants.NickName].ToString();
-                ShowPlayerValues(qNewDataP3, new int[] { 21744, 21737, 21741, 21745, 21747, 21748, 21751, 21753, 21755, 21757, 21759, 21760, 21763, 21765, 21767, 21769, 21771, 21772, 21775 });
+                ShowPlayerValues(attributesP3, new int[] { 21744, 21737, 21741, 21745, 21747, 21748, 21751, 21753, 21755, 21757, 21759, 21760, 21763, 21765, 21767, 21769, 21771, 21772, 21775 });
             } else {
                 GetLabel(21733).HyperLinkText = string.Empty;
                 GetLabel(21777).HyperLinkText = string.Empty;
@@ -2110,17 +2110,17 @@ namespace Sollano.WBM.Controls {
 
             int[] valueLabels = new int[] { 21682, 21692, 21694, 21696, 21698, 21699, 21702, 21704, 21706, 21708, 21710, 21711, 21714, 21716, 21718, 21720, 21722, 21723 };
             int[] markerLabels = new int[] { 21681, 21691, 21693, 21695, 21697, 21700, 21701, 21703, 21705, 21707, 21709, 21712, 21713, 21715, 21717, 21719, 21721, 21724 };
-            float[] values1 = GetComparedValues(qNewDataP1);
-            float[] values2 = GetComparedValues(qNewDataP2);
+            float[] values1 = GetComparedValues(attributesP1);
+            float[] values2 = GetComparedValues(attributesP2);
             // A missing third player compares as all zeros. ProcessComparisonResult relies on this
             // to rank only the first two.
-            float[] values3 = qNewDataP3 != null ? GetComparedValues(qNewDataP3) : new float[values1.Length];
+            float[] values3 = attributesP3 != null ? GetComparedValues(attributesP3) : new float[values1.Length];
 
             for (int i = 0; i < valueLabels.Length; i++) {
-                ComparisonResult rt = ProcessComparisonResult(values1[i], values2[i], values3[i]);
+                ComparisonResult result = ProcessComparisonResult(values1[i], values2[i], values3[i]);
                 // Only the first compared value, height, is shown with two decimals, matching its
                 // "0.00" display in ShowPlayerValues.
-                ShowComparison(rt, valueLabels[i], markerLabels[i], i == 0 ? "0.00" : null, RedColour, WhiteColour, GreenColour, YellowColour);
+                ShowComparison(result, valueLabels[i], markerLabels[i], i == 0 ? "0.00" : null, RedColour, WhiteColour, GreenColour, YellowColour);
             }
 
             // This field is compared after the per-attribute loop and has its own label pair. It
@@ -2128,7 +2128,7 @@ namespace Sollano.WBM.Controls {
             ComparisonResult lastResult = ProcessComparisonResult(
                 Convert.ToSingle(dataAttributesP1[ICEConstants.CompareField]),
                 Convert.ToSingle(dataAttributesP2[ICEConstants.CompareField]),
-                qNewDataP3 != null ? Convert.ToSingle(dataAttributesP3[ICEConstants.CompareField]) : 0f);
+                attributesP3 != null ? Convert.ToSingle(dataAttributesP3[ICEConstants.CompareField]) : 0f);
             ShowComparison(lastResult, 21726, 21725, null, RedColour, WhiteColour, GreenColour, YellowColour);
 
             // The readers are closed only after every read above, including the extra compared
