@@ -500,7 +500,7 @@ namespace Sollano.WBM.Controls {
 
         private void CreateSearchResultsResultTable() {
             for (int i = 0; i < SearchDraftResults.Length; i++) {
-                SearchDraftResults[i].Caption = WBMMainDbGateway.GetCaption((int)SearchDraftResults[i].ID,null);
+                SearchDraftResults[i].Caption = WBMMainDbGateway.GetCaption(SearchDraftResults[i].ID,null);
             }
         }
 
@@ -598,7 +598,7 @@ namespace Sollano.WBM.Controls {
         private void CreateDraftPlayerFilters() {
             for (int i = 0; i < DraftPlayerFilters.Length; i++) {
                 if (DraftPlayerFilters[i].ID != -9999) {
-                    DraftPlayerFilters[i].Caption = WBMMainDbGateway.GetCaption((int)DraftPlayerFilters[i].ID, null);
+                    DraftPlayerFilters[i].Caption = WBMMainDbGateway.GetCaption(DraftPlayerFilters[i].ID, null);
                 } else {
                     WBMHyperLink captionLabel = new WBMHyperLink(ICEConstants.HyperLinkName);
                     captionLabel.Initialize();
@@ -1583,8 +1583,7 @@ namespace Sollano.WBM.Controls {
 
             string query = WBMMainDbGateway.GetQueryName(listOpenMode);
             if (!string.IsNullOrEmpty(query)) {
-                string queryName = query;
-                DataTable queryRefreshData = WBMMainDbGateway.GetQueryData(queryName, new object[] { param });
+                DataTable queryRefreshData = WBMMainDbGateway.GetQueryData(query, new object[] { param });
                 // The loop starts at -1 when the query returned no rows, so a prepared first cell
                 // can still be shown as a single row. With no rows and no first cell, it breaks
                 // before adding anything.
@@ -1783,8 +1782,7 @@ namespace Sollano.WBM.Controls {
                 strings.Add(Convert.ToString(screenInitData[ICEConstants.Facilities]));
                 managerBar.SetFields(strings);
 
-                string temp = Convert.ToString(screenInitData[ICEConstants.AKTTM]);
-                string[] schedule = temp.Split(',');
+                string[] schedule = Convert.ToString(screenInitData[ICEConstants.AKTTM]).Split(',');
                 activeManagerID = Convert.ToInt32(schedule[1]);
             } catch (Exception ex) {
                 LogManager.Exception(LogLevel.Error, ex);
@@ -2013,7 +2011,7 @@ namespace Sollano.WBM.Controls {
         /// </summary>
         private void ShowComparison(ComparisonResult result, int valueLabelID, int markerLabelID, string format, Colour first, Colour second, Colour third, Colour even) {
             WBMHyperLink valueLabel = GetLabel(valueLabelID);
-            valueLabel.Text = Math.Round((double)Math.Abs(result.GetDifference()), 2).ToString(format);
+            valueLabel.Text = Math.Round(Math.Abs(result.GetDifference()), 2).ToString(format);
             Colour colour;
             switch (result.GetKind()) {
                 case 1:
