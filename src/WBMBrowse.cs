@@ -69,13 +69,13 @@ namespace Sollano.WBM.Controls {
         private List<Window> nationalTeamsControls = new List<Window>();
 
         private static StaticLabelStruct[] SearchDraftResults = new StaticLabelStruct[] {
-            new StaticLabelStruct(20896, string.Empty, 0f, 72f, -1),
-            new StaticLabelStruct(20898, string.Empty, 0f, 136f, -1),
-            new StaticLabelStruct(20897, string.Empty, 0f, 184f, -1) };
+            new StaticLabelStruct((int)DraftFilterLabels.PLAYER_SEARCH, string.Empty, 0f, 72f, -1),
+            new StaticLabelStruct((int)DraftFilterLabels.RESULTS, string.Empty, 0f, 136f, -1),
+            new StaticLabelStruct((int)DraftFilterLabels.TOTAL_RESULTS, string.Empty, 0f, 184f, -1) };
         private static StaticLabelStruct[] DraftPlayerFilters = new StaticLabelStruct[] {
-            new StaticLabelStruct(-9999, string.Empty, 0f, 160f, -1),
-            new StaticLabelStruct(20891, string.Empty, 0f, 136f, -1),
-            new StaticLabelStruct(20896, string.Empty, 0f, 72f, -1) };
+            new StaticLabelStruct((int)DraftFilterLabels.DRAFT_TEAM_NAME, string.Empty, 0f, 160f, -1),
+            new StaticLabelStruct((int)DraftFilterLabels.FILTERS, string.Empty, 0f, 136f, -1),
+            new StaticLabelStruct((int)DraftFilterLabels.PLAYER_SEARCH, string.Empty, 0f, 72f, -1) };
         private static StaticLabelStruct[] SponsorsListing = new StaticLabelStruct[] {
             new StaticLabelStruct(21395, ICEConstants.SponsorsCountCaption, 128f, 168f, -1),
             new StaticLabelStruct(21396, ICEConstants.OverallIncomeCaption, 128f, 192f, -1) };
@@ -539,15 +539,15 @@ namespace Sollano.WBM.Controls {
                 hyperlink.ID = Convert.ToInt32(SearchDraftResults[i].ID);
                 hyperlink.HyperLinkText = SearchDraftResults[i].Caption;
                 switch (hyperlink.ID) {
-                    case 20896:
+                    case (int)DraftFilterLabels.PLAYER_SEARCH:
                         hyperlink.Font = FontManager.Instance.GetFont(ICEConstants.Font); 
                         hyperlink.NormalTextColor = WBMConstants.ClickColor;
                         break;
-                    case 20898:
+                    case (int)DraftFilterLabels.RESULTS:
                         hyperlink.Font = FontManager.Instance.GetFont(ICEConstants.TitleFont); 
                         hyperlink.NormalTextColor = WBMConstants.ClickColor;
                         break;
-                    case 20897:
+                    case (int)DraftFilterLabels.TOTAL_RESULTS:
                         hyperlink.Font = FontManager.Instance.GetFont(ICEConstants.TitleFont); 
                         hyperlink.NormalTextColor = WBMConstants.NormalColor;
                         hyperlink.HyperLinkText = SearchDraftResults[i].Caption.Replace(
@@ -593,11 +593,12 @@ namespace Sollano.WBM.Controls {
         }
 
         /// <summary>
-        /// The -9999 entry is not a caption ID. It marks where the draft team caption label goes.
+        /// The DRAFT_TEAM_NAME entry is not a caption ID. It marks where the draft team caption
+        /// label goes.
         /// </summary>
         private void CreateDraftPlayerFilters() {
             for (int i = 0; i < DraftPlayerFilters.Length; i++) {
-                if (DraftPlayerFilters[i].ID != -9999) {
+                if (DraftPlayerFilters[i].ID != (int)DraftFilterLabels.DRAFT_TEAM_NAME) {
                     DraftPlayerFilters[i].Caption = WBMMainDbGateway.GetCaption(DraftPlayerFilters[i].ID, null);
                 } else {
                     WBMHyperLink captionLabel = new WBMHyperLink(ICEConstants.HyperLinkName);
