@@ -80,17 +80,17 @@ namespace Sollano.WBM.Controls
 	        }
 	    }
 
-        private void RenderNoDataMessage(Graphics e)
+        private void RenderNoDataMessage(Graphics g)
         {
             StringFormat stringFormat = new StringFormat();
             stringFormat.LineAlignment = StringAlignment.Near;
             stringFormat.Alignment = StringAlignment.Near;
             // Centred on the whole control, not InnerRect. The string is measured twice, once for
             // each axis.
-            int x = Convert.ToInt32((Width - e.MeasureString(NoDataLabel, LargeFont).Width) / 2);
-            int y = Convert.ToInt32((Height - e.MeasureString(NoDataLabel, LargeFont).Height) / 2);
+            int x = Convert.ToInt32((Width - g.MeasureString(NoDataLabel, LargeFont).Width) / 2);
+            int y = Convert.ToInt32((Height - g.MeasureString(NoDataLabel, LargeFont).Height) / 2);
 
-            e.DrawString(NoDataLabel, LargeFont, TitleBrush, new RectangleF(new PointF(x, y), new SizeF(InnerRect.Width, Font.LineSpacing)), stringFormat);
+            g.DrawString(NoDataLabel, LargeFont, TitleBrush, new RectangleF(new PointF(x, y), new SizeF(InnerRect.Width, Font.LineSpacing)), stringFormat);
             stringFormat.Dispose();
         }
 
