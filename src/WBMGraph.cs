@@ -134,7 +134,7 @@ namespace Sollano.WBM.Controls
 			}
 			// Bars are scaled so the rounded maximum is 145 pixels tall. An all-zero set gives a
 			// factor of 0 and flat bars rather than a division by zero.
-			float zmult = maxValue != 0 ? (float)145 / maxValue : 0f;
+			float pixelsPerUnit = maxValue != 0 ? (float)145 / maxValue : 0f;
 
 			imgBackground.Draw(destRect, z, clipRect, ColourRect.White);
 			
@@ -164,7 +164,7 @@ namespace Sollano.WBM.Controls
 				{
 					// Negative values are drawn with their magnitude; only the amount text keeps
 					// the sign.
-					barRect.Size = new SizeF(barRect.Width, (int)(zmult * Math.Abs(values[counter])));
+					barRect.Size = new SizeF(barRect.Width, (int)(pixelsPerUnit * Math.Abs(values[counter])));
 					// The baseline is 175 below the top, so bars grow upward from it.
 					barRect.Position = new PointF(barRect.Left, destRect.Top + 175 - barRect.Height);
 					bar.Draw(barRect, z, clipRect, ColourRect.Red);
@@ -192,7 +192,7 @@ namespace Sollano.WBM.Controls
 				//draw the bars
 				for (int counter = 0; counter < 4; counter++)
 				{
-					barRect.Size = new SizeF(barRect.Width, (int)(zmult * Math.Abs(values[counter])));
+					barRect.Size = new SizeF(barRect.Width, (int)(pixelsPerUnit * Math.Abs(values[counter])));
 					barRect.Position = new PointF(barRect.Left, destRect.Top + 175 - barRect.Height);
 					bar.Draw(barRect, z, clipRect, ColourRect.Red);
 					barRect.Offset(119, 0);
