@@ -93,7 +93,7 @@ namespace Sollano.WBM.Controls
                         factorColor = ColourRect.Red;
                     }
 
-                    barRect.Size = new SizeF(barRect.Width, Convert.ToSingle((int)(factor * att.Value)));
+                    barRect.Size = new SizeF(barRect.Width, (int)(factor * att.Value));
                     // Bars share a baseline at Top + 175 and grow upward.
                     barRect.Position = new PointF(barRect.Left, UnclipInnerRect.Top + 175 - barRect.Height);
                     this.bar.Draw(barRect, z, clip, factorColor);

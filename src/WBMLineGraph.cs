@@ -178,7 +178,7 @@ namespace Sollano.WBM.Controls
 				
 				// Integer division, so the step is XAxisWidth / count rounded down. For example,
 				// 200 / 3 = 66.
-				int xPositionStep = Convert.ToInt32(XAxisWidth / _distinctXDataDebug.Count);
+				int xPositionStep = XAxisWidth / _distinctXDataDebug.Count;
 				int newXPosition=0;
 				float yAxisMultiplier;
 				float yAxisCalculatedHeight;
@@ -186,7 +186,7 @@ namespace Sollano.WBM.Controls
 				foreach (InternalPoint val in _dataSetDebug)
 				{
 					// get midway x axis if only 1 serie present
-					newXPosition = _dataSetDebug.Count == 1? ((XAxisWidth/2) + X0) :  Convert.ToInt32(_distinctXDataDebug.IndexOf(val.XVal) * xPositionStep + X0);
+					newXPosition = _dataSetDebug.Count == 1? ((XAxisWidth/2) + X0) :  _distinctXDataDebug.IndexOf(val.XVal) * xPositionStep + X0;
 					// Pixels per value unit. A zero range makes this infinite, and the NaN check
 					// below handles that case.
 					yAxisMultiplier = YAxisHeight/Convert.ToSingle(scale.NiceMax - scale.NiceMin);
