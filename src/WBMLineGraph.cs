@@ -80,17 +80,17 @@ namespace Sollano.WBM.Controls
 	        }
 	    }
 
-        private void RenderNoDataMessage(Graphics e)
+        private void RenderNoDataMessage(Graphics g)
         {
             StringFormat stringFormat = new StringFormat();
             stringFormat.LineAlignment = StringAlignment.Near;
             stringFormat.Alignment = StringAlignment.Near;
             // Centred on the whole control, not InnerRect. The string is measured twice, once for
             // each axis.
-            int x = Convert.ToInt32((Width - e.MeasureString(NoDataLabel, LargeFont).Width) / 2);
-            int y = Convert.ToInt32((Height - e.MeasureString(NoDataLabel, LargeFont).Height) / 2);
+            int x = Convert.ToInt32((Width - g.MeasureString(NoDataLabel, LargeFont).Width) / 2);
+            int y = Convert.ToInt32((Height - g.MeasureString(NoDataLabel, LargeFont).Height) / 2);
 
-            e.DrawString(NoDataLabel, LargeFont, TitleBrush, new RectangleF(new PointF(x, y), new SizeF(InnerRect.Width, Font.LineSpacing)), stringFormat);
+            g.DrawString(NoDataLabel, LargeFont, TitleBrush, new RectangleF(new PointF(x, y), new SizeF(InnerRect.Width, Font.LineSpacing)), stringFormat);
             stringFormat.Dispose();
         }
 
@@ -178,7 +178,7 @@ namespace Sollano.WBM.Controls
 				
 				// Integer division, so the step is XAxisWidth / count rounded down. For example,
 				// 200 / 3 = 66.
-				int xPositionStep = Convert.ToInt32(XAxisWidth / _distinctXDataDebug.Count);
+				int xPositionStep = XAxisWidth / _distinctXDataDebug.Count;
 				int newXPosition=0;
 				float yAxisMultiplier;
 				float yAxisCalculatedHeight;
@@ -186,7 +186,7 @@ namespace Sollano.WBM.Controls
 				foreach (InternalPoint val in _dataSetDebug)
 				{
 					// get midway x axis if only 1 serie present
-					newXPosition = _dataSetDebug.Count == 1? ((XAxisWidth/2) + X0) :  Convert.ToInt32(_distinctXDataDebug.IndexOf(val.XVal) * xPositionStep + X0);
+					newXPosition = _dataSetDebug.Count == 1? ((XAxisWidth/2) + X0) :  _distinctXDataDebug.IndexOf(val.XVal) * xPositionStep + X0;
 					// Pixels per value unit. A zero range makes this infinite, and the NaN check
 					// below handles that case.
 					yAxisMultiplier = YAxisHeight/Convert.ToSingle(scale.NiceMax - scale.NiceMin);
