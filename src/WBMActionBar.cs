@@ -41,7 +41,7 @@ namespace Sollano.WBM.Controls
 
             hl.NormalTextColor = WBMConstants.LinkColor;
             hl.HoverTextColor = WBMConstants.OverColor;
-            hl.VerticalPosition = (float)((this.Height - hl.Height) / 2);
+            hl.VerticalPosition = (this.Height - hl.Height) / 2;
 
             // Links are laid out right to left with 24 px gaps: on an 800 px bar a 100 px link
             // starts at 676, and an 80 px link added after it at 572.

@@ -27,7 +27,7 @@ namespace Sollano.WBM.Controls
             }
 
             // The same cell object is equal to itself; equal numbers are equal below.
-            if ((object)a[ColumnIndex] == (object)b[ColumnIndex])
+            if (a[ColumnIndex] == b[ColumnIndex])
             {
                 return 0;
             }

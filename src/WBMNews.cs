@@ -121,7 +121,7 @@ namespace Sollano.WBM.Controls
                                 {
                                     // A wrapped child always restarts at x 0, one line below the
                                     // previous child.
-                                    hyperLink.Position = new PointF( 0f, lastLink.Y + (float)this.Font.LineSpacing );
+                                    hyperLink.Position = new PointF( 0f, lastLink.Y + this.Font.LineSpacing );
                                 }
                                 else
                                 {
@@ -159,7 +159,7 @@ namespace Sollano.WBM.Controls
                             checkposition = (int)( lastLink.X + lastLink.Width );
                             if ( checkposition + hyperLink.Width > Width )
                             {
-                                hyperLink.Position = new PointF( 0f, lastLink.Y + (float)this.Font.LineSpacing );
+                                hyperLink.Position = new PointF( 0f, lastLink.Y + this.Font.LineSpacing );
                             }
                             else
                             {
@@ -219,7 +219,7 @@ namespace Sollano.WBM.Controls
                     {
                         hyperLink.Position =
                             new PointF(
-                                (float)(int)( 
+                                (int)( 
                                 ( Width - Font.GetTextExtent( hyperLink.Text ) ) / 2f ), hyperLink.VerticalPosition );
                     }
                     AddChild( hyperLink );
