@@ -354,8 +354,7 @@ namespace Sollano.WBM.Controls
                 // the number.
                 if (row.RowType == RowType.SimpleRow && TemplateRow.Count > 0)
                 {
-                    int loc = AutoNumber ? 1 : 0;
-                    cell.HorizontalPosition = TemplateRow[loc].X;
+                    cell.HorizontalPosition = TemplateRow[AutoNumber ? 1 : 0].X;
                 }
                 else if (AutoNumber) cell.HorizontalPosition = row[0].PixelRect.Right;
                 cell.HorizontalAlignment = HorizontalAlignment.Left;
@@ -525,8 +524,7 @@ namespace Sollano.WBM.Controls
                 row.MetricsMode = MetricsMode.Pixels;
                 row.Font = Font;
                 row.RowType = (ListType == ListType.Simple) ? RowType.SimpleRow : RowType.News;
-                string rowInput = rowRaw;
-                string[] extractedRows = rowInput.Split('^');
+                string[] extractedRows = rowRaw.Split('^');
 
                 List<string> returnedRows = new List<string>();
                 List<string> returnedAttributes = new List<string>();

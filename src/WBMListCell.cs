@@ -191,8 +191,7 @@ namespace Sollano.WBM.Controls
                 this.CellType == CellType.AutoNumber &&
                 this.Owner.Owner.AutoNumber)
             {
-                int cellWidth = (int)Font.GetTextExtent(" - ");
-                HorizontalPosition = cellWidth;
+                HorizontalPosition = (int)Font.GetTextExtent(" - ");
                 this.VerticalPosition = 0;
                 HorizontalAlignment = HorizontalAlignment.Right;
             }

@@ -49,18 +49,14 @@ namespace Sollano.WBM.Controls
 
         protected override PushButton CreateDecreaseButton()
         {
-            var button = new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_TOP)
+            return new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_TOP)
                              {MetricsMode = MetricsMode.Absolute, NormalImage = topBackgroundImage};
-
-            return button;
         }
 
         protected override PushButton CreateIncreaseButton()
         {
-            var button = new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_BOTTOM)
+            return new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_BOTTOM)
                              {MetricsMode = MetricsMode.Absolute, NormalImage = bottomBackgroundImage};
-
-            return button;
         }
 
         protected override Thumb CreateThumb()
@@ -97,8 +93,7 @@ namespace Sollano.WBM.Controls
 
             if (autoScroll)
             {
-                float result = (buttonHeight + availableHeight - thumb.AbsoluteY)/(availableHeight/maxRange);
-                return result;
+                return (buttonHeight + availableHeight - thumb.AbsoluteY)/(availableHeight/maxRange);
             }
             return (thumb.AbsoluteY - buttonHeight)/(availableHeight/maxRange);
         }
