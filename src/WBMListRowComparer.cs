@@ -35,15 +35,15 @@ namespace Sollano.WBM.Controls
             if (a[ColumnIndex].IsNumeric &&
                 b[ColumnIndex].IsNumeric)
             {
-                float gt = System.Convert.ToSingle(a[ColumnIndex].HiddenText);
-                float lt = System.Convert.ToSingle(b[ColumnIndex].HiddenText);
-                if (gt > lt)
+                float aValue = System.Convert.ToSingle(a[ColumnIndex].HiddenText);
+                float bValue = System.Convert.ToSingle(b[ColumnIndex].HiddenText);
+                if (aValue > bValue)
                 {
                     return 1;
                 }
                 else
                 {
-                    return gt < lt ? -1 : 0;
+                    return aValue < bValue ? -1 : 0;
                 }
             }
             else
