@@ -52,21 +52,21 @@ namespace Sollano.WBM.Controls
         /// </summary>
         protected override void DrawSelf(float z)
         {
-            Rect intersection = this.UnclippedInnerRect;
+            Rect starsRect = this.UnclippedInnerRect;
 
             if (caption != null)
             {
-                intersection.Left = intersection.Left + caption.Width;
-                intersection.Left = intersection.Left + Font.GetTextExtent(" ");
+                starsRect.Left = starsRect.Left + caption.Width;
+                starsRect.Left = starsRect.Left + Font.GetTextExtent(" ");
             }
 
-            Rect mine = this.PixelRect.GetIntersection(intersection);
-            emptyStar.Draw(new Vector3(intersection.Left, intersection.Top, z), mine, Sollano.Framework.UI.ColourRect.White);
+            Rect clipRect = this.PixelRect.GetIntersection(starsRect);
+            emptyStar.Draw(new Vector3(starsRect.Left, starsRect.Top, z), clipRect, Sollano.Framework.UI.ColourRect.White);
 
             // Level is read on a five-star scale: level 3 with a 100-pixel strip clips the full
             // stars to 60 pixels.
-            mine.Width = emptyStar.Width * level / 5;
-            fullStar.Draw(new Vector3(intersection.Left, intersection.Top, z), mine, Sollano.Framework.UI.ColourRect.White);
+            clipRect.Width = emptyStar.Width * level / 5;
+            fullStar.Draw(new Vector3(starsRect.Left, starsRect.Top, z), clipRect, Sollano.Framework.UI.ColourRect.White);
         }
     }
 }
