@@ -70,10 +70,10 @@ namespace Sollano.WBM.Controls
 
         protected override float GetAdjustDirectionFromPoint(PointF point)
         {
-            Rect clipThumb = UnclippedPixelRect;
-            if (point.Y < clipThumb.Top)
+            Rect barRect = UnclippedPixelRect;
+            if (point.Y < barRect.Top)
                 return -1.0f;
-            if (point.Y > clipThumb.Bottom)
+            if (point.Y > barRect.Bottom)
                 return 1.0f;
             return 0.0f;
         }
