@@ -194,8 +194,8 @@ namespace Sollano.WBM.Controls
             var docSize = _mVerticalScrollbar.DocumentSize;
             var scrollPos = _mVerticalScrollbar.ScrollPosition;
             // Assumes a non-zero StepSize.
-            float f = (docSize - scrollPos) / _mVerticalScrollbar.StepSize;
-            _currentRowIndex = (ListType == ListType.Simple) ? (ListRows.Count - (int)f + 1) : (ListRows.Count - (int)f);
+            float rowsToEnd = (docSize - scrollPos) / _mVerticalScrollbar.StepSize;
+            _currentRowIndex = (ListType == ListType.Simple) ? (ListRows.Count - (int)rowsToEnd + 1) : (ListRows.Count - (int)rowsToEnd);
 	        RenderRowsThatFitToView();
         }
 
@@ -529,19 +529,19 @@ namespace Sollano.WBM.Controls
                 List<string> returnedRows = new List<string>();
                 List<string> returnedAttributes = new List<string>();
 
-                string rs = String.Empty;
+                string cellsText = String.Empty;
                 if (row.RowType != RowType.News)
                 {
-                    rs = extractedRows[0].Remove(0, 1);
-                    returnedRows.AddRange(rs.Split('|')); // main text in cell
+                    cellsText = extractedRows[0].Remove(0, 1);
+                    returnedRows.AddRange(cellsText.Split('|')); // main text in cell
                     // Throws if a non-news entry has no ^ part.
                     returnedAttributes.AddRange(extractedRows[1].Remove(0, 1).Split('|')); // attributes for cell, contains description and title
                 }
                 else
                 {
-                    rs = extractedRows[0];
-                    row.ParseText(rs);
-                    returnedRows.AddRange(rs.Split('|')); // main text in cell
+                    cellsText = extractedRows[0];
+                    row.ParseText(cellsText);
+                    returnedRows.AddRange(cellsText.Split('|')); // main text in cell
 
                 }
                 if (row.CanGrow)
