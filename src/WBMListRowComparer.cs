@@ -48,8 +48,8 @@ namespace Sollano.WBM.Controls
             }
             else
             {
-                // Used when either side is not numeric; the strings are compared by culture-aware
-                // ordinal rules.
+                // Used when either side is not numeric; the strings are compared by the current
+                // culture's rules.
                 return a[ColumnIndex].HiddenText.CompareTo(b[ColumnIndex].HiddenText);
             }
         }
