@@ -27,7 +27,7 @@ namespace Sollano.WBM.Controls
             }
 
             // The same cell object is equal to itself; equal numbers are equal below.
-            if ((object)a[ColumnIndex] == (object)b[ColumnIndex])
+            if (a[ColumnIndex] == b[ColumnIndex])
             {
                 return 0;
             }
@@ -35,21 +35,21 @@ namespace Sollano.WBM.Controls
             if (a[ColumnIndex].IsNumeric &&
                 b[ColumnIndex].IsNumeric)
             {
-                float gt = System.Convert.ToSingle(a[ColumnIndex].HiddenText);
-                float lt = System.Convert.ToSingle(b[ColumnIndex].HiddenText);
-                if (gt > lt)
+                float aValue = System.Convert.ToSingle(a[ColumnIndex].HiddenText);
+                float bValue = System.Convert.ToSingle(b[ColumnIndex].HiddenText);
+                if (aValue > bValue)
                 {
                     return 1;
                 }
                 else
                 {
-                    return gt < lt ? -1 : 0;
+                    return aValue < bValue ? -1 : 0;
                 }
             }
             else
             {
-                // Used when either side is not numeric; the strings are compared by culture-aware
-                // ordinal rules.
+                // Used when either side is not numeric; the strings are compared by the current
+                // culture's rules.
                 return a[ColumnIndex].HiddenText.CompareTo(b[ColumnIndex].HiddenText);
             }
         }

@@ -49,18 +49,14 @@ namespace Sollano.WBM.Controls
 
         protected override PushButton CreateDecreaseButton()
         {
-            var button = new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_TOP)
+            return new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_TOP)
                              {MetricsMode = MetricsMode.Absolute, NormalImage = topBackgroundImage};
-
-            return button;
         }
 
         protected override PushButton CreateIncreaseButton()
         {
-            var button = new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_BOTTOM)
+            return new WBMPushButton(Consts.WBM_SCROLLBAR_PEDAL_BOTTOM)
                              {MetricsMode = MetricsMode.Absolute, NormalImage = bottomBackgroundImage};
-
-            return button;
         }
 
         protected override Thumb CreateThumb()
@@ -74,10 +70,10 @@ namespace Sollano.WBM.Controls
 
         protected override float GetAdjustDirectionFromPoint(PointF point)
         {
-            Rect clipThumb = UnclippedPixelRect;
-            if (point.Y < clipThumb.Top)
+            Rect barRect = UnclippedPixelRect;
+            if (point.Y < barRect.Top)
                 return -1.0f;
-            if (point.Y > clipThumb.Bottom)
+            if (point.Y > barRect.Bottom)
                 return 1.0f;
             return 0.0f;
         }
@@ -97,8 +93,7 @@ namespace Sollano.WBM.Controls
 
             if (autoScroll)
             {
-                float result = (buttonHeight + availableHeight - thumb.AbsoluteY)/(availableHeight/maxRange);
-                return result;
+                return (buttonHeight + availableHeight - thumb.AbsoluteY)/(availableHeight/maxRange);
             }
             return (thumb.AbsoluteY - buttonHeight)/(availableHeight/maxRange);
         }
