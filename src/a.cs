@@ -77,7 +77,7 @@ internal static partial class ResourceStrings2
     /// Expands an LZ-style stream starting at inIdx into output until output is full. Each flag
     /// byte governs the next eight items, lowest bit first.
     /// </summary>
-    static void Decompress(byte[] ancestorData, int inIdx, byte[] output)
+    static void Decompress(byte[] input, int inIdx, byte[] output)
     {
         var outIdx = 0;
         var flagMask = 0;
@@ -90,7 +90,7 @@ internal static partial class ResourceStrings2
             if ((flags = (flags << 1)) == 256)
             {
                 flags = 1;
-                flagMask = ancestorData[inIdx++];
+                flagMask = input[inIdx++];
             }
 
             if ((flagMask & flags) != 0)
@@ -98,8 +98,8 @@ internal static partial class ResourceStrings2
                 // A match is two bytes. The top 6 bits give length minus 3 (3..66) and the low 10
                 // bits give the distance back (0..1023). For example, 0x0C 0x05 copies 6 bytes
                 // from 5 back.
-                var length = ((ancestorData[inIdx] >> 2) + 3);
-                var back = (((ancestorData[inIdx] << 8) | ancestorData[inIdx + 1]) & 1023);
+                var length = ((input[inIdx] >> 2) + 3);
+                var back = (((input[inIdx] << 8) | input[inIdx + 1]) & 1023);
                 inIdx += 2;
                 var rptIdx = outIdx - back;
                 // A distance reaching before the output start ends decoding, and the remaining
@@ -116,7 +116,7 @@ internal static partial class ResourceStrings2
             }
             else
             {
-                output[outIdx++] = ancestorData[inIdx++];
+                output[outIdx++] = input[inIdx++];
             }
         }
     }
@@ -421,17 +421,17 @@ internal static partial class ResourceStrings2
         /// </summary>
         public StringCache(int capacity)
         {
-            int num = 0x10;
+            int size = 0x10;
             capacity = capacity << 1;
-            while ((num < capacity) && (num > 0))
+            while ((size < capacity) && (size > 0))
             {
-                num = num << 1;
+                size = size << 1;
             }
-            if (num < 0)
+            if (size < 0)
             {
-                num = 0x10;
+                size = 0x10;
             }
-            this.entries = new CacheEntry[num];
+            this.entries = new CacheEntry[size];
         }
 
         public int GetCount()
@@ -523,17 +523,17 @@ internal static partial class ResourceStrings2
             CacheEntry[] entries = this.entries;
             int length = entries.Length;
             int limit = length >> 1;
-            int key = hash & (length - 1);
+            int index = hash & (length - 1);
             while (true)
             {
-                int existing = entries[key].KeyHash;
-                bool flag = entries[key].Text == null;
-                if ((existing == hash) || flag)
+                int existing = entries[index].KeyHash;
+                bool isEmpty = entries[index].Text == null;
+                if ((existing == hash) || isEmpty)
                 {
-                    entries[key].Text = value;
-                    if (flag)
+                    entries[index].Text = value;
+                    if (isEmpty)
                     {
-                        entries[key].KeyHash = hash;
+                        entries[index].KeyHash = hash;
                         this.count++;
                         if (this.count > limit)
                         {
@@ -542,10 +542,10 @@ internal static partial class ResourceStrings2
                     }
                     return;
                 }
-                key++;
-                if (key >= length)
+                index++;
+                if (index >= length)
                 {
-                    key = 0;
+                    index = 0;
                 }
             }
         }
@@ -658,9 +658,9 @@ internal static partial class ResourceStrings2
             while (count > 0);
             if (offset != array.Length)
             {
-                byte[] buffer2 = new byte[offset];
-                Buffer.BlockCopy(array, 0, buffer2, 0, offset);
-                array = buffer2;
+                byte[] trimmed = new byte[offset];
+                Buffer.BlockCopy(array, 0, trimmed, 0, offset);
+                array = trimmed;
             }
             return array;
         }
