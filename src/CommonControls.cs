@@ -370,14 +370,14 @@ namespace Sollano.WBM.Controls
         /// Draws into the unclipped inner area, clipped to where it overlaps the pixel rectangle,
         /// with no tint.
         /// </summary>
-        private void Draw(Image norm, float z)
+        private void Draw(Image image, float z)
         {
-            if (norm != null)
+            if (image != null)
             {
                 Rect dRect = UnclippedInnerRect;
                 Rect cRect = PixelRect.GetIntersection(dRect);
 
-                norm.Draw(dRect, z, cRect, ColourRect.White);
+                image.Draw(dRect, z, cRect, ColourRect.White);
             }
         }
     }
@@ -701,13 +701,13 @@ namespace Sollano.WBM.Controls
         /// </summary>
         private void ContinueClicked()
         {
-            var window1 = this.GetChild(WBMConstants.NameInputId);
-            var window2 = this.GetChild(WBMConstants.PasswordInputId);
-            var window3 = this.GetChild(WBMConstants.ConfirmPasswordInputId);
+            var nameInput = this.GetChild(WBMConstants.NameInputId);
+            var passwordInput = this.GetChild(WBMConstants.PasswordInputId);
+            var confirmPasswordInput = this.GetChild(WBMConstants.ConfirmPasswordInputId);
 
-            var name =window1.Text;
-            var password = window2.Text;
-            var confirmPassword = window3.Text;
+            var name =nameInput.Text;
+            var password = passwordInput.Text;
+            var confirmPassword = confirmPasswordInput.Text;
 
             if(CheckUserInput(name, password, confirmPassword))
             {
