@@ -228,8 +228,8 @@ namespace Sollano.WBM.Controls {
 
         public static bool IsNumeric(string text)
         {
-            int intMessageCode;
-            if (int.TryParse(text, out intMessageCode))
+            int intOut;
+            if (int.TryParse(text, out intOut))
             {
                 return true;
             }
@@ -388,7 +388,7 @@ namespace Sollano.WBM.Controls {
             // Changes only the local copy of the colour, since it is passed by value; the caller's
             // value is left unchanged.
             overlayColor.Alpha = alpha;
-            ColourRect white = new ColourRect(overlayColor);
+            ColourRect fill = new ColourRect(overlayColor);
             Sollano.Framework.UI.Rect textureArea = rect;
             if (!DisableAutomaticOffset)
             {
@@ -433,9 +433,9 @@ namespace Sollano.WBM.Controls {
             destInfoTopMiddle.Position = new PointF(destInfoTopLeft.Right, textureArea.Top);
             destInfoTopMiddle.Size = new SizeF(wideMinusCorners, topMiddle2.Height);
             
-            topLeft2.Draw(destInfoTopLeft, z, textureArea, white);
-            topMiddle2.Draw(destInfoTopMiddle, z, textureArea, white);
-            topRight2.Draw(destInfoTopRight, z, textureArea, white);
+            topLeft2.Draw(destInfoTopLeft, z, textureArea, fill);
+            topMiddle2.Draw(destInfoTopMiddle, z, textureArea, fill);
+            topRight2.Draw(destInfoTopRight, z, textureArea, fill);
 
             // middle
             destInfoTopLeft.Offset(0, topMiddle2.Height);
@@ -447,9 +447,9 @@ namespace Sollano.WBM.Controls {
             destInfoTopMiddle.Offset(0, topMiddle2.Height);
             destInfoTopMiddle.Size = new SizeF(wideMinusCorners, highMinusContrs);
 
-            middleLeft2.Draw(destInfoTopLeft, z, textureArea, white);
-            center2.Draw(destInfoTopMiddle, z, textureArea, white);
-            middleRight2.Draw(destInfoTopRight, z, textureArea, white);
+            middleLeft2.Draw(destInfoTopLeft, z, textureArea, fill);
+            center2.Draw(destInfoTopMiddle, z, textureArea, fill);
+            middleRight2.Draw(destInfoTopRight, z, textureArea, fill);
 
             //bottom
             destInfoTopLeft.Offset(0, highMinusContrs);
@@ -461,9 +461,9 @@ namespace Sollano.WBM.Controls {
             destInfoTopRight.Offset(0, highMinusContrs);
             destInfoTopRight.Size = bottomRight2.Size;
             
-            bottomLeft2.Draw(destInfoTopLeft, z, textureArea, white);
-            bottomMiddle2.Draw(destInfoTopMiddle, z, textureArea, white);
-            bottomRight2.Draw(destInfoTopRight, z, textureArea, white);
+            bottomLeft2.Draw(destInfoTopLeft, z, textureArea, fill);
+            bottomMiddle2.Draw(destInfoTopMiddle, z, textureArea, fill);
+            bottomRight2.Draw(destInfoTopRight, z, textureArea, fill);
 
             //draw outline
             if (drawOutline)
@@ -601,7 +601,7 @@ namespace Sollano.WBM.Controls {
         public static void DrawTeamRoundedRectOutline(Sollano.Framework.UI.Rect rect, bool drawOutline, Colour overlayColor, float alpha, float z, bool drawRightSide, bool drawLeftSide)
         {
             overlayColor.Alpha = alpha;
-            ColourRect white = new ColourRect(overlayColor);
+            ColourRect fill = new ColourRect(overlayColor);
             Sollano.Framework.UI.Rect textureArea = rect;
             if (drawOutline)
             {
@@ -631,12 +631,12 @@ namespace Sollano.WBM.Controls {
             // remains.
             if (drawLeftSide)
             {
-                topLeft2.Draw(destInfoTopLeft, z, textureArea, white);
+                topLeft2.Draw(destInfoTopLeft, z, textureArea, fill);
             }
-            topMiddle2.Draw(destInfoTopMiddle, z, textureArea, white);
+            topMiddle2.Draw(destInfoTopMiddle, z, textureArea, fill);
             if (drawRightSide)
             {
-                topRight2.Draw(destInfoTopRight, z, textureArea, white);
+                topRight2.Draw(destInfoTopRight, z, textureArea, fill);
             }
 
             // middle
@@ -651,12 +651,12 @@ namespace Sollano.WBM.Controls {
 
             if (drawLeftSide)
             {
-                middleLeft2.Draw(destInfoTopLeft, z, textureArea, white);
+                middleLeft2.Draw(destInfoTopLeft, z, textureArea, fill);
             }
-            center2.Draw(destInfoTopMiddle, z, textureArea, white);
+            center2.Draw(destInfoTopMiddle, z, textureArea, fill);
             if (drawRightSide)
             {
-                middleRight2.Draw(destInfoTopRight, z, textureArea, white);
+                middleRight2.Draw(destInfoTopRight, z, textureArea, fill);
             }
 
             //bottom
@@ -671,12 +671,12 @@ namespace Sollano.WBM.Controls {
 
             if (drawLeftSide)
             {
-                bottomLeft2.Draw(destInfoTopLeft, z, textureArea, white);
+                bottomLeft2.Draw(destInfoTopLeft, z, textureArea, fill);
             }
-            bottomMiddle2.Draw(destInfoTopMiddle, z, textureArea, white);
+            bottomMiddle2.Draw(destInfoTopMiddle, z, textureArea, fill);
             if (drawRightSide)
             {
-                bottomRight2.Draw(destInfoTopRight, z, textureArea, white);
+                bottomRight2.Draw(destInfoTopRight, z, textureArea, fill);
             }
 
             //draw outline
@@ -808,10 +808,10 @@ namespace Sollano.WBM.Controls {
         public static void DrawRect(Sollano.Framework.UI.Rect rect, Colour overlayColor, float alpha, float z)
         {
             overlayColor.Alpha = alpha;
-            ColourRect white = new ColourRect(overlayColor);
+            ColourRect fill = new ColourRect(overlayColor);
             // The same rect is passed as both the destination and the clip area, so nothing is
             // drawn outside it.
-            center2.Draw(rect, z, rect, white);
+            center2.Draw(rect, z, rect, fill);
         }
     }
 
