@@ -340,14 +340,14 @@ namespace Sollano.WBM.Controls {
             Sollano.Framework.UI.Rect textureArea = new Sollano.Framework.UI.Rect(0, 0, 1024, 768);
             // Colour channels are scaled from 0-255 to 0-1, and alpha is fixed at half whatever
             // the alpha of the input colour.
-            image.Draw(area, z, textureArea, new ColourRect(new Colour(((float)color.R) / 255f, ((float)color.G) / 255f, ((float)color.B) / 255f, 0.5f)));
+            image.Draw(area, z, textureArea, new ColourRect(new Colour(color.R / 255f, color.G / 255f, color.B / 255f, 0.5f)));
         }
 
         public static void DrawHighlight(Sollano.Framework.UI.Window window, float z, Color color)
         {
             Image image = GetPlaceholderImage();
             Sollano.Framework.UI.Rect textureArea = new Sollano.Framework.UI.Rect(0, 0, 1024, 768);
-            image.Draw(window.UnclippedInnerRect, z, textureArea, new ColourRect(new Colour(((float)color.R) / 255f, ((float)color.G) / 255f, ((float)color.B) / 255f, 0.5f)));
+            image.Draw(window.UnclippedInnerRect, z, textureArea, new ColourRect(new Colour(color.R / 255f, color.G / 255f, color.B / 255f, 0.5f)));
         }
 
         public static void Initialize()

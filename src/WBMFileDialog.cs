@@ -131,7 +131,7 @@ namespace Sollano.WBM.Controls
 			this.Size = new SizeF(ideal_width, ideal_height);
 			// The horizontal centre goes through PixelAligned and the vertical through an int
 			// cast, so both edges land on whole pixels.
-			this.Position = new PointF(GuiHelper.PixelAligned((parentRect.Width - Width) / 2), (float)(int)((parentRect.Height - Height) / 2));
+			this.Position = new PointF(GuiHelper.PixelAligned((parentRect.Width - Width) / 2), (int)((parentRect.Height - Height) / 2));
 
 			StaticText text = new StaticText("Sollano.Width.FileDialog", "TextDisplay");
 			text.MetricsMode = MetricsMode.Absolute;
