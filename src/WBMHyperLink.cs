@@ -221,9 +221,9 @@ namespace Sollano.WBM.Controls
                     {
                         int param = 0;
                         // The substring keeps everything between "<#" and "#>".
-                        String isQueryType = m_hyperLinkText.Substring(2, m_hyperLinkText.Length - 4);
+                        String innerText = m_hyperLinkText.Substring(2, m_hyperLinkText.Length - 4);
                         // At most four parts, so commas inside the label stay in the label.
-                        String[] substr = isQueryType.Split(new char[] { ',' }, 4);
+                        String[] substr = innerText.Split(new char[] { ',' }, 4);
                         // Type and id must parse as integers or int.Parse throws; a param that
                         // does not parse falls back to 0.
                         m_hyperLinkFormType = int.Parse(substr[0]);
