@@ -228,7 +228,7 @@ namespace Sollano.WBM.Controls
                         // Abort and Ignore use inline handlers, while Retry shares the named
                         // handler with the RetryCancel layout. All three close the box after
                         // raising their event.
-                        abortButton.Clicked += new GuiEventHandler(delegate(object e, GuiEventArgs g) {
+                        abortButton.Clicked += new GuiEventHandler(delegate(object sender, GuiEventArgs e) {
                             if (AbortClicked != null) AbortClicked(this, new MessageBoxEventArgs(Parameter));
                             CloseMessageBox(); 
                         });
@@ -247,7 +247,7 @@ namespace Sollano.WBM.Controls
                             GuiHelper.PixelAligned(3f * (AbsoluteWidth / 4f) - (ignoreButton.AbsoluteWidth - 60.0f) / 2f),
                             GuiHelper.PixelAligned(Height - ignoreButton.Height)
                             );
-                        ignoreButton.Clicked += new GuiEventHandler(delegate(object e, GuiEventArgs g) {
+                        ignoreButton.Clicked += new GuiEventHandler(delegate(object sender, GuiEventArgs e) {
                             if (IgnoreClicked != null) IgnoreClicked(this, new MessageBoxEventArgs(Parameter));
                             CloseMessageBox(); });
                         AddChild(ignoreButton);
@@ -257,33 +257,33 @@ namespace Sollano.WBM.Controls
 
             // The message area starts 60 pixels in from the left, leaving room for the icon drawn
             // in DrawSelf. It starts one caption height down, below the title.
-            StaticText Message = new StaticText("Message", "Message[512]");
-            Message.MetricsMode = MetricsMode.Pixels;
-            Message.Position = new System.Drawing.PointF(60.0f, CaptionHeight);
+            StaticText messageText = new StaticText("Message", "Message[512]");
+            messageText.MetricsMode = MetricsMode.Pixels;
+            messageText.Position = new System.Drawing.PointF(60.0f, CaptionHeight);
             // The message area is two line spacings shorter than the box, which leaves space for
             // the button row at the bottom.
-            Message.Size = new System.Drawing.SizeF(messageboxWidth-60, Height - 2*Font.LineSpacing);
-            Message.Text = Text;
-            Message.VerticalFormat = VerticalTextFormat.Top;
-            Message.HorizontalFormat = HorizontalTextFormat.WordWrapJustified;
-            AddChild(Message);
+            messageText.Size = new System.Drawing.SizeF(messageboxWidth-60, Height - 2*Font.LineSpacing);
+            messageText.Text = Text;
+            messageText.VerticalFormat = VerticalTextFormat.Top;
+            messageText.HorizontalFormat = HorizontalTextFormat.WordWrapJustified;
+            AddChild(messageText);
 
             // We need a title.
             if (title != null)
             {
-                StaticText Title = new StaticText("Message", "MessageTitle[512]");
-                Title.MetricsMode = MetricsMode.Pixels;
-                Title.Position = new System.Drawing.PointF(0f, 0f);
-                Title.Size = new System.Drawing.SizeF(messageboxWidth, CaptionHeight);                
-                Title.Text = this.Title;                
-                Title.VerticalFormat = VerticalTextFormat.Top;
-                Title.BackgroundEnabled = true;
+                StaticText titleText = new StaticText("Message", "MessageTitle[512]");
+                titleText.MetricsMode = MetricsMode.Pixels;
+                titleText.Position = new System.Drawing.PointF(0f, 0f);
+                titleText.Size = new System.Drawing.SizeF(messageboxWidth, CaptionHeight);                
+                titleText.Text = this.Title;                
+                titleText.VerticalFormat = VerticalTextFormat.Top;
+                titleText.BackgroundEnabled = true;
                 // In overlay mode the title has no image of its own and shows over the rounded
                 // rectangle drawn in DrawSelf.
                 if (!DrawOverlay)
-                    Title.BackgroundImage = titleBackground;
-                Title.TextColors = ColourRect.White;
-                AddChild(Title);
+                    titleText.BackgroundImage = titleBackground;
+                titleText.TextColors = ColourRect.White;
+                AddChild(titleText);
             }
 
             // Icon values with no case here (including None) leave the icon image null, and
@@ -454,13 +454,13 @@ namespace Sollano.WBM.Controls
                 // The icon keeps its own size and is shifted 20 pixels right and one caption
                 // height plus 5 pixels down from the window's top-left. It is clipped to the
                 // window.
-                Rect size = PixelRect;
-                size.Size = messageBoxIconImage.Size;
-                size.Top += CaptionHeight + 5;
-                size.Bottom += CaptionHeight + 5;
-                size.Left += 20;
-                size.Right += 20;
-                messageBoxIconImage.Draw(size, z, PixelRect, new ColourRect());
+                Rect iconRect = PixelRect;
+                iconRect.Size = messageBoxIconImage.Size;
+                iconRect.Top += CaptionHeight + 5;
+                iconRect.Bottom += CaptionHeight + 5;
+                iconRect.Left += 20;
+                iconRect.Right += 20;
+                messageBoxIconImage.Draw(iconRect, z, PixelRect, new ColourRect());
             }
         }
 
