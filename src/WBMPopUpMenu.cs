@@ -542,19 +542,19 @@ namespace Sollano.WBM.Controls
 		/// Submenus, which have an owning popup, get side arrows. First-level menus get top or
 		/// bottom arrows.
 		/// </summary>
-		private void DrawPlusses ( float z1 )
+		private void DrawPlusses ( float z )
 		{
 			if ( ownerParent == null )
 			{
-				DrawAbovePlusses ( z1 );
+				DrawAbovePlusses ( z );
 			}
 			else
 			{
-				DrawBelowPlusses ( z1 );
+				DrawBelowPlusses ( z );
 			}
 		}
 		
-		private void DrawBelowPlusses ( float z1 )
+		private void DrawBelowPlusses ( float z )
 		{
 			// The arrows lie outside InnerRect, so the clipper is widened by an arrow size first.
 			// Without that, the arrow would be clipped away.
@@ -581,7 +581,7 @@ namespace Sollano.WBM.Controls
 						position.Bottom = position.Top + belowLeftArrow.Height;
 						position.Right = position.Left + belowLeftArrow.Width;
 						
-						belowLeftArrow.Draw ( position, z1, clipper, new ColourRect() );
+						belowLeftArrow.Draw ( position, z, clipper, new ColourRect() );
 					}
 					break;
 					
@@ -602,13 +602,13 @@ namespace Sollano.WBM.Controls
 						position.Bottom = position.Top + belowRightArrow.Height;
 						position.Left = position.Right - belowRightArrow.Width;
 						
-						belowRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+						belowRightArrow.Draw ( position, z, clipper, new ColourRect() );
 					}
 					break;
 			}
 		}
 		
-		private void DrawAbovePlusses ( float z1 )
+		private void DrawAbovePlusses ( float z )
 		{
 			Rect clipper = InnerRect;
 			Rect position = InnerRect;
@@ -627,7 +627,7 @@ namespace Sollano.WBM.Controls
 							position.Bottom = position.Bottom + aboveRightArrow.Height;
 							position.Top = position.Bottom - aboveRightArrow.Height;
 							position.Width = aboveRightArrow.Width;
-							aboveRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+							aboveRightArrow.Draw ( position, z, clipper, new ColourRect() );
 						}
 						else
 						{
@@ -636,7 +636,7 @@ namespace Sollano.WBM.Controls
 							position.Width = aboveLeftArrow.Width;
 							position.Top = position.Top - aboveLeftArrow.Height;
 							position.Bottom = position.Top + aboveLeftArrow.Height;
-							aboveLeftArrow.Draw ( position, z1, clipper, new ColourRect() );
+							aboveLeftArrow.Draw ( position, z, clipper, new ColourRect() );
 						}
 					}
 					break;
@@ -654,7 +654,7 @@ namespace Sollano.WBM.Controls
 							position.Bottom = position.Bottom + aboveRightArrow.Height;
 							position.Top = position.Bottom - aboveRightArrow.Height;
 							position.Width = aboveRightArrow.Width;
-							aboveRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+							aboveRightArrow.Draw ( position, z, clipper, new ColourRect() );
 						}
 						else
 						{
@@ -663,7 +663,7 @@ namespace Sollano.WBM.Controls
 							position.Width = aboveLeftArrow.Width;
 							position.Top = position.Top - aboveLeftArrow.Height;
 							position.Bottom = position.Top + aboveLeftArrow.Height;
-							aboveLeftArrow.Draw ( position, z1, clipper, new ColourRect() );
+							aboveLeftArrow.Draw ( position, z, clipper, new ColourRect() );
 						}
 					}
 					break;
@@ -676,7 +676,7 @@ namespace Sollano.WBM.Controls
 						position.Top = position.Bottom;
 						position.Bottom = position.Top + aboveRightArrow.Height;
 						
-						aboveRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+						aboveRightArrow.Draw ( position, z, clipper, new ColourRect() );
 					}
 					break;
 					
@@ -688,7 +688,7 @@ namespace Sollano.WBM.Controls
 						position.Top = position.Bottom;
 						position.Bottom = position.Top + aboveRightArrow.Height;
 						
-						aboveRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+						aboveRightArrow.Draw ( position, z, clipper, new ColourRect() );
 					}
 					break;
 					
@@ -700,7 +700,7 @@ namespace Sollano.WBM.Controls
 						position.Top = position.Bottom;
 						position.Bottom = position.Top + aboveRightArrow.Height;
 						
-						aboveRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+						aboveRightArrow.Draw ( position, z, clipper, new ColourRect() );
 					}
 					break;
 					
@@ -714,7 +714,7 @@ namespace Sollano.WBM.Controls
 							position.Bottom = position.Bottom + aboveRightArrow.Height;
 							position.Top = position.Bottom - aboveRightArrow.Height;
 							position.Width = aboveRightArrow.Width;
-							aboveRightArrow.Draw ( position, z1, clipper, new ColourRect() );
+							aboveRightArrow.Draw ( position, z, clipper, new ColourRect() );
 						}
 						else
 						{
@@ -723,7 +723,7 @@ namespace Sollano.WBM.Controls
 							position.Width = aboveLeftArrow.Width;
 							position.Top = position.Top - aboveLeftArrow.Height;
 							position.Bottom = position.Top + aboveLeftArrow.Height;
-							aboveLeftArrow.Draw ( position, z1, clipper, new ColourRect() );
+							aboveLeftArrow.Draw ( position, z, clipper, new ColourRect() );
 						}
 					}
 					break;
