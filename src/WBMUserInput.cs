@@ -344,7 +344,7 @@ namespace Sollano.WBM.Controls
 
         private void DrawBorder(float z)
         {
-            var rend = ColourRect.Green;
+            var tint = ColourRect.Green;
             Rect winRect = PixelRect;
 
             // Widens the rectangle by image heights on the left and right, because the side pieces
@@ -368,9 +368,9 @@ namespace Sollano.WBM.Controls
             bottomLeftImgRect.Height = bottomLeftImage.Width;
             bottomLeftImgRect.Width = bottomLeftImage.Height;
 
-            repeatLeftImage.Draw(topLeftImgRect, z, winRect, rend);
-            topLeftImage.Draw(leftImgRect, z, winRect, rend);
-            bottomLeftImage.Draw(bottomLeftImgRect, z, winRect, rend);
+            repeatLeftImage.Draw(topLeftImgRect, z, winRect, tint);
+            topLeftImage.Draw(leftImgRect, z, winRect, tint);
+            bottomLeftImage.Draw(bottomLeftImgRect, z, winRect, tint);
 
             var topRightImgRect = new Rect();
             topRightImgRect.Position = new PointF(winRect.Right - rightImage.Height, winRect.Top);
@@ -387,24 +387,24 @@ namespace Sollano.WBM.Controls
             bottomRightImgRect.Height = bottomImage.Width;
             bottomRightImgRect.Width = bottomImage.Height;
 
-            rightImage.Draw(topRightImgRect, z, winRect, rend);
-            topRightImage.Draw(rightImgRect, z, winRect, rend);
-            bottomImage.Draw(bottomRightImgRect, z, winRect, rend);
+            rightImage.Draw(topRightImgRect, z, winRect, tint);
+            topRightImage.Draw(rightImgRect, z, winRect, tint);
+            bottomImage.Draw(bottomRightImgRect, z, winRect, tint);
 
             // The top piece fills the width left between the two rotated side columns and spans
             // their combined height.
-            float farLeft = winRect.Width - topLeftImgRect.Width - topRightImgRect.Width;
-            var macroImgRect = new Rect();
-            macroImgRect.Position = new PointF(winRect.Left + topLeftImgRect.Width, winRect.Top);
-            macroImgRect.Height = topLeftImgRect.Height + leftImgRect.Height + bottomLeftImgRect.Height;
-            macroImgRect.Width = farLeft;
+            float middleWidth = winRect.Width - topLeftImgRect.Width - topRightImgRect.Width;
+            var topImgRect = new Rect();
+            topImgRect.Position = new PointF(winRect.Left + topLeftImgRect.Width, winRect.Top);
+            topImgRect.Height = topLeftImgRect.Height + leftImgRect.Height + bottomLeftImgRect.Height;
+            topImgRect.Width = middleWidth;
 
-            topImage.Draw(macroImgRect, z, winRect, rend);
+            topImage.Draw(topImgRect, z, winRect, tint);
         }
 
         private void DrawSelectedText(Vector3 cursor, ColourRect modColour)
         {
-            string xtrxt = string.Empty;
+            string beforeText = string.Empty;
 
             var selColour = new ColourRect(selectTextColor);
             // A masked text stays masked while selected.
@@ -414,20 +414,20 @@ namespace Sollano.WBM.Controls
             // the rest. Each run is shifted left by 1 pixel after the previous extent.
             if (selectionStart > 0)
             {
-                xtrxt = toDraw.Substring(0, selectionStart);
-                Font.DrawTextLine(xtrxt, cursor, absArea, modColour);
+                beforeText = toDraw.Substring(0, selectionStart);
+                Font.DrawTextLine(beforeText, cursor, absArea, modColour);
             }
             string selText =
                 toDraw.Substring(selectionStart,
                                SelectionLength);
-            string trxt = toDraw.Substring(selectionEnd);
-            cursor.x += Font.GetTextExtent(xtrxt) - 1;
+            string afterText = toDraw.Substring(selectionEnd);
+            cursor.x += Font.GetTextExtent(beforeText) - 1;
 
             Font.DrawTextLine(selText, cursor, absArea, selColour);
             cursor.x += (Font.GetTextExtent(selText) - 1);
 
 
-            Font.DrawTextLine(trxt, cursor, absArea, modColour);
+            Font.DrawTextLine(afterText, cursor, absArea, modColour);
         }
 
         protected override int GetTextIndexFromPosition(PointF point)
