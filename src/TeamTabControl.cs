@@ -56,15 +56,13 @@ namespace Sollano.WBM.Controls
 
         protected override TabButton CreateTabButton(string name)
         {
-            ImageTabButton button = new ImageTabButton(name);
-            return button;
+            return new ImageTabButton(name);
 
         }
 
         protected override TabPane CreateTabContentPane(string name)
         {
-            TabPane pane = new TabPane("TaharezLook/TabPane", name);
-            return pane;
+            return new TabPane("TaharezLook/TabPane", name);
         }
 
     }

@@ -324,11 +324,8 @@ namespace Sollano.WBM.Controls
                 // caratPos is 0, it sits at the left edge.
                 if (!string.IsNullOrWhiteSpace(text) && text.Length > 0 && caratPos > 0)
                 {
-                    float txW = 0;
                     // Assumes caratPos is no greater than Text.Length, otherwise Substring throws.
-                    string temp = Text.Substring(0, caratPos);
-                    txW = Font.GetTextExtent(temp);
-                    carat.Left += txW;
+                    carat.Left += Font.GetTextExtent(Text.Substring(0, caratPos));
                     carat.Right = carat.Left + cWidth;
                 }
                 else
@@ -441,8 +438,7 @@ namespace Sollano.WBM.Controls
 
             // Returns the index after the character under the pointer; for blank text it returns
             // 0.
-            int index = !string.IsNullOrWhiteSpace(text) ? Font.GetCharAtPixel(text, windowX) + 1 : 0;
-            return index;
+            return !string.IsNullOrWhiteSpace(text) ? Font.GetCharAtPixel(text, windowX) + 1 : 0;
         }
 
         protected override void OnCharacter(KeyEventArgs e)
