@@ -258,12 +258,12 @@ namespace Sollano.WBM.Controls
 		{
 			// The same args instance is handed to every OK handler, so any of them can set
 			// CancelClose.
-			FileDialogEventArgs msgBoxArgs = new FileDialogEventArgs(Parameter);
+			FileDialogEventArgs args = new FileDialogEventArgs(Parameter);
 			if (FileOkClicked != null)
-				FileOkClicked(this, msgBoxArgs);
+				FileOkClicked(this, args);
 
 			// close the dialog, but not if the event handler modified args.CancelClose.
-			if (!msgBoxArgs.CancelClose)
+			if (!args.CancelClose)
 				CloseFileDialog();
 		}
 
