@@ -131,7 +131,7 @@ namespace Sollano.WBM.Controls
 			this.Size = new SizeF(ideal_width, ideal_height);
 			// The horizontal centre goes through PixelAligned and the vertical through an int
 			// cast, so both edges land on whole pixels.
-			this.Position = new PointF(GuiHelper.PixelAligned((parentRect.Width - Width) / 2), (float)(int)((parentRect.Height - Height) / 2));
+			this.Position = new PointF(GuiHelper.PixelAligned((parentRect.Width - Width) / 2), (int)((parentRect.Height - Height) / 2));
 
 			StaticText text = new StaticText("Sollano.Width.FileDialog", "TextDisplay");
 			text.MetricsMode = MetricsMode.Absolute;
@@ -258,12 +258,12 @@ namespace Sollano.WBM.Controls
 		{
 			// The same args instance is handed to every OK handler, so any of them can set
 			// CancelClose.
-			FileDialogEventArgs msgBoxArgs = new FileDialogEventArgs(Parameter);
+			FileDialogEventArgs args = new FileDialogEventArgs(Parameter);
 			if (FileOkClicked != null)
-				FileOkClicked(this, msgBoxArgs);
+				FileOkClicked(this, args);
 
 			// close the dialog, but not if the event handler modified args.CancelClose.
-			if (!msgBoxArgs.CancelClose)
+			if (!args.CancelClose)
 				CloseFileDialog();
 		}
 
