@@ -64,11 +64,7 @@ INSERT INTO Stars (FormID, ControlID, PosX, PosY, Level, Anchor, AnchorOption, G
 		WBMBrowse Show(string sql, int formID = 0, int param = 0)
 		{
 			Screen.Start(sql);
-			WBMBrowse browse = new WBMBrowse("Browse");
-			browse.MetricsMode = MetricsMode.Absolute;
-			browse.Size = new SizeF(1024, 768);
-			Host.Root.AddChild(browse);
-			browse.Initialize();
+			WBMBrowse browse = Screen.AddBrowse();
 			browse.HyperlinkClicked += delegate(object sender, GuiEventArgs e)
 			{
 				WBMHyperLink link = (WBMHyperLink)sender;

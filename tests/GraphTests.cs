@@ -40,11 +40,7 @@ namespace Sollano.WBM.Controls.Tests
 		static WBMBrowse Show(int formID)
 		{
 			Screen.Start(Sql);
-			WBMBrowse browse = new WBMBrowse("Browse");
-			browse.MetricsMode = MetricsMode.Absolute;
-			browse.Size = new SizeF(1024, 768);
-			Host.Root.AddChild(browse);
-			browse.Initialize();
+			WBMBrowse browse = Screen.AddBrowse();
 			browse.ShowForm(formID, 1, WBMMainDbGateway.FormQueries(formID));
 			return browse;
 		}

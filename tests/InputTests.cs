@@ -31,11 +31,7 @@ INSERT INTO InputControls (FormID, Description, PosX, PosY, DefaultText, INPUT_T
 
 		static WBMBrowse ShowForm()
 		{
-			WBMBrowse browse = new WBMBrowse("Browse");
-			browse.MetricsMode = MetricsMode.Absolute;
-			browse.Size = new SizeF(1024, 768);
-			Host.Root.AddChild(browse);
-			browse.Initialize();
+			WBMBrowse browse = Screen.AddBrowse();
 			browse.ShowForm(10, 1, WBMMainDbGateway.FormQueries(10));
 			return browse;
 		}

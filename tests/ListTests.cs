@@ -30,11 +30,7 @@ INSERT INTO ListColumns (ListID, CAPTION, PosX) VALUES (50, 'Name', 120), (50, '
 		static WBMList ShowList(string sql, List<string> clicked = null)
 		{
 			Screen.Start(sql);
-			WBMBrowse browse = new WBMBrowse("Browse");
-			browse.MetricsMode = MetricsMode.Absolute;
-			browse.Size = new SizeF(1024, 768);
-			Host.Root.AddChild(browse);
-			browse.Initialize();
+			WBMBrowse browse = Screen.AddBrowse();
 			browse.HyperlinkClicked += delegate(object sender, GuiEventArgs e)
 			{
 				if (clicked != null)

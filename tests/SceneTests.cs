@@ -18,12 +18,7 @@ namespace Sollano.WBM.Controls.Tests
 		static WBMBrowse Browse(string sql = "")
 		{
 			Screen.Start(sql);
-			WBMBrowse browse = new WBMBrowse("Browse");
-			browse.MetricsMode = MetricsMode.Absolute;
-			browse.Size = new SizeF(1024, 768);
-			Host.Root.AddChild(browse);
-			browse.Initialize();
-			return browse;
+			return Screen.AddBrowse();
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -21,6 +22,19 @@ namespace Sollano.WBM.Controls.Tests
 		public static void Start(string sql = "")
 		{
 			Host.Start(Path.Combine(Path.GetTempPath(), "wbm-tests-" + Process.GetCurrentProcess().Id + ".db"), sql);
+		}
+
+		/// <summary>
+		/// Adds a full-screen browse window to the root, as the example does, and initialises it.
+		/// </summary>
+		public static WBMBrowse AddBrowse()
+		{
+			WBMBrowse browse = new WBMBrowse("Browse");
+			browse.MetricsMode = MetricsMode.Absolute;
+			browse.Size = new SizeF(1024, 768);
+			Host.Root.AddChild(browse);
+			browse.Initialize();
+			return browse;
 		}
 
 		/// <summary>
